@@ -146,6 +146,41 @@ namespace KassePelrivexGalvonia
             
         }
 
+        public void PowerOff(GalvoniaDevice OD)
+        {
+            WriteLog.WriteLogFile("POWER OFF", OD.GetState());
+        }
+
+        public IGalvoniaState ReturnState()
+        {
+            return this;
+        }
+
+        public void KasseAnforderungMBOX(GalvoniaDevice OD)
+        {
+            GalvoniaFilePCOM.WriteGalvoniaFile(OD.OMDaten.MSGBoxDaten, OD.WS);
+        }
+
+        public void KasseAnforderungDBOX(GalvoniaDevice OD)
+        {
+            GalvoniaFilePCOM.WriteGalvoniaFile("OK", OD.WS);
+        }
+
+        public void KasseSetMBOX(GalvoniaDevice OD)
+        {
+            clsHelpFunc.ShowMessageBox(OD);
+        }
+
+        public void NumpadClosed(GalvoniaDevice OD)
+        {
+            WriteLog.WriteLogFile("NumpadClosed:" + OD.WS + " ProduktInfo");
+        }
+
+        public void TouchMenuCard(GalvoniaDevice OD)
+        {
+            WriteLog.WriteLogFile("TouchMenuCard:" + OD.WS + " ProduktInfo");
+        }
+
         #endregion
     }
 }
