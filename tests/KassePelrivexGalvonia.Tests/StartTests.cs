@@ -1,0 +1,39 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace KassePelrivexGalvonia.Tests
+{
+    /// <summary>A1 start, B1 power-on.</summary>
+    public class StartTests
+    {
+        [Fact]
+        public void StartOpensTheDriverAndLogsTheVersions()
+        {
+            using (var run = new ProgramRun())
+            {
+                Assert.Contains("Version: 1.0.0 Treiber-Version: 3,995", run.Log);
+                Assert.Contains("Erfolgreich initialisiert", run.Log);
+                var output = run.Output();
+                Assert.Contains("0\tinitialize\t1\t9600", output);
+                Assert.True(File.Exists(Path.Combine(run.Kasse, "galvonia.bew")));
+            }
+        }
+
+        [Fact]
+        public void PowerOnOfAListedHandheldCleansItsScreenAndAnUnknownSerialIsIgnored()
+        {
+            using (var run = new ProgramRun())
+            {
+                run.Output();
+                run.Device("MAXPowerOn|4711|1|1|");
+                Assert.Contains("nicht im System hinterlegt: 4711", run.Log);
+                Assert.Empty(run.Output());
+                run.PowerOn();
+                var output = run.Output();
+                Assert.Contains("1001\tclrscr", output);
+                Assert.Contains("Power on MaxPowerOn 1001", run.Log);
+            }
+        }
+    }
+}
