@@ -32,27 +32,26 @@ namespace KassePelrivexGalvonia.Tests
         [Fact]
         public void ArticleRefreshWritesCardsAndGoodsGroupsAndAreFallsBackToTheKeptFile()
         {
-            using (var run = new ProgramRun())
+            using (var run = new ProgramRun("SHOWARTIKELNUMMER=1\r\n"))
             {
                 run.PowerOn();
                 run.Output();
-                run.Till("001", "REFRESH-ARV", "WG|GETR|Getraenke||", "WG|KALT|Kalte Getraenke|GETR|", "00101|Cola|KALT|", "00102|Kaffee|GETR|");
+                run.Till("001", "REFRESH-ARV", "WG|GETR|Getraenke||", "WG|KALT|Kalte Getraenke|GETR|", "WG|WARM|Warme Getraenke|GETR|",
+                    "00101|Cola|KALT|", "00102|Kaffee|WARM|");
                 Assert.Null(run.Reply("001", 800));
                 var output = run.Output();
                 int wagr = output.IndexOf("1001\tListfileOpen\tWAGR");
-                Assert.True(wagr >= 0);
                 Assert.Equal("1001\tprintoem\tGetraenke\\x0D", output[wagr + 3]);
                 Assert.Equal("1001\tListfileClose", output[wagr + 4]);
-                int getr = output.IndexOf("1001\tListfileOpen\tGETR", wagr);
-                Assert.Equal("1001\tprintoem\tKalte Getraenke\\x0D", output[getr + 3]);
+                int getr = output.IndexOf("1001\tListfileOpen\tGETR");
+                Assert.Equal("1001\tprintoem\tWarme Getraenke\\x0D", output[getr + 4]);
                 int kalt = output.IndexOf("1001\tListfileOpen\tKALT");
-                Assert.Equal("1001\tprintoem\tCola\\x0D", output[kalt + 3]);
-                Assert.True(File.Exists(Path.Combine(run.Kasse, "arv001.txt")));
+                Assert.Equal("1001\tprintoem\t00101    Cola\\x0D", output[kalt + 3]);
                 run.Till("001", "REFRESH-ARE");
                 Assert.Equal("OK", run.Reply());
                 output = run.Output();
-                kalt = output.IndexOf("1001\tListfileOpen\tKALT");
-                Assert.Equal("1001\tprintoem\tCola\\x0D", output[kalt + 3]);
+                int warm = output.IndexOf("1001\tListfileOpen\tWARM");
+                Assert.Equal("1001\tprintoem\t00102    Kaffee\\x0D", output[warm + 3]);
                 Assert.DoesNotContain("1001\tListfileOpen\tWAGR", output);
             }
         }

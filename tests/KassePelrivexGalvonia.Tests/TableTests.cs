@@ -33,6 +33,9 @@ namespace KassePelrivexGalvonia.Tests
                 run.Device("NumpadClosed|1001|1|1a");
                 Assert.Contains("1001\tGetNumber\t16\tTischnummer eingeben", run.Output());
                 Assert.Null(run.Reply("001", 800));
+                run.Device("KeybStringInstr|1001|17|71|0");
+                Assert.Contains("1001\tGetNumber\t16\tTischnummer eingeben", run.Output());
+                Assert.Null(run.Reply("001", 800));
                 run.Device("NumpadClosed|1001|4|");
                 Assert.Equal("T-KE", run.Reply());
             }
