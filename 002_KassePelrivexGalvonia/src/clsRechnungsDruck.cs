@@ -142,8 +142,8 @@ namespace KassePelrivexGalvonia
                     if (werte[0].Trim() == "CHIP")
                     {
                         OD.FrmOM.axOman.Locate(18, 2);
-                        // The button id 1 + iz comes back as key code iz, which TouchButtonPressed
-                        // turns into hashZa key iz - 1... yet hashZa is stored under iz.
+                        // The button id 1 + iz comes back as key code 1 + iz, which
+                        // TouchButtonPressed turns into hashZa key iz.
                         OD.FrmOM.axOman.TouchButton(3, 1 + iz, 64, 0, "", OD.FrmOM.axOman.convertoem(werte[3].Trim()));
 
                         hashZa.Add(iz, s1);
@@ -420,7 +420,7 @@ namespace KassePelrivexGalvonia
                         // keys map to hashZa key KeyCode - 1.
                         if (OD.OMDaten.KeyCode == 10) // "-" auf Tastatur betätigt --> Button 1 MWST
                         {
-                            zeileIndex = 0; //Index 0 für Zeile 1 MWST in Rechnungsmaske: k.fvg.:= 0+1 (iz)
+                            zeileIndex = 1; //Index 1 für Zeile 1 MWST in Rechnungsmaske: k.fvg.:= 0+1 (iz)
                         }
                         else
                         {
@@ -610,7 +610,7 @@ namespace KassePelrivexGalvonia
                     }
                     // The Swiss setting changes commas to dots before parsing. "12.345" rounds to
                     // 12.35 and is sent as 1235.
-                    int wert = (int)(Math.Round(double.Parse(OD.OMDaten.Daten), 2) * 100);
+                    int wert = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten), 2) * 100);
                     GalvoniaFilePCOM.WriteGalvoniaFile("OK", string.Format("{0:D16}|", wert), OD.WS);
                 }
             }
@@ -919,7 +919,7 @@ namespace KassePelrivexGalvonia
         }
 
         /// <summary>
-        /// Zimmer and name are printed only when an amount is present. getstring runs in finally,
+        /// Amount, zimmer and name are each printed only when present. getstring runs in finally,
         /// so input is requested even after an error.
         /// </summary>
         private void ShowBeforeFax(string betrag, string name, string zimmer)
@@ -935,13 +935,13 @@ namespace KassePelrivexGalvonia
                     _OD.FrmOM.axOman.printoem("Betrag: " + betrag);
                     x += 1;
                 }
-                if (!string.IsNullOrEmpty(betrag))
+                if (!string.IsNullOrEmpty(zimmer))
                 {
                     _OD.FrmOM.axOman.Locate(2, x);
                     _OD.FrmOM.axOman.printoem(zimmer);
                     x += 1;
                 }
-                if (!string.IsNullOrEmpty(betrag))
+                if (!string.IsNullOrEmpty(name))
                 {
                     _OD.FrmOM.axOman.Locate(2, x);
                     _OD.FrmOM.axOman.printoem(name);
