@@ -196,9 +196,10 @@ namespace KassePelrivexGalvonia
                 }
                 else
                 {
-                    // An ISO reader forwards Daten2 unchanged after "CHIP  |". Each branch clears
-                    // retr and Daten2, so a later call without new data redraws the screen.
-                    if (OD.OMDaten.IsoCardReader)
+                    // An ISO reader forwards Daten2 unchanged after "CHIP  |"; with both readers
+                    // the data is Legic's (frmOM reads Legic first). Each branch clears retr and
+                    // Daten2, so a later call without new data redraws the screen.
+                    if (OD.OMDaten.IsoCardReader && !OD.OMDaten.LegicCardReader)
                     {
                         retr = "CHIP  |" + OD.OMDaten.Daten2;
                         GalvoniaFilePCOM.WriteGalvoniaFile(retr, OD.WS);
