@@ -171,7 +171,10 @@ namespace KassePelrivexGalvonia
 
         public void HandleDaten(GalvoniaDevice OD)
         {
-
+            // frmOM hands the chip result here outside the payment screen; Legic is read first
+            // there, so the result is tagged the same way.
+            OD.OMDaten.Daten = OD.OMDaten.LegicCardReader ? "LEGIC" : "ISO";
+            TouchMenuCard(OD);
         }
 
         public IGalvoniaState ReturnState()
