@@ -180,8 +180,7 @@ namespace KassePelrivexGalvonia
                                 {
                                 BonierListe[zeileIndex] = result;
                                 }
-                            // The quantity is not reset on this path, so a quantity entered
-                            // earlier carries over to the next move.
+                            menge = 0;
                             if (mbactive)
                                 ShowBonierArtikelMB(_OD, false);
                             else
