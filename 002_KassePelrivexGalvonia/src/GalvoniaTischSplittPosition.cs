@@ -133,6 +133,7 @@ namespace KassePelrivexGalvonia
                             return "MB";
                         }
                         menge2 = arrUmspltt[11].Trim();
+                        timb = arrUmspltt[10].Trim();
                     }
                     else
                     {
