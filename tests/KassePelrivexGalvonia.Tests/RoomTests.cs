@@ -1,0 +1,112 @@
+using System.IO;
+using Xunit;
+
+namespace KassePelrivexGalvonia.Tests
+{
+    /// <summary>H2, H3, I1: room lookup, room list and booking display, chip read screen.</summary>
+    public class RoomTests
+    {
+        private const string LegicSieben = "ReceivedTelegram2|1001|34|000000860001100400070000";
+
+        private static ProgramRun Started(string readers = "")
+        {
+            var run = new ProgramRun();
+            run.PowerOn(1001, readers);
+            run.Output();
+            return run;
+        }
+
+        private static string Reply(ProgramRun run)
+        {
+            return run.Reply()?.Replace("\r", string.Empty);
+        }
+
+        [Fact]
+        public void RoomLookupSendsTheTypedRoomOrCancels()
+        {
+            using (var run = Started())
+            {
+                run.Till("001", "SHOW-DBOXRETRZI");
+                Assert.Contains("1001\trunmacro\t55", run.Output());
+                foreach (int key in new[] { 49, 50, 17 })
+                    run.Device("TouchButtonPressed|1001|" + key + "|TG_NONE|0");
+                Assert.Equal("+12   ", Reply(run));
+                run.Device("TouchButtonPressed|1001|51|TG_NONE|0", "TouchButtonPressed|1001|24|TG_NONE|0");
+                Assert.Equal("C", Reply(run));
+            }
+        }
+
+        [Fact]
+        public void RoomLookupByChipWithBothReadersSendsTheLegicNumber()
+        {
+            using (var run = Started("IL"))
+            {
+                run.Till("001", "INIT", "1");
+                Assert.Equal("OK", Reply(run));
+                run.Till("001", "SHOW-DBOXRETRZI");
+                Assert.Contains("1001\tTouchButton\t3\t25\t64\t0\t\tCHIP", run.Output());
+                run.Device("TouchButtonPressed|1001|25|TG_NONE|0");
+                Assert.Contains("1001\tprintoem\tLegic wird gelesen", run.Output());
+                run.Device(LegicSieben);
+                Assert.Equal("CHIP  |7", Reply(run));
+                Assert.DoesNotContain(run.Output(), l => l.Contains("abortdevice"));
+            }
+        }
+
+        [Fact]
+        public void RoomListSendsTheChosenRoom()
+        {
+            using (var run = Started())
+            {
+                run.Till("001", "REFRESH-GANAMEZI", "101|Meier", "102|Huber");
+                var output = run.Output();
+                Assert.Contains("1001\tprintoem\t102     Huber\\x0D", output);
+                Assert.Contains("1001\tListfileShow\tZIMM\t1\t0\t0", output);
+                run.Device("ListItemSelected|1001|-2|ZIMM|2|x|1");
+                Assert.Equal("102", Reply(run));
+                run.Device("ListItemSelected|1001|255|ZIMM|1|x|1");
+                Assert.Equal("C", Reply(run));
+            }
+        }
+
+        [Fact]
+        public void BookingDisplayShowsRoomFirstAndSendsRoomAndBooking()
+        {
+            using (var run = Started())
+            {
+                File.WriteAllLines(Path.Combine(run.Kasse, "BU001.txt"), new[] { "Meier|12|x|y|A7", "Huber|14|x|y|B3" }, ProgramRun.Ansi);
+                run.Till("001", "SHOW-DBOXBUDISP");
+                Assert.Contains("1001\tprintoem\t12     Meier\\x0D", run.Output());
+                run.Device("ListItemSelected|1001|-2|ZIMM|2|x|1");
+                Assert.Equal("    14|B3", Reply(run));
+            }
+        }
+
+        [Fact]
+        public void ChipReadScreenSendsTheLegicNumber()
+        {
+            using (var run = Started("L"))
+            {
+                run.Till("001", "SHOW-DBOXREADCHIP");
+                Assert.Contains("1001\tprintoem\tChip wird gelesen", run.Output());
+                run.Device(LegicSieben);
+                Assert.Equal("7         ", Reply(run));
+            }
+        }
+
+        [Fact]
+        public void ChipReadScreenPassesIsoNumbersAsTextAndReportsAFailedRead()
+        {
+            using (var run = Started("I"))
+            {
+                run.Till("001", "SHOW-DBOXREADCHIP");
+                run.Device("ReceivedTelegram2|1001|34|000000500000000031323334");
+                Assert.Equal("31323334  ", Reply(run));
+                run.Till("001", "SHOW-DBOXREADCHIP");
+                run.Device("ReceivedTelegram2|1001|34|00000000");
+                Assert.Equal("CCHIP", Reply(run));
+                Assert.Contains("1001\tCLS", run.Output());
+            }
+        }
+    }
+}
