@@ -615,7 +615,10 @@ namespace KassePelrivexGalvonia
                 }
             }
             else
+            {
+                _OD.OMDaten.IsAnzahlGaeste = false;
                 GalvoniaFilePCOM.WriteGalvoniaFile("C", OD.WS);
+            }
         }
 
 

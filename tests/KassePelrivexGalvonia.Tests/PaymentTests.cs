@@ -86,21 +86,21 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void GuestTableIsSentInCentsAndGuestCountWithSign()
+        public void GuestCountIsSentWithSignAndGuestTableInCents()
         {
             using (var run = Started())
             {
-                run.Till("001", "SHOW-DBOXSATINR");
-                Assert.Contains("1001\tGetNumber\t16\tGäste Tisch eingeben", run.Output());
-                run.Device("NumpadClosed|1001|1|19,99");
-                Assert.Equal("OK\n0000000000001999|", Reply(run));
                 run.Till("001", "SHOW-DBOXANZAHLGAESTE");
                 Assert.Contains("1001\tGetNumber\t16\tAnzahl Gäste eingeben", run.Output());
                 run.Device("NumpadClosed|1001|1|4");
                 Assert.Equal("OK\n+|00004|", Reply(run));
-                run.Till("001", "SHOW-DBOXSATINR");
+                run.Till("001", "SHOW-DBOXANZAHLGAESTE");
                 run.Device("NumpadClosed|1001|4|");
                 Assert.Equal("C", Reply(run));
+                run.Till("001", "SHOW-DBOXSATINR");
+                Assert.Contains("1001\tGetNumber\t16\tGäste Tisch eingeben", run.Output());
+                run.Device("NumpadClosed|1001|1|19,99");
+                Assert.Equal("OK\n0000000000001999|", Reply(run));
             }
         }
 
