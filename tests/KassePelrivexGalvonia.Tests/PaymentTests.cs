@@ -55,6 +55,21 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
+        public void PaymentCarriesTheChosenVatAndFormUntilItIsWritten()
+        {
+            using (var run = Started())
+            {
+                run.Till("001", "SHOW-DBOXREDRUCK", "BAR|BA|1|Bar|1", "ZI|ZI|2|Zimmer");
+                Assert.Contains("1001\tTouchButton\t3\t0\t4\t0\tMWST\tMW-RE", run.Output());
+                run.Device("ListItemSelected|1001|-2|MWST|1|x|1", "ListItemSelected|1001|-2|FORM|3|x|1");
+                run.Device("TouchButtonPressed|1001|3|TG_NONE|0");
+                Assert.Equal("ZI    |ZI|3|1", Reply(run));
+                run.Device("TouchButtonPressed|1001|2|TG_NONE|0");
+                Assert.Equal("BAR   |BA|1|1", Reply(run));
+            }
+        }
+
+        [Fact]
         public void ChipPaymentAppendsTheLegicNumberOrCancels()
         {
             using (var run = Started("L"))
