@@ -130,8 +130,8 @@ namespace KassePelrivexGalvonia
                     if (hashPrinterSNR == null)
                         hashPrinterSNR = new Hashtable();
                     bool gefunden = false;
-                    // Accepts only DS1 to DS8; setting i to 10 ends the loop at the first match.
-                    for (int i = 1; i < 9; i++)
+                    // Accepts DS1 to DS9; setting i to 10 ends the loop at the first match.
+                    for (int i = 1; i < 10; i++)
                     {
                         String Position = "DS" + i.ToString();
                         if (input.ToUpper().Contains(Position))

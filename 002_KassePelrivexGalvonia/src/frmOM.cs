@@ -338,8 +338,8 @@ namespace KassePelrivexGalvonia {
                                             SearchOption.TopDirectoryOnly);
         var path = clsVariablen.GetPathOfKasse(true);
         foreach (var folder in arWS) {
-          // The folder name is the part after the last backslash.
-          var datapath = folder.Substring(folder.LastIndexOf("\\") + 1);
+          // The folder's own name.
+          var datapath = Path.GetFileName(folder);
           if (datapath.Length != 5)
             continue;
           int numTest = 0;
@@ -677,8 +677,14 @@ namespace KassePelrivexGalvonia {
           else
             om.OMDaten.Daten = string.Empty;
 
-          // The last state seen on any device is applied.
-          om.SetState(aktState);
+          // The last state seen on any device is applied, or its own power-on state when there is
+          // none yet.
+          if (aktState != null) {
+            om.SetState(aktState);
+          }
+          else {
+            om.SetState(om.GetPowerOnState);
+          }
 
           // Daten2 "START" marks the first booking after power-on.
           om.OMDaten.Daten2 = "START";
@@ -778,7 +784,7 @@ namespace KassePelrivexGalvonia {
               if (param1[5] == '1')
                 om.OMDaten.UseOrdercardReader = true;
               else
-                om.OMDaten.usePositionOfList = false;
+                om.OMDaten.UseOrdercardReader = false;
             }
 
             // Once flags has more than seven characters, initParameters[2] is read whether flag 7
@@ -2560,9 +2566,9 @@ namespace KassePelrivexGalvonia {
         // Converts the scan codes to bytes.
         var scanCodesBytes = Encoding.Default.GetBytes(e.scanCodes);
 
-        // Empty key codes in mode 0 count as an empty report.
+        // Empty key and scan codes in mode 0 count as an empty report.
         if (string.IsNullOrEmpty(e.keyCodes) &&
-            string.IsNullOrEmpty(e.keyCodes) &&
+            string.IsNullOrEmpty(e.scanCodes) &&
             e.mode == 0) {
           // An empty keyboard report in mode 0 re-arms string input on the device and handles
           // nothing else.
@@ -3012,10 +3018,10 @@ namespace KassePelrivexGalvonia {
                 break;
             }
             break;
-          // The device lookup happens before the HashGalvonia check, so an unknown serial ends in
-          // the catch and aborts the link.
           case 36:
-            // Looked up before the check below.
+            // Print results of printer stations and unknown serials are ignored.
+            if (!HashGalvonia.Contains(e.serialNumber))
+              break;
             var om = (GalvoniaDevice) HashGalvonia[e.serialNumber];
             // A non-zero byte 6 reports a failed print, and the till is asked whether to repeat.
             // Otherwise the print is confirmed with OK.
