@@ -35,5 +35,34 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("Power on MaxPowerOn 1001", run.Log);
             }
         }
+
+        [Fact]
+        public void DonPowerOnOfANewAndThenAKnownHandheldCleansItsScreenBothTimes()
+        {
+            using (var run = new ProgramRun())
+            {
+                run.Output();
+                run.Device("DONPowerOn|1001|1|1");
+                Assert.Contains("1001\tclrscr", run.Output());
+                run.Device("DONPowerOn|1001|1|1");
+                Assert.Contains("1001\tclrscr", run.Output());
+                Assert.DoesNotContain("DonPowerOn:", run.Log);
+            }
+        }
+
+        [Fact]
+        public void FilledEndallFileEndsTheProgramAndAnEmptyOneDoesNot()
+        {
+            using (var run = new ProgramRun())
+            {
+                string endall = Path.Combine(run.Kasse, "endall.bew");
+                File.WriteAllText(endall, string.Empty);
+                System.Threading.Thread.Sleep(500);
+                Assert.False(run.Exited);
+                File.WriteAllText(endall, "1");
+                ProgramRun.Wait(() => run.Exited, "program end");
+                Assert.Contains("EndAll.bew vorhanden", run.Log);
+            }
+        }
     }
 }
