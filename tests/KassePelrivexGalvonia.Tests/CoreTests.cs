@@ -1,10 +1,12 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace KassePelrivexGalvonia.Tests
 {
-    /// <summary>A3 polling, A6 logging, A7 test commands, F1 message boxes.</summary>
+    /// <summary>A3 polling, A4 stop from the window, A6 logging, A7 test commands, F1 message boxes.</summary>
     public class CoreTests
     {
         [Fact]
@@ -85,6 +87,56 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("1001\tgetstring\t255\t255\t0", run.Output());
                 run.Device("KeybStringInstr|1001||71|0");
                 Assert.DoesNotContain(run.Output(), line => line.Contains("getstring"));
+            }
+        }
+
+        [Fact]
+        public void StopFromTheWindowEndsAKnownHandheldThroughTheTillAndAnswersStop2ForAnUnknownOne()
+        {
+            using (var run = new ProgramRun())
+            {
+                run.PowerOn();
+                StopFromWindow("001");
+                run.Till("001", "SHOW-DBOXCODE");
+                Assert.Equal("STOP", run.Reply());
+                run.Till("001", "MBOX-YN-Q", "Weiter?");
+                Assert.Equal("N", run.Reply());
+                run.Output();
+                run.Till("001", "STOP-OK");
+                Assert.Equal("OK", run.Reply());
+                var output = run.Output();
+                Assert.Contains("1001\tPoff\t1", output);
+                Assert.Contains("0\tabortdevice\t1001", output);
+                string file = Path.Combine(run.Kasse, "pc-om001.txt");
+                File.WriteAllText(file, "TESTGALVONIAEXE\r\n");
+                Thread.Sleep(500);
+                Assert.True(File.Exists(file));
+                File.Delete(file);
+                StopFromWindow("002");
+                Assert.Equal("STOP2", run.Reply("002"));
+            }
+        }
+
+        /// <summary>Shows the hidden window, types the workstation into the combo box and clicks "Galvonia beenden".</summary>
+        private static void StopFromWindow(string ws)
+        {
+            string main = Sh("xdotool search --name 'Galvonia Interface Programm' | head -1");
+            Sh("xdotool windowmap " + main + "; xdotool windowmap $(xwininfo -children -id " + main + " | grep -o '0x[0-9a-f]*' | tail -1)");
+            Thread.Sleep(500);
+            Sh("xdotool mousemove --window $(xdotool search --name '^Galvonia$' | tail -1) 20 8 click 1");
+            Sh("xdotool key End" + string.Concat(Enumerable.Repeat(" BackSpace", 10)) + "; xdotool type " + ws);
+            Sh("xdotool mousemove --window $(xdotool search --name 'Galvonia beenden' | head -1) 10 10 click 1");
+            Thread.Sleep(500);
+        }
+
+        private static string Sh(string command)
+        {
+            var info = new ProcessStartInfo("bash", "-c \"" + command.Replace("\"", "\\\"") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (var p = Process.Start(info))
+            {
+                string text = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return text.Trim();
             }
         }
     }
