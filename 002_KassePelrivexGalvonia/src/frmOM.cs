@@ -2937,17 +2937,18 @@ namespace KassePelrivexGalvonia {
                   pb1.Image = AutoCrop(pb_original);
                 else
                   pb1.Image = pb_original;
-                // On Windows 2000 the file is saved with an explicit BMP format; elsewhere it is
-                // saved without naming a format.
+                // On Windows 2000 the file is saved with an explicit BMP format; elsewhere in the
+                // image's own format.
                 if (IsWin2000()) {
                   // Saved as BMP.
                   if (!string.IsNullOrEmpty(om.OMDaten.FilenameSign))
                     pb1.Image.Save(om.OMDaten.FilenameSign, ImageFormat.Bmp);
                 }
                 else {
-                  // Saved without a format.
+                  // Saved in the image's own format, through a file stream so the path goes through the
+                  // runtime's file layer (MONO_IOMAP) and not straight to the native encoder.
                   if (!string.IsNullOrEmpty(om.OMDaten.FilenameSign))
-                    pb1.Image.Save(om.OMDaten.FilenameSign);
+                    using (var fs = File.Create(om.OMDaten.FilenameSign)) pb1.Image.Save(fs, pb1.Image.RawFormat);
                 }
               }
 
