@@ -230,10 +230,9 @@ namespace KassePelrivexGalvonia
                                     string veraenderteMenge = BonierListe[zeileIndex];
                                     string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
 
-                                    // Either comparison is true for every value, so this branch
-                                    // always subtracts and the GetString alternative is never
-                                    // reached.
-                                    if (teileMenge[6].Trim() != "J" || teileMenge[6].Trim() != "B")
+                                    // Printed ("J") and "B" rows are not cancelled by a touch;
+                                    // input is requested again instead.
+                                    if (teileMenge[6].Trim() != "J" && teileMenge[6].Trim() != "B")
                                         SubtractMengeFromBonierung(zeileIndex, OD);
                                     else
                                     {
@@ -249,7 +248,7 @@ namespace KassePelrivexGalvonia
                                     string veraenderteMenge = BonierListe[zeileIndex];
                                     string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
 
-                                    if (teileMenge[6].Trim() != "J" || teileMenge[6].Trim() != "B")
+                                    if (teileMenge[6].Trim() != "J" && teileMenge[6].Trim() != "B")
                                         SubtractMengeFromBonierung(zeileIndex, OD);
                                     else
                                     {
@@ -281,7 +280,7 @@ namespace KassePelrivexGalvonia
                                 string veraenderteMenge = BonierListe[zeileIndex];
                                 string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
 
-                                if (teileMenge[6].Trim() != "J" || teileMenge[6].Trim() != "B")
+                                if (teileMenge[6].Trim() != "J" && teileMenge[6].Trim() != "B")
                                 {
                                     if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_MENGE || OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_DEFERED)
                                     {
@@ -486,11 +485,11 @@ namespace KassePelrivexGalvonia
                         {
                             if (Int32.TryParse(OD.OMDaten.Daten, out menge))
                             {
-                                // The {0:D4} format is applied to a string and so has no effect.
-                                // The reply is the plain number plus "|", e.g. "3|".
-                                GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", menge.ToString()+"|"), OD.WS);
+                                // The reply is the number padded to four digits plus "|", e.g.
+                                // "0003|".
+                                GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", menge)+"|", OD.WS);
                             }
-                            else GalvoniaFilePCOM.WriteGalvoniaFile("C", String.Format("{0:D4}", 0.ToString()+"|"), OD.WS);
+                            else GalvoniaFilePCOM.WriteGalvoniaFile("C", String.Format("{0:D4}", 0)+"|", OD.WS);
                         }
                         return;
                     }
@@ -502,7 +501,7 @@ namespace KassePelrivexGalvonia
 
                         if (OD.OMDaten.Daten == String.Empty)
                         {
-                            GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", 0.ToString()+"|"), OD.WS);
+                            GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", 0)+"|", OD.WS);
                         }
                         else
                         {
@@ -512,13 +511,13 @@ namespace KassePelrivexGalvonia
                                 // answered as 0, so no more can be cancelled than was booked.
                                 if (stornoMenge > OD.OMDaten.IMengeStorno)
                                 {
-                                    GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", 0.ToString() + "|"), OD.WS);
+                                    GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", 0) + "|", OD.WS);
                                 }
                                 else
-                                    GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", stornoMenge.ToString()+"|"), OD.WS);
+                                    GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", stornoMenge)+"|", OD.WS);
                             }
                             else
-                                GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", 0.ToString()+"|"), OD.WS);
+                                GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D4}", 0)+"|", OD.WS);
                         }
                     }
                     else
