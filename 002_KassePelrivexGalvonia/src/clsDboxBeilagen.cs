@@ -181,9 +181,9 @@ namespace KassePelrivexGalvonia
                         string[] data = getData.Split(Convert.ToChar("|"));
                         if (beilgruppe == null)
                             beilgruppe = new List<string>();
-                        // BonierMenge is a string here, so D5 does not pad it. The record is the
-                        // quantity, the group number and a trailing "|".
-                        string satz = string.Format("{0:D5}", OD.OMDaten.BonierMenge) + "|" + data[0] + "|";
+                        // The record is the quantity padded to five digits, the group number and
+                        // a trailing "|".
+                        string satz = string.Format("{0:D5}", int.Parse(OD.OMDaten.BonierMenge)) + "|" + data[0] + "|";
                         beilgruppe.Add(satz);
                         // Key code 0 marks the final pick. Only then are all collected group picks
                         // sent with "OK".
