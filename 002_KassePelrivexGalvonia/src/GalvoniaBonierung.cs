@@ -429,7 +429,7 @@ namespace KassePelrivexGalvonia
                          * in den meisten Fällen sehr riskant da 8 einträge auf der Tiposseite vorhanden sind
                          * aber nicht in die liste geladen wurden
                          */
-                        if (OD.OMDaten.TiposHauptBeilageIndex > OD.GetBonierfenster.BonierListe.Count)
+                        if (OD.OMDaten.TiposHauptBeilageIndex >= OD.GetBonierfenster.BonierListe.Count)
                         {
                             if (OD.OMDaten.usePositionOfList)
                             {
