@@ -115,6 +115,18 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
+        public void E3_MacroChecksumZeroLinksTheCardAndFunctionKeysOnly()
+        {
+            using (var run = Table())
+            {
+                run.Device("MAXPowerOn|1001|0|1|");
+                string shown = Shown(run);
+                Assert.Contains("1001\tKeylink\t16\t7\t104\tKA01", shown);
+                Assert.Single(shown.Split('\n'), l => l.Contains("\tKeylink\t"));
+            }
+        }
+
+        [Fact]
         public void E4_TouchedRowsChangeQuantityOrAreCancelledButPrintedRowsAreKept()
         {
             using (var run = Table())
@@ -306,7 +318,9 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Till("001", "SHOW-DBOXBONIEREN", "0000");
                 Key(run, 17);
-                Assert.DoesNotContain("Vorspeise", Shown(run));
+                string shown = Shown(run);
+                Assert.DoesNotContain("Vorspeise", shown);
+                Assert.Contains("1001\tgetstring", shown);
             }
         }
 
