@@ -679,12 +679,7 @@ namespace KassePelrivexGalvonia {
 
           // The last state seen on any device is applied, or its own power-on state when there is
           // none yet.
-          if (aktState != null) {
-            om.SetState(aktState);
-          }
-          else {
-            om.SetState(om.GetPowerOnState);
-          }
+          om.SetState(aktState ?? om.GetPowerOnState);
 
           // Daten2 "START" marks the first booking after power-on.
           om.OMDaten.Daten2 = "START";

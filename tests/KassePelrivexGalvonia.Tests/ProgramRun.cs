@@ -57,7 +57,7 @@ namespace KassePelrivexGalvonia.Tests
         public void Device(params string[] lines)
         {
             string file = Path.Combine(Prog, "oman-in.txt");
-            File.AppendAllText(file, string.Join("\r\n", lines) + "\r\n");
+            WriteWhole(file, string.Join("\r\n", lines) + "\r\n", Encoding.UTF8);
             Wait(() => !File.Exists(file), "device input taken");
             Thread.Sleep(150);
         }
@@ -72,9 +72,17 @@ namespace KassePelrivexGalvonia.Tests
         public void Till(string ws, params string[] lines)
         {
             string file = Path.Combine(Kasse, "pc-om" + ws + ".txt");
-            File.WriteAllText(file, string.Join("\r\n", lines) + "\r\n", Ansi);
+            WriteWhole(file, string.Join("\r\n", lines) + "\r\n", Ansi);
             Wait(() => !File.Exists(file), "instruction " + lines[0] + " taken");
             Thread.Sleep(150);
+        }
+
+        /// <summary>The file appears whole (written aside, then renamed), so it is never read half written.</summary>
+        private static void WriteWhole(string file, string text, Encoding encoding)
+        {
+            Wait(() => !File.Exists(file), "previous " + Path.GetFileName(file) + " taken");
+            File.WriteAllText(file + ".tmp", text, encoding);
+            File.Move(file + ".tmp", file);
         }
 
         /// <summary>Reads and removes the next reply to the till; null when none comes.</summary>

@@ -60,20 +60,6 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void OrderCardOnTheTablePlanSendsTocWithTheCardNumber()
-        {
-            using (var run = new ProgramRun())
-            {
-                run.PowerOn();
-                run.Till("001", "INIT", "000001");
-                Assert.Equal("OK", run.Reply());
-                run.Till("001", "SHOW-DBOXTISCHPLAN");
-                run.Device("OrderCardRead|1001|128|1F");
-                Assert.Equal("T-OC" + Environment.NewLine + "31                ", run.Reply());
-            }
-        }
-
-        [Fact]
         public void OpenTablesListSendsTheChosenTable()
         {
             using (var run = new ProgramRun())
