@@ -120,24 +120,13 @@ namespace KassePelrivexGalvonia.Tests
         /// <summary>Shows the hidden window, types the workstation into the combo box and clicks "Galvonia beenden".</summary>
         private static void StopFromWindow(string ws)
         {
-            string main = Sh("xdotool search --name 'Galvonia Interface Programm' | head -1");
-            Sh("xdotool windowmap " + main + "; xdotool windowmap $(xwininfo -children -id " + main + " | grep -o '0x[0-9a-f]*' | tail -1)");
+            string main = ProgramRun.Sh("xdotool search --name 'Galvonia Interface Programm' | head -1");
+            ProgramRun.Sh("xdotool windowmap " + main + "; xdotool windowmap $(xwininfo -children -id " + main + " | grep -o '0x[0-9a-f]*' | tail -1)");
             Thread.Sleep(500);
-            Sh("xdotool mousemove --window $(xdotool search --name '^Galvonia$' | tail -1) 20 8 click 1");
-            Sh("xdotool key End" + string.Concat(Enumerable.Repeat(" BackSpace", 10)) + "; xdotool type " + ws);
-            Sh("xdotool mousemove --window $(xdotool search --name 'Galvonia beenden' | head -1) 10 10 click 1");
+            ProgramRun.Sh("xdotool mousemove --window $(xdotool search --name '^Galvonia$' | tail -1) 20 8 click 1");
+            ProgramRun.Sh("xdotool key End" + string.Concat(Enumerable.Repeat(" BackSpace", 10)) + "; xdotool type " + ws);
+            ProgramRun.Sh("xdotool mousemove --window $(xdotool search --name 'Galvonia beenden' | head -1) 10 10 click 1");
             Thread.Sleep(500);
-        }
-
-        private static string Sh(string command)
-        {
-            var info = new ProcessStartInfo("bash", "-c \"" + command.Replace("\"", "\\\"") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (var p = Process.Start(info))
-            {
-                string text = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return text.Trim();
-            }
         }
     }
 }

@@ -111,6 +111,18 @@ namespace KassePelrivexGalvonia.Tests
             return lines;
         }
 
+        /// <summary>Runs a shell command (xdotool for the window) and returns what it printed.</summary>
+        public static string Sh(string command)
+        {
+            var info = new ProcessStartInfo("bash", "-c \"" + command.Replace("\"", "\\\"") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            using (var p = Process.Start(info))
+            {
+                string text = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return text.Trim();
+            }
+        }
+
         public static void Wait(Func<bool> condition, string what, int millis = 20000)
         {
             var watch = Stopwatch.StartNew();

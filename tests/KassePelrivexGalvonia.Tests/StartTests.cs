@@ -73,29 +73,18 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = new ProgramRun())
             {
                 File.WriteAllText(Path.Combine(run.Kasse, "pc-om001.sav"), "SHOW-DBOXCODE");
-                Assert.Contains("Treiber-Version", Sh("xdotool search --name 'Version: 1.0.0' getwindowname"));
-                string tray = Sh("for w in $(xwininfo -root -children | grep -o '^ *0x[0-9a-f]*'); do xprop -id $w _NET_WM_ICON | grep -q Icon && xwininfo -id $w | grep -q 'Override Redirect State: yes' && echo $w; done | head -1");
+                Assert.Contains("Treiber-Version", ProgramRun.Sh("xdotool search --name 'Version: 1.0.0' getwindowname"));
+                string tray = ProgramRun.Sh("for w in $(xwininfo -root -children | grep -o '^ *0x[0-9a-f]*'); do xprop -id $w _NET_WM_ICON | grep -q Icon && xwininfo -id $w | grep -q 'Override Redirect State: yes' && echo $w; done | head -1");
                 Assert.NotEqual(string.Empty, tray);
-                Sh("xdotool windowmap " + tray + "; xdotool windowmap $(xwininfo -children -id " + tray + " | grep -o '0x[0-9a-f]*' | tail -1)");
+                ProgramRun.Sh("xdotool windowmap " + tray + "; xdotool windowmap $(xwininfo -children -id " + tray + " | grep -o '0x[0-9a-f]*' | tail -1)");
                 Thread.Sleep(300);
-                Sh("xdotool mousemove --window " + tray + " 10 10 click 3");
+                ProgramRun.Sh("xdotool mousemove --window " + tray + " 10 10 click 3");
                 Thread.Sleep(500);
-                string menu = Sh("for w in $(xwininfo -root -children | grep -o '^ *0x[0-9a-f]*'); do [ $w != " + tray + " ] && xwininfo -id $w | grep -q IsViewable && xwininfo -id $w | grep -q 'Override Redirect State: yes' && echo $w; done | head -1");
-                Sh("xdotool mousemove --window " + menu + " 30 36 click 1");
+                string menu = ProgramRun.Sh("for w in $(xwininfo -root -children | grep -o '^ *0x[0-9a-f]*'); do [ $w != " + tray + " ] && xwininfo -id $w | grep -q IsViewable && xwininfo -id $w | grep -q 'Override Redirect State: yes' && echo $w; done | head -1");
+                ProgramRun.Sh("xdotool mousemove --window " + menu + " 30 36 click 1");
                 ProgramRun.Wait(() => run.Exited, "program end");
                 Assert.False(File.Exists(Path.Combine(run.Kasse, "pc-om001.sav")));
                 Assert.False(File.Exists(Path.Combine(run.Kasse, "galvonia.bew")));
-            }
-        }
-
-        private static string Sh(string command)
-        {
-            var info = new ProcessStartInfo("bash", "-c \"" + command.Replace("\"", "\\\"") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            using (var p = Process.Start(info))
-            {
-                string text = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return text.Trim();
             }
         }
     }
