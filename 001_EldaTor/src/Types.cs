@@ -9,7 +9,6 @@ namespace EldaTor
     /// <summary>How a touch button was pressed; 0 is a plain touch.</summary>
     public enum TOUCH_TYPES
     {
-        TG_NONE = 0,
         TG_MENGE = 1,
         TG_STORNO = 2,
         TG_DEFERED = 3,

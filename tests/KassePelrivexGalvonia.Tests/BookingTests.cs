@@ -131,7 +131,7 @@ namespace KassePelrivexGalvonia.Tests
         {
             using (var run = Table())
             {
-                run.Device("TouchButtonPressed|1001|102|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|102|0|0");
                 Assert.Equal("UPDATETI\n+|0002|00015|00002|00001", Answer(run));
                 run.Device("TouchButtonPressed|1001|102|TG_STORNO|0");
                 Assert.Equal("STORNO\n00002|00001", Answer(run));
@@ -167,15 +167,15 @@ namespace KassePelrivexGalvonia.Tests
         {
             using (var run = Table())
             {
-                run.Device("TouchButtonPressed|1001|26|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|26|0|0");
                 Assert.Equal("PGUP\n00001", Answer(run));
-                run.Device("TouchButtonPressed|1001|27|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|27|0|0");
                 Assert.Null(run.Reply("001", 800));
-                run.Device("TouchButtonPressed|1001|72|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|72|0|0");
                 Assert.Contains("1001\tCalculator", Shown(run));
-                run.Device("TouchButtonPressed|1001|29|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|29|0|0");
                 Assert.Equal("SPLITT", Answer(run));
-                run.Device("TouchButtonPressed|1001|30|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|30|0|0");
                 Assert.Equal("BON", Answer(run));
             }
         }
@@ -185,7 +185,7 @@ namespace KassePelrivexGalvonia.Tests
         {
             using (var run = Table(new string[0]))
             {
-                run.Device("TouchButtonPressed|1001|29|TG_NONE|0", "TouchButtonPressed|1001|30|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|29|0|0", "TouchButtonPressed|1001|30|0|0");
                 Assert.Null(run.Reply("001", 800));
                 Assert.Contains("1001\tTouchEnable", Shown(run));
             }
@@ -228,7 +228,7 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Till("001", "SHOW-DBOXARTEXT");
                 Assert.Contains("1001\trunmacro\t66", Shown(run));
-                run.Device("TouchButtonPressed|1001|65|TG_NONE|0", "TouchButtonPressed|1001|91|TG_NONE|0", "TouchButtonPressed|1001|66|TG_NONE|0", "TouchButtonPressed|1001|17|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|65|0|0", "TouchButtonPressed|1001|91|0|0", "TouchButtonPressed|1001|66|0|0", "TouchButtonPressed|1001|17|0|0");
                 Assert.Equal("OK\nAB|", Answer(run));
             }
         }
@@ -240,7 +240,7 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Till("001", "SHOW-DBOXFAX", "fax1.bmp");
                 Assert.Contains("1001\trunmacro\t103", Shown(run));
-                run.Device("TouchButtonPressed|1001|1|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|1|0|0");
                 Assert.Equal("OK", Answer(run));
                 run.Till("001", "INIT", "00000000|0|00099");
                 Assert.Equal("OK", Answer(run));
@@ -306,7 +306,7 @@ namespace KassePelrivexGalvonia.Tests
                 string shown = Shown(run);
                 Assert.Contains("1001\tprintoem\tVorspeise", shown);
                 Assert.Contains("G-VOR", shown);
-                run.Device("TouchButtonPressed|1001|101|TG_NONE|0", "TouchButtonPressed|1001|24|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|101|0|0", "TouchButtonPressed|1001|24|0|0");
                 Assert.Equal("BONIERUNG\n00001|+|0001|00090|00002|    |1", Answer(run));
             }
         }
@@ -333,7 +333,7 @@ namespace KassePelrivexGalvonia.Tests
                 string shown = Shown(run);
                 Assert.Contains("1001\tprintoem\tvom Kalb", shown);
                 Assert.Contains("1001\tprintoem\t12,50", shown);
-                run.Device("TouchButtonPressed|1001|23|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|23|0|0");
                 Assert.Equal("OK", Answer(run));
             }
         }

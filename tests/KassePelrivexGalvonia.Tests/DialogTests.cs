@@ -27,9 +27,9 @@ namespace KassePelrivexGalvonia.Tests
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tINFO", output);
                 Assert.Contains("1001\tprintoem\tgueltig bis Mai", output);
-                run.Device("TouchButtonPressed|1001|22|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|22|0|0");
                 Assert.Null(run.Reply("001", 800));
-                run.Device("TouchButtonPressed|1001|23|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|23|0|0");
                 Assert.Equal("OK", Reply(run));
             }
         }
@@ -43,9 +43,9 @@ namespace KassePelrivexGalvonia.Tests
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tNACHRICHT EMPFANGEN", output);
                 Assert.Contains("1001\tprintoem\tBitte abholen", output);
-                run.Device("TouchButtonPressed|1001|23|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|23|0|0");
                 Assert.Equal("GELESEN", Reply(run));
-                run.Device("TouchButtonPressed|1001|22|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|22|0|0");
                 Assert.Equal("C", Reply(run));
             }
         }
@@ -59,9 +59,9 @@ namespace KassePelrivexGalvonia.Tests
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tDrucken", output);
                 Assert.Contains("1001\tprintoem\tNicht drucken", output);
-                run.Device("TouchButtonPressed|1001|17|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|17|0|0");
                 Assert.Equal("BUTTON1", Reply(run));
-                run.Device("TouchButtonPressed|1001|18|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|18|0|0");
                 Assert.Equal("BUTTON2", Reply(run));
             }
         }
@@ -75,9 +75,9 @@ namespace KassePelrivexGalvonia.Tests
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tBeilage waehlen", output);
                 Assert.Contains("1001\tTouchButton\t3\t3\t64\t0\t\tWEITER", output);
-                run.Device("TouchButtonPressed|1001|3|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|3|0|0");
                 Assert.Equal("OK", Reply(run));
-                run.Device("TouchButtonPressed|1001|2|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|2|0|0");
                 Assert.Equal("C", Reply(run));
             }
         }
@@ -90,9 +90,9 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXTISCHFUNKTIONEN", "BONST|Bonstorno", "ZEIT|Zeit", "ENDE|Ende");
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tBonstorno", output);
-                run.Device("TouchButtonPressed|1001|3|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|3|0|0");
                 Assert.Equal("T-ZEIT", Reply(run));
-                run.Device("TouchButtonPressed|1001|31|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|31|0|0");
                 Assert.Equal("OK", Reply(run));
             }
         }
@@ -103,7 +103,7 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Started())
             {
                 run.Till("001", "SHOW-DBOXTISCHFUNKTIONEN", "BONST|Bonstorno", "ENDE|Ende");
-                run.Device("TouchButtonPressed|1001|3|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|3|0|0");
                 Assert.Equal("ENDE", Reply(run));
                 run.Output();
                 run.Till("001", "SHOW-DBOXTISCHFUNKTIONEN", "BONST|Bonstorno", "ENDE|Ende");

@@ -36,7 +36,7 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("1001\tTouchButton\t3\t2\t64\t0\t\t***Bar***", output);
                 Assert.Contains("1001\tTouchButton\t3\t0\t68\t0\tZMZM\tDIV. ZAHLUNGSARTEN", output);
                 Assert.Contains("1001\tListfileOpen\tZMZM", output);
-                run.Device("TouchButtonPressed|1001|3|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|3|0|0");
                 Assert.Equal("ZI    |ZI|2|0", Reply(run));
             }
         }
@@ -47,7 +47,7 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Started())
             {
                 run.Till("001", Zahlungsarten);
-                run.Device("TouchButtonPressed|1001|10|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|10|0|0");
                 Assert.Equal("BAR   |BA|1|0", Reply(run));
                 run.Device("ListItemSelected|1001|-2|ZMZM|1|x|1");
                 Assert.Equal("ZM2   |KK|3|0", Reply(run));
@@ -62,9 +62,9 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXREDRUCK", "BAR|BA|1|Bar|1", "ZI|ZI|2|Zimmer");
                 Assert.Contains("1001\tTouchButton\t3\t0\t4\t0\tMWST\tMW-RE", run.Output());
                 run.Device("ListItemSelected|1001|-2|MWST|1|x|1", "ListItemSelected|1001|-2|FORM|3|x|1");
-                run.Device("TouchButtonPressed|1001|3|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|3|0|0");
                 Assert.Equal("ZI    |ZI|3|1", Reply(run));
-                run.Device("TouchButtonPressed|1001|2|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|2|0|0");
                 Assert.Equal("BAR   |BA|1|1", Reply(run));
             }
         }
@@ -75,11 +75,11 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Started("L"))
             {
                 run.Till("001", Zahlungsarten);
-                run.Device("TouchButtonPressed|1001|4|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|4|0|0");
                 Assert.Contains(run.Output(), l => l == "1001\tprintoem\tChip wird gelesen");
                 run.Device("ReceivedTelegram2|1001|34|000000860001100400070000");
                 Assert.Equal("CHIP  |CH|0|0|7         ", Reply(run));
-                run.Device("TouchButtonPressed|1001|4|TG_NONE|0", "ReceivedTelegram2|1001|34|00000000");
+                run.Device("TouchButtonPressed|1001|4|0|0", "ReceivedTelegram2|1001|34|00000000");
                 Assert.Equal("CCHIP", Reply(run));
             }
         }
@@ -91,11 +91,11 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Till("001", "SHOW-DBOXFWBETRAG", "+|0000500");
                 Assert.Contains("1001\teditstring\t255\t255\t15\t5", run.Output());
-                run.Device("TouchButtonPressed|1001|17|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|17|0|0");
                 Assert.Equal("+|0000500", Reply(run));
                 run.Till("001", "SHOW-DBOXFWBETRAG", "+|0000500");
                 foreach (int key in new[] { 49, 57, 44, 57, 57, 17 })
-                    run.Device("TouchButtonPressed|1001|" + key + "|TG_NONE|0");
+                    run.Device("TouchButtonPressed|1001|" + key + "|0|0");
                 Assert.Equal("+|0001999", Reply(run));
             }
         }
@@ -127,10 +127,10 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXGUTSCHEINNUMMER");
                 Assert.Contains("1001\trunmacro\t112", run.Output());
                 foreach (int key in new[] { 65, 66, 49, 17 })
-                    run.Device("TouchButtonPressed|1001|" + key + "|TG_NONE|0");
+                    run.Device("TouchButtonPressed|1001|" + key + "|0|0");
                 Assert.Equal("OK\nAB1|", Reply(run));
                 run.Till("001", "SHOW-DBOXKUNDENNUMMER");
-                run.Device("TouchButtonPressed|1001|50|TG_NONE|0", "TouchButtonPressed|1001|18|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|50|0|0", "TouchButtonPressed|1001|18|0|0");
                 Assert.Equal("C", Reply(run));
             }
         }
@@ -195,7 +195,7 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Till("001", "SHOW-DBOXSPLITT", Bier);
                 Assert.Contains("1001\tprintoem\t* Bier", run.Output());
-                run.Device("TouchButtonPressed|1001|121|TG_NONE|0", "TouchButtonPressed|1001|29|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|121|0|0", "TouchButtonPressed|1001|29|0|0");
                 Assert.Equal("SPLITTUM\n1|0001", Reply(run));
                 run.Till("001", "SHOW-DBOXTISCHUMBUCHEN");
                 Assert.Contains("1001\trunmacro\t89", run.Output());
@@ -211,8 +211,8 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Till("001", "SHOW-DBOXSPLITT", Bier);
                 run.Device("TouchButtonPressed|1001|111|TOUCH_8020|0", "NumpadClosed|1001|1|2");
-                run.Device("TouchButtonPressed|1001|121|TG_NONE|0", "TouchButtonPressed|1001|121|TG_NONE|0");
-                run.Device("TouchButtonPressed|1001|29|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|121|0|0", "TouchButtonPressed|1001|121|0|0");
+                run.Device("TouchButtonPressed|1001|29|0|0");
                 Assert.Equal("SPLITTUM\n1|0003", Reply(run));
             }
         }
@@ -223,8 +223,8 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Started())
             {
                 run.Till("001", "SHOW-DBOXSPLITT", "1|+|0003|00101|Bier|350|1|+|1050|00000|0", "2|+|0002|00102|Menue|1000|1|+|2000|00000|5");
-                run.Device("TouchButtonPressed|1001|122|TG_NONE|0", "TouchButtonPressed|1001|121|TG_NONE|0", "TouchButtonPressed|1001|121|TG_NONE|0");
-                run.Device("TouchButtonPressed|1001|29|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|122|0|0", "TouchButtonPressed|1001|121|0|0", "TouchButtonPressed|1001|121|0|0");
+                run.Device("TouchButtonPressed|1001|29|0|0");
                 Assert.Equal("SPLITTUM\n1|0002\n2|0002", Reply(run));
             }
         }

@@ -29,9 +29,9 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXRETRZI");
                 Assert.Contains("1001\trunmacro\t55", run.Output());
                 foreach (int key in new[] { 49, 50, 17 })
-                    run.Device("TouchButtonPressed|1001|" + key + "|TG_NONE|0");
+                    run.Device("TouchButtonPressed|1001|" + key + "|0|0");
                 Assert.Equal("+12   ", Reply(run));
-                run.Device("TouchButtonPressed|1001|51|TG_NONE|0", "TouchButtonPressed|1001|24|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|51|0|0", "TouchButtonPressed|1001|24|0|0");
                 Assert.Equal("C", Reply(run));
             }
         }
@@ -45,7 +45,7 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("OK", Reply(run));
                 run.Till("001", "SHOW-DBOXRETRZI");
                 Assert.Contains("1001\tTouchButton\t3\t25\t64\t0\t\tCHIP", run.Output());
-                run.Device("TouchButtonPressed|1001|25|TG_NONE|0");
+                run.Device("TouchButtonPressed|1001|25|0|0");
                 Assert.Contains("1001\tprintoem\tLegic wird gelesen", run.Output());
                 run.Device(LegicSieben);
                 Assert.Equal("CHIP  |7", Reply(run));
