@@ -41,12 +41,6 @@ namespace AxEldaTor
 
         public AxHost.State OcxState { get; set; }
 
-        /// <summary>The device object whose connection point carries the events.</summary>
-        public OmanDevice Device
-        {
-            get { return device; }
-        }
-
         public static string InputFile
         {
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, InputFileName); }
