@@ -96,9 +96,8 @@ namespace KassePelrivexGalvonia
 				
 				
 
-                // Encoding.Default turns the bytes into a string for SendSequence; the request
-                // bytes pass through this ANSI code page conversion.
-                OD.FrmOM.axOman.SendSequence (Encoding.Default.GetString (new byte[] { STX, OM_CMD_VERSION,OM_CMD_READ_LEGIC,OM_ONE,OM_CMD_CHIPSIZE }));
+                // Code page 1252 turns the bytes into a string for SendSequence, one character a byte.
+                OD.FrmOM.axOman.SendSequence (Encoding.GetEncoding(1252).GetString (new byte[] { STX, OM_CMD_VERSION,OM_CMD_READ_LEGIC,OM_ONE,OM_CMD_CHIPSIZE }));
             }
             catch
             {
@@ -131,7 +130,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.printoem("Chip wird gelesen");
 
 
-                OD.FrmOM.axOman.SendSequence (Encoding.Default.GetString (new byte[] { STX, OM_CMD_READ_ISO,OM_ONE,OM_ONE,OM_CMD_LESEMODUS }));
+                OD.FrmOM.axOman.SendSequence (Encoding.GetEncoding(1252).GetString (new byte[] { STX, OM_CMD_READ_ISO,OM_ONE,OM_ONE,OM_CMD_LESEMODUS }));
             }
             catch
             {

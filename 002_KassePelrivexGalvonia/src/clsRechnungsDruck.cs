@@ -795,7 +795,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.printoem("Chip wird gelesen");
                 OD.FrmOM.axOman.Locate(3, 6);
                 OD.FrmOM.axOman.TouchButton(3, 9, 64, 0, "", OD.FrmOM.axOman.convertoem("Abbruch"));
-                OD.FrmOM.axOman.SendSequence(System.Text.Encoding.Default.GetString(a));
+                OD.FrmOM.axOman.SendSequence(System.Text.Encoding.GetEncoding(1252).GetString(a));
             }
             catch (Exception er)
             {
@@ -822,7 +822,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.CLS();
                 OD.FrmOM.axOman.Locate(3, 4);
                 OD.FrmOM.axOman.printoem("Chip wird gelesen");
-                OD.FrmOM.axOman.SendSequence(System.Text.Encoding.Default.GetString(a));
+                OD.FrmOM.axOman.SendSequence(System.Text.Encoding.GetEncoding(1252).GetString(a));
             }
             catch
             {

@@ -239,10 +239,8 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.CLS();
                 OD.FrmOM.axOman.Locate(3, 4);
                 OD.FrmOM.axOman.printoem("Chip wird gelesen");
-                // ASCIIEncoding.Default is the static Encoding.Default, the system ANSI code page,
-                // not 7-bit ASCII. So bytes above 127 such as 183 are not turned into the '?' that
-                // ASCIIEncoding would give.
-                OD.FrmOM.axOman.SendSequence(ASCIIEncoding.Default.GetString(new byte[5] { ESC, command, readertype, readertype, numberTracks }));
+                // Code page 1252 keeps bytes above 127 such as 183; 7-bit ASCII would give '?'.
+                OD.FrmOM.axOman.SendSequence(Encoding.GetEncoding(1252).GetString(new byte[5] { ESC, command, readertype, readertype, numberTracks }));
             }
             catch { }
             finally
@@ -267,7 +265,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.CLS();
                 OD.FrmOM.axOman.Locate(3, 4);
                 OD.FrmOM.axOman.printoem("Legic wird gelesen");
-                OD.FrmOM.axOman.SendSequence(ASCIIEncoding.Default.GetString(new byte[5] { ESC, command, cardType, z09, z10 }));
+                OD.FrmOM.axOman.SendSequence(Encoding.GetEncoding(1252).GetString(new byte[5] { ESC, command, cardType, z09, z10 }));
             }
             catch { }
             finally
@@ -289,7 +287,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.CLS();
                 OD.FrmOM.axOman.Locate(3, 4);
                 OD.FrmOM.axOman.printoem("Legic Seriennummer wird gelesen");
-                OD.FrmOM.axOman.SendSequence(ASCIIEncoding.Default.GetString(new byte[5] { ESC, command, cardType, z09, z10 }));
+                OD.FrmOM.axOman.SendSequence(Encoding.GetEncoding(1252).GetString(new byte[5] { ESC, command, cardType, z09, z10 }));
             }
             catch { }
             finally
@@ -339,9 +337,9 @@ namespace KassePelrivexGalvonia
                 // Header order is ESC, command, z04, highbyte, lowbyte, the wait-time byte, four
                 // zero bytes, action and SegmentAddress. The Daten2 text must follow directly
                 // after it.
-                sendsequence = ASCIIEncoding.Default.GetString(new byte[12] { ESC, command, z04, highbyte, lowbyte, chrfftotalTime, z08, z09, z10, z11, action, SegmentAddress });
+                sendsequence = Encoding.GetEncoding(1252).GetString(new byte[12] { ESC, command, z04, highbyte, lowbyte, chrfftotalTime, z08, z09, z10, z11, action, SegmentAddress });
                 sendsequence += OD.OMDaten.Daten2; //add data
-                string sendsequence2 = sendsequence + ASCIIEncoding.Default.GetString(new byte[5] { GetUid, CardType, z19, z20, z21 });
+                string sendsequence2 = sendsequence + Encoding.GetEncoding(1252).GetString(new byte[5] { GetUid, CardType, z19, z20, z21 });
                 OD.FrmOM.axOman.SendSequence(sendsequence2);
             }
             catch (Exception ex)

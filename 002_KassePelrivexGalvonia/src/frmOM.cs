@@ -2548,18 +2548,17 @@ namespace KassePelrivexGalvonia {
     }
 
     /// <summary>
-    /// keyCodes and scanCodes are turned into bytes one per character with the default ANSI code
-    /// page, and the two arrays are read by the same index. They are expected to be equally long.
+    /// keyCodes and scanCodes are turned into bytes one per character with code page 1252, and the two arrays are read by the same index. They are expected to be equally long.
     /// </summary>
     private void axOman_KeybStringInstr(object sender, _DOmanEvents_KeybStringInstrEvent e) {
       try {
         var test = e.keyCodes;
         var modus = e.mode;
         var test2 = e.scanCodes;
-        // The default code page maps each character to one byte for these codes.
-        var keyCodes = Encoding.Default.GetBytes(e.keyCodes);
+        // Code page 1252 maps each character to one byte for these codes.
+        var keyCodes = Encoding.GetEncoding(1252).GetBytes(e.keyCodes);
         // Converts the scan codes to bytes.
-        var scanCodesBytes = Encoding.Default.GetBytes(e.scanCodes);
+        var scanCodesBytes = Encoding.GetEncoding(1252).GetBytes(e.scanCodes);
 
         // Empty key and scan codes in mode 0 count as an empty report.
         if (string.IsNullOrEmpty(e.keyCodes) &&
@@ -2922,9 +2921,10 @@ namespace KassePelrivexGalvonia {
                 }
                 // The side-dish note file path.
                 var tmpStr = path1 + om.OMDaten.FileFaxBeilage;
-                // An empty file name skips the save.
+                // An empty file name skips the save; the file stream takes the path through the
+                // runtime's file layer (MONO_IOMAP), as for the signature below.
                 if (!string.IsNullOrEmpty(om.OMDaten.FileFaxBeilage))
-                  pb1.Image.Save(tmpStr, ImageFormat.Bmp);
+                  using (var fs = File.Create(tmpStr)) pb1.Image.Save(fs, ImageFormat.Bmp);
               }
               else {
                 // The image is cropped only when UseMrtReport is set.
@@ -2978,8 +2978,8 @@ namespace KassePelrivexGalvonia {
     /// </summary>
     private void axOman_ReceivedTelegram2(object sender, _DOmanEvents_ReceivedTelegram2Event e) {
       try {
-        // The telegram as bytes in the default code page.
-        var data = Encoding.Default.GetBytes(e.telegramData);
+        // The telegram as bytes in code page 1252.
+        var data = Encoding.GetEncoding(1252).GetBytes(e.telegramData);
         // The instruction selects the telegram kind.
         switch (e.instruction) {
           case 0:
@@ -3311,7 +3311,7 @@ namespace KassePelrivexGalvonia {
               // Byte 10 must be 0x04.
               if (encodedBytes[10] == 0x04) {
                 // Bytes 10 to 14 are copied, so the telegram needs at least 15 bytes. They are
-                // decoded with the default code page.
+                // decoded with code page 1252.
                 var valueListTemp = new byte[5];
                 // Copies bytes 10 to 14.
                 for (int i = 0; i < 5; i++) {
@@ -3329,8 +3329,8 @@ namespace KassePelrivexGalvonia {
                 valueList[3] = valueListTemp[3];
                 // Copies byte 4.
                 valueList[4] = valueListTemp[4];
-                // The five bytes as text in the default code page.
-                erg = System.Text.Encoding.Default.GetString(valueList);
+                // The five bytes as text in code page 1252.
+                erg = System.Text.Encoding.GetEncoding(1252).GetString(valueList);
               }
             }
           }

@@ -240,6 +240,8 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Till("001", "SHOW-DBOXFAX", "fax1.bmp");
                 Assert.Contains("1001\trunmacro\t103", Shown(run));
+                run.Device("FAXReceived2|1001|10,10;11,11;12,12|");
+                Assert.True(File.Exists(Path.Combine(run.Kasse, "BitmapsFax", "fax1.bmp")));
                 run.Device("TouchButtonPressed|1001|1|0|0");
                 Assert.Equal("OK", Answer(run));
                 run.Till("001", "INIT", "00000000|0|00099");

@@ -7,6 +7,8 @@ namespace KassePelrivexGalvonia.Tests
     public class RoomTests
     {
         private const string LegicSieben = "ReceivedTelegram2|1001|34|000000860001100400070000";
+        // ESC B6 01 01 80: the Legic read request, its bytes above 127 kept.
+        private const string LegicRequest = "1001\tSendSequence\t\\x1B\u00B6\\x01\\x01\u20AC";
 
         private static ProgramRun Started(string readers = "")
         {
@@ -46,10 +48,15 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXRETRZI");
                 Assert.Contains("1001\tTouchButton\t3\t25\t64\t0\t\tCHIP", run.Output());
                 run.Device("TouchButtonPressed|1001|25|0|0");
-                Assert.Contains("1001\tprintoem\tLegic wird gelesen", run.Output());
+                var output = run.Output();
+                Assert.Contains("1001\tprintoem\tLegic wird gelesen", output);
+                Assert.Contains(LegicRequest, output);
                 run.Device(LegicSieben);
                 Assert.Equal("CHIP  |7", Reply(run));
                 Assert.DoesNotContain(run.Output(), l => l.Contains("abortdevice"));
+                // A 0x87 data-segment telegram: its serial 04 C5 56 E4 78 goes whole into the segment request.
+                run.Device("ReceivedTelegram2|1001|34|0000008700010010000004C556E478");
+                Assert.Contains(run.Output(), l => l.StartsWith("1001\tSendSequence\t") && l.Contains("\\x04\u00C5V\u00E4x\\x01@"));
             }
         }
 
@@ -88,7 +95,9 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Started("L"))
             {
                 run.Till("001", "SHOW-DBOXREADCHIP");
-                Assert.Contains("1001\tprintoem\tChip wird gelesen", run.Output());
+                var output = run.Output();
+                Assert.Contains("1001\tprintoem\tChip wird gelesen", output);
+                Assert.Contains(LegicRequest, output);
                 run.Device(LegicSieben);
                 Assert.Equal("7         ", Reply(run));
             }
