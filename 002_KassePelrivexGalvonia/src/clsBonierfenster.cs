@@ -1223,6 +1223,7 @@ namespace KassePelrivexGalvonia
                     // The quantity is passed through unchanged. Only the rest value differs from
                     // the stored row.
                     menge = int.Parse(teileMenge[2]);
+                    if (operation == "-") menge = menge * -1;
                     
                     GalvoniaBonierung b1 = new GalvoniaBonierung(Index, menge, rest, BonierListe);
                     b1.WriteBonierungToFileFromDisplay(OD);

@@ -117,7 +117,7 @@ namespace KassePelrivexGalvonia
 
         public void KasseAnforderungMBOX(GalvoniaDevice OD)
         {
-            throw new NotImplementedException();
+            GalvoniaFilePCOM.WriteGalvoniaFile(OD.OMDaten.MSGBoxDaten, OD.WS);
         }
 
         public void KasseAnforderungDBOX(GalvoniaDevice OD)

@@ -247,8 +247,7 @@ namespace KassePelrivexGalvonia
             {
                 clsHelpFunc hf = new clsHelpFunc(OD);
 
-                // The suggested amount is returned without its sign. A minus is shown only in the
-                // edit field.
+                // The suggested amount is returned with its sign, as shown in the edit field.
                 sBetrag = CreateFremdwaehrung(OD);
 
                 bFw = true;
@@ -258,6 +257,9 @@ namespace KassePelrivexGalvonia
                 // hashZa is created again here only, so CreateRechnungsZeilen must not be called
                 // first on a fresh instance.
                 hashZa = new System.Collections.Hashtable();
+                // A new bill carries no earlier guest's signature; a reprint after "F" comes without
+                // this screen and keeps it.
+                OD.OMDaten.SignStream = string.Empty;
 
                 bFw = false;
                 CreateRechnungsZeilen(OD);
@@ -304,7 +306,7 @@ namespace KassePelrivexGalvonia
 
 
                 _OD.FrmOM.axOman.editstring(255, 255, 15, dummy2);
-                return wert.ToString();
+                return dummy2;
 
 
             }
@@ -357,8 +359,8 @@ namespace KassePelrivexGalvonia
 
                     string daten = string.Empty;
                     string zeichen = "+";
-                    // The amount is sent as sign and 7-digit cents, e.g. "12.5" gives "+|0001250".
-                    // A negative value also gets a "-" inside the D7 field.
+                    // The amount is sent as sign and 7-digit unsigned cents, e.g. "12.5" gives
+                    // "+|0001250" and "-5" gives "-|0000500".
                     int wert = (int)Math.Round(double.Parse(betrag) * 100, 2);
                     bFw = false;
 
@@ -368,7 +370,7 @@ namespace KassePelrivexGalvonia
                     }
 
 
-                    daten = zeichen + "|" + string.Format("{0:D7}", wert);
+                    daten = zeichen + "|" + string.Format("{0:D7}", Math.Abs(wert));
                     GalvoniaFilePCOM.WriteGalvoniaFile(daten, OD.WS);
                     betrag = string.Empty;
 

@@ -162,7 +162,7 @@ namespace KassePelrivexGalvonia
 
                 long Rechnungsnummer = long.Parse(slRekListArr[0]);
 
-                OD.OMDaten.Tischnummer = long.Parse(slRekListArr[1]);
+                OD.OMDaten.Tischnummer = long.Parse(slRekListArr[3]);
 
                 // The line number is one-based: ListIndex 0 becomes 1, which the D2 format below
                 // sends as "01".

@@ -1187,9 +1187,12 @@ namespace KassePelrivexGalvonia {
           case "REFRESH-TISCH-PGUP":
             if (clsVariablen.oldVersion)
               GalvoniaFilePCOM.WriteGalvoniaFile("OK", om.WS);
-            // An empty list keeps the previous page.
+            // An empty list keeps the previous page, which the file reader has already replaced
+            // in OMList, so it is taken back from the booking window.
             if (GalvoniaFilePCOM.List.Count > 0)
               om.OMDaten.OMList = GalvoniaFilePCOM.List;
+            else
+              om.OMDaten.OMList = om.GetBonierfenster.BonierListe;
             om.SetState(om.GetBonierfenster);
             om.OMDaten.CreateMaskOK = true;
             // Rebuilds the booking page.
@@ -1202,6 +1205,8 @@ namespace KassePelrivexGalvonia {
               GalvoniaFilePCOM.WriteGalvoniaFile("OK", om.WS);
             if (GalvoniaFilePCOM.List.Count > 0)
               om.OMDaten.OMList = GalvoniaFilePCOM.List;
+            else
+              om.OMDaten.OMList = om.GetBonierfenster.BonierListe;
             om.SetState(om.GetBonierfenster);
             om.OMDaten.CreateMaskOK = true;
             // Rebuilds the booking page.
@@ -1528,6 +1533,8 @@ namespace KassePelrivexGalvonia {
             break;
           case "SHOW-DBOXRETRZI":
             // Opens the room retrieval.
+            // An empty Daten2 means no card data yet.
+            om.OMDaten.Daten2 = string.Empty;
             om.SetState(om.GetRetrZi);
             om.CreateMask();
             if (LogFunctionON)
@@ -1535,6 +1542,8 @@ namespace KassePelrivexGalvonia {
             break;
           case "REFRESH-GANAMEZI":
             // Opens the room list.
+            // Daten2 is not "BUDISP" here.
+            om.OMDaten.Daten2 = string.Empty;
             om.SetState(om.GetZimmerList);
             om.CreateMask();
             if (LogFunctionON)
@@ -1740,6 +1749,8 @@ namespace KassePelrivexGalvonia {
             // Once removed, the timer no longer finds the serial, so further files for this
             // workstation are left unprocessed until the device powers on again.
             HashGalvonia.Remove(om.Serial);
+            // After a stop there is no screen to restore, so the next power-on replays nothing.
+            clsVariablen.saveInstFile.Remove(om.WS);
             // Only the local reference is cleared.
             om = null;
             break;

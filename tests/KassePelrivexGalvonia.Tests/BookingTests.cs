@@ -149,14 +149,14 @@ namespace KassePelrivexGalvonia.Tests
         [Fact]
         public void E4_ReceiptSortingCountsUpToItsLimitAndDown()
         {
-            using (var run = Table(Printed, "00002|+|0001|00015|Bier|1250||+|3750|00000|1250|03"))
+            using (var run = Table(Printed, "00002|-|0001|00015|Bier|1250||+|3750|00000|1250|03"))
             {
                 run.Till("001", "INIT", "00000001|3|");
                 Assert.Equal("OK", Answer(run));
                 run.Device("TouchButtonPressed|1001|122|TG_MENGE|0");
-                Assert.Equal("UPDATETI\n+|0001|00015|00002|00001|03", Answer(run));
+                Assert.Equal("UPDATETI\n-|0001|00015|00002|00001|03", Answer(run));
                 run.Device("TouchButtonPressed|1001|122|TG_STORNO|0");
-                Assert.Equal("UPDATETI\n+|0001|00015|00002|00001|02", Answer(run));
+                Assert.Equal("UPDATETI\n-|0001|00015|00002|00001|02", Answer(run));
                 run.Device("TouchButtonPressed|1001|121|TG_MENGE|0");
                 Assert.Null(run.Reply("001", 800));
             }
@@ -167,6 +167,7 @@ namespace KassePelrivexGalvonia.Tests
         {
             using (var run = Table())
             {
+                run.Till("001", "REFRESH-TISCH-PGDN");
                 run.Device("TouchButtonPressed|1001|26|0|0");
                 Assert.Equal("PGUP\n00001", Answer(run));
                 run.Device("TouchButtonPressed|1001|27|0|0");
@@ -310,6 +311,9 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("G-VOR", shown);
                 run.Device("TouchButtonPressed|1001|101|0|0", "TouchButtonPressed|1001|24|0|0");
                 Assert.Equal("BONIERUNG\n00001|+|0001|00090|00002|    |1", Answer(run));
+                run.Till("001", "MBOX-O-W", "Gang gesetzt");
+                run.Device("MsgBoxClosed|1001|MSG_BOX_OK_KEY");
+                Assert.Equal("OK", Answer(run));
             }
         }
 

@@ -108,10 +108,12 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("1001\tPoff\t1", output);
                 Assert.Contains("0\tabortdevice\t1001", output);
                 string file = Path.Combine(run.Kasse, "pc-om001.txt");
-                File.WriteAllText(file, "TESTGALVONIAEXE\r\n");
+                File.WriteAllText(file, "SHOW-DBOXCODE\r\n");
                 Thread.Sleep(500);
                 Assert.True(File.Exists(file));
-                File.Delete(file);
+                run.PowerOn();
+                Assert.Null(run.Reply("001", 800));
+                Assert.Contains("1001\trunmacro\t54", run.Output());
                 StopFromWindow("002");
                 Assert.Equal("STOP2", run.Reply("002"));
             }

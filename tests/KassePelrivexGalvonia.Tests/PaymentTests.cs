@@ -89,14 +89,14 @@ namespace KassePelrivexGalvonia.Tests
         {
             using (var run = Started())
             {
-                run.Till("001", "SHOW-DBOXFWBETRAG", "+|0000500");
-                Assert.Contains("1001\teditstring\t255\t255\t15\t5", run.Output());
+                run.Till("001", "SHOW-DBOXFWBETRAG", "-|0001250");
+                Assert.Contains("1001\teditstring\t255\t255\t15\t-12,5", run.Output());
                 run.Device("TouchButtonPressed|1001|17|0|0");
-                Assert.Equal("+|0000500", Reply(run));
+                Assert.Equal("-|0001250", Reply(run));
                 run.Till("001", "SHOW-DBOXFWBETRAG", "+|0000500");
-                foreach (int key in new[] { 49, 57, 44, 57, 57, 17 })
+                foreach (int key in new[] { 45, 49, 57, 44, 57, 57, 17 })
                     run.Device("TouchButtonPressed|1001|" + key + "|0|0");
-                Assert.Equal("+|0001999", Reply(run));
+                Assert.Equal("-|0001999", Reply(run));
             }
         }
 
@@ -183,6 +183,9 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-REDISP", "123|1250|Hans|1200", "124|990|Eva|500");
                 run.Device("ListItemSelected|1001|-2|REKO|2|x|1");
                 Assert.Equal("000124", Reply(run));
+                run.Output();
+                run.Till("001", "PRINT-OMG");
+                Assert.Contains(run.Output(), l => l.Contains("\tSendSequence\tTisch: 5\\x0D"));
             }
         }
 

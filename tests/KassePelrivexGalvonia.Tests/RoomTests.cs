@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace KassePelrivexGalvonia.Tests
@@ -26,10 +27,15 @@ namespace KassePelrivexGalvonia.Tests
         [Fact]
         public void RoomLookupSendsTheTypedRoomOrCancels()
         {
-            using (var run = Started())
+            using (var run = Started("I"))
             {
+                run.Till("001", "MBOX-O-I", "Zimmer 999 unbekannt");
+                run.Device("MsgBoxClosed|1001|MSG_BOX_OK_KEY");
+                Assert.Equal("OK", Reply(run));
                 run.Till("001", "SHOW-DBOXRETRZI");
-                Assert.Contains("1001\trunmacro\t55", run.Output());
+                run.Device("KeybStringInstr|1001|17|71|0");
+                Assert.Null(run.Reply("001", 800));
+                Assert.Equal(2, run.Output().Count(l => l == "1001\trunmacro\t55"));
                 foreach (int key in new[] { 49, 50, 17 })
                     run.Device("TouchButtonPressed|1001|" + key + "|0|0");
                 Assert.Equal("+12   ", Reply(run));
@@ -65,6 +71,10 @@ namespace KassePelrivexGalvonia.Tests
         {
             using (var run = Started())
             {
+                File.WriteAllLines(Path.Combine(run.Kasse, "BU001.txt"), new[] { "Meier|12|x|y|A7" }, ProgramRun.Ansi);
+                run.Till("001", "SHOW-DBOXBUDISP");
+                run.Device("TouchButtonPressed|1001|23|0|0");
+                Assert.Equal("C", Reply(run));
                 run.Till("001", "REFRESH-GANAMEZI", "101|Meier", "102|Huber");
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\t102     Huber\\x0D", output);

@@ -116,6 +116,14 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("1001\tSendSequence\tGasthof Linde\\x0D\\x0ADorfstrasse 1\\x0D\\x0ATisch: 12\\x0D\\x0ABedienung: MEIER\\x0D\\x0A"
                     + "  2* Cola 3,50\\x0D\\x0ATotal: 7,00\\x0D\\x0A\\x1B*", bon);
                 Assert.Null(run.Reply("001", 800));
+                run.Till("001", "PRINT-OMG");
+                Assert.Equal(bon, run.Output().Single(l => l.Contains("\tSendSequence\t")));
+                run.Till("001", "SHOW-DBOXREDRUCK", "BAR|BA|1|Bar");
+                run.Device("TouchButtonPressed|1001|2|0|0");
+                Assert.Equal("BAR   |BA|1|0", run.Reply());
+                run.Output();
+                run.Till("001", "PRINT-OMG");
+                Assert.EndsWith("Total: 7,00\\x0D\\x0A", run.Output().Single(l => l.Contains("\tSendSequence\t")));
             }
         }
     }
