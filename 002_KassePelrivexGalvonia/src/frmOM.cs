@@ -2559,7 +2559,8 @@ namespace KassePelrivexGalvonia {
     }
 
     /// <summary>
-    /// keyCodes and scanCodes are turned into bytes one per character with code page 1252, and the two arrays are read by the same index. They are expected to be equally long.
+    /// keyCodes and scanCodes are turned into bytes one per character with code page 1252, and
+    /// the two arrays are read by the same index. They are expected to be equally long.
     /// </summary>
     private void axOman_KeybStringInstr(object sender, _DOmanEvents_KeybStringInstrEvent e) {
       try {

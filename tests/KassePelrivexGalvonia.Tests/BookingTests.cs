@@ -40,8 +40,6 @@ namespace KassePelrivexGalvonia.Tests
             return string.Join("\n", run.Output());
         }
 
-        private static string Answer(ProgramRun run) => run.Reply()?.Replace("\r\n", "\n");
-
         private static void Key(ProgramRun run, int scan) => run.Device("KeybStringInstr|1001|31|" + scan + "|0");
 
         [Fact]
@@ -52,7 +50,7 @@ namespace KassePelrivexGalvonia.Tests
                 run.PowerOn();
                 run.PowerOn();
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
-                Assert.Equal("T-TI", Answer(run));
+                Assert.Equal("T-TI", run.Answer());
                 run.Till("001", "REFRESH-TISCH", Printed, Open);
                 string shown = Shown(run);
                 Assert.Contains("1001\tprintoem\t  2* Schnitzel", shown);
@@ -63,7 +61,7 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
                 Assert.DoesNotContain("getstring", Shown(run));
                 run.Till("001", "KOMMENTAR");
-                Assert.Equal("OK", Answer(run));
+                Assert.Equal("OK", run.Answer());
                 Assert.Contains("1001\tgetstring", Shown(run));
                 run.Till("001", "SHOW-DBOXDIV", "Tisch 5|belegt");
                 Assert.Contains("1001\tprintoem\tbelegt", Shown(run));
@@ -78,11 +76,11 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Table())
             {
                 run.Device("ListItemSelected|1001|-1|KA01|1|x|2", "ListItemSelected|1001|-1|KA01|2|x|1", "ListItemSelected|1001|1|KA01|0|x|1");
-                Assert.Equal("BONIERUNG\n00001|+|0002|00012|00000|KA01", Answer(run));
+                Assert.Equal("BONIERUNG\n00001|+|0002|00012|00000|KA01", run.Answer());
                 Assert.Null(run.Reply("001", 800));
                 run.Till("001", "REFRESH-TISCH", Printed, Open, "00003|+|0002|00012|Schnitzel|1250||+|6250|00000|2500|00");
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
-                Assert.Equal("BONIERUNG\n00001|+|0001|00015|00003|KA01", Answer(run));
+                Assert.Equal("BONIERUNG\n00001|+|0001|00015|00003|KA01", run.Answer());
             }
         }
 
@@ -104,11 +102,11 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Table())
             {
                 Key(run, 10);
-                Assert.Equal("BONIERUNG\n00001|+|0001|00012|00000|    |0", Answer(run));
+                Assert.Equal("BONIERUNG\n00001|+|0001|00012|00000|    |0", run.Answer());
                 Key(run, 13); Key(run, 14); Key(run, 11); Key(run, 12);
                 Assert.Contains("1001\tprintoem\t3*12", Shown(run));
                 Key(run, 15);
-                Assert.Equal("BONIERUNG\n00001|+|0003|00012|00000|    |0", Answer(run));
+                Assert.Equal("BONIERUNG\n00001|+|0003|00012|00000|    |0", run.Answer());
                 Key(run, 16);
                 Assert.Contains("1001\tListfileShow\tKA01", Shown(run));
             }
@@ -132,17 +130,17 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Table())
             {
                 run.Device("TouchButtonPressed|1001|102|0|0");
-                Assert.Equal("UPDATETI\n+|0002|00015|00002|00001", Answer(run));
+                Assert.Equal("UPDATETI\n+|0002|00015|00002|00001", run.Answer());
                 run.Device("TouchButtonPressed|1001|102|TG_STORNO|0");
-                Assert.Equal("STORNO\n00002|00001", Answer(run));
+                Assert.Equal("STORNO\n00002|00001", run.Answer());
                 run.Device("TouchButtonPressed|1001|101|TG_STORNO|0");
                 Assert.Null(run.Reply("001", 800));
                 run.Device("TouchButtonPressed|1001|112|TG_MENGE|0");
                 Assert.Contains("1001\trunmacro\t86", Shown(run));
                 run.Device("NumpadClosed|1001|1|4");
-                Assert.Equal("UPDATETI\n+|0004|00015|00002|00001", Answer(run));
+                Assert.Equal("UPDATETI\n+|0004|00015|00002|00001", run.Answer());
                 run.Device("TouchButtonPressed|1001|112|TG_STORNO|0");
-                Assert.Equal("STORNO\n00002|00001", Answer(run));
+                Assert.Equal("STORNO\n00002|00001", run.Answer());
             }
         }
 
@@ -152,11 +150,11 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Table(Printed, "00002|-|0001|00015|Bier|1250||+|3750|00000|1250|03"))
             {
                 run.Till("001", "INIT", "00000001|3|");
-                Assert.Equal("OK", Answer(run));
+                Assert.Equal("OK", run.Answer());
                 run.Device("TouchButtonPressed|1001|122|TG_MENGE|0");
-                Assert.Equal("UPDATETI\n-|0001|00015|00002|00001|03", Answer(run));
+                Assert.Equal("UPDATETI\n-|0001|00015|00002|00001|03", run.Answer());
                 run.Device("TouchButtonPressed|1001|122|TG_STORNO|0");
-                Assert.Equal("UPDATETI\n-|0001|00015|00002|00001|02", Answer(run));
+                Assert.Equal("UPDATETI\n-|0001|00015|00002|00001|02", run.Answer());
                 run.Device("TouchButtonPressed|1001|121|TG_MENGE|0");
                 Assert.Null(run.Reply("001", 800));
             }
@@ -169,15 +167,15 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Till("001", "REFRESH-TISCH-PGDN");
                 run.Device("TouchButtonPressed|1001|26|0|0");
-                Assert.Equal("PGUP\n00001", Answer(run));
+                Assert.Equal("PGUP\n00001", run.Answer());
                 run.Device("TouchButtonPressed|1001|27|0|0");
                 Assert.Null(run.Reply("001", 800));
                 run.Device("TouchButtonPressed|1001|72|0|0");
                 Assert.Contains("1001\tCalculator", Shown(run));
                 run.Device("TouchButtonPressed|1001|29|0|0");
-                Assert.Equal("SPLITT", Answer(run));
+                Assert.Equal("SPLITT", run.Answer());
                 run.Device("TouchButtonPressed|1001|30|0|0");
-                Assert.Equal("BON", Answer(run));
+                Assert.Equal("BON", run.Answer());
             }
         }
 
@@ -200,10 +198,10 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXPREIS");
                 Assert.Contains("1001\trunmacro\t87", Shown(run));
                 run.Device("NumpadClosed|1001|1|12,5");
-                Assert.Equal("OK\n0001250|", Answer(run));
+                Assert.Equal("OK\n0001250|", run.Answer());
                 run.Till("001", "SHOW-DBOXPREIS");
                 run.Device("NumpadClosed|1001|4|");
-                Assert.Equal("C", Answer(run));
+                Assert.Equal("C", run.Answer());
             }
         }
 
@@ -215,10 +213,10 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXMENGESTORNO", "3");
                 Assert.Contains("1001\trunmacro\t86", Shown(run));
                 run.Device("NumpadClosed|1001|1|2");
-                Assert.Equal("OK\n0002|", Answer(run));
+                Assert.Equal("OK\n0002|", run.Answer());
                 run.Till("001", "SHOW-DBOXMENGESTORNO", "3");
                 run.Device("NumpadClosed|1001|1|5");
-                Assert.Equal("OK\n0000|", Answer(run));
+                Assert.Equal("OK\n0000|", run.Answer());
             }
         }
 
@@ -230,7 +228,7 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXARTEXT");
                 Assert.Contains("1001\trunmacro\t66", Shown(run));
                 run.Device("TouchButtonPressed|1001|65|0|0", "TouchButtonPressed|1001|91|0|0", "TouchButtonPressed|1001|66|0|0", "TouchButtonPressed|1001|17|0|0");
-                Assert.Equal("OK\nAB|", Answer(run));
+                Assert.Equal("OK\nAB|", run.Answer());
             }
         }
 
@@ -244,11 +242,11 @@ namespace KassePelrivexGalvonia.Tests
                 run.Device("FAXReceived2|1001|10,10;11,11;12,12|");
                 Assert.True(File.Exists(Path.Combine(run.Kasse, "BitmapsFax", "fax1.bmp")));
                 run.Device("TouchButtonPressed|1001|1|0|0");
-                Assert.Equal("OK", Answer(run));
+                Assert.Equal("OK", run.Answer());
                 run.Till("001", "INIT", "00000000|0|00099");
-                Assert.Equal("OK", Answer(run));
+                Assert.Equal("OK", run.Answer());
                 run.Device("KeybStringInstr|1001|17|74|0");
-                Assert.Equal("BONIERUNG\n00001|+|0001|00099|00002|    |0", Answer(run));
+                Assert.Equal("BONIERUNG\n00001|+|0001|00099|00002|    |0", run.Answer());
             }
         }
 
@@ -258,13 +256,13 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Table())
             {
                 Key(run, 10);
-                Assert.StartsWith("BONIERUNG", Answer(run));
+                Assert.StartsWith("BONIERUNG", run.Answer());
                 run.Till("001", "SHOW-DBOXBEILAGEN", "00031|Pommes|x|00002", "00032|Reis|x|00002");
                 Assert.Contains("1001\tprintoem\t31    Pommes\\x0D", Shown(run));
                 run.Device("ListItemSelected|1001|-2|DBBE|2|x|2");
-                Assert.Equal("OK", Answer(run));
+                Assert.Equal("OK", run.Answer());
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
-                Assert.Equal("BONIERUNG\n00001|+|0002|00032|00002|BEIL|0", Answer(run));
+                Assert.Equal("BONIERUNG\n00001|+|0002|00032|00002|BEIL|0", run.Answer());
             }
         }
 
@@ -276,13 +274,13 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXBEILAGENGRUPPE", "00040|Salate|x|x|x|1|2", "00041|Gemuese|x|x|x|1|2");
                 Assert.Contains("1001\tSetListType\t4\t1\t2\t0", Shown(run));
                 run.Device("ListItemSelected|1001|-1|DBGR|1|x|2", "ListItemSelected|1001|-2|DBGR|2|x|1");
-                Assert.Equal("OK\n00002|00040|\n00001|00041|", Answer(run));
+                Assert.Equal("OK\n00002|00040|\n00001|00041|", run.Answer());
                 run.Till("001", "SHOW-DBOXMENGEBEILAGE");
                 run.Device("NumpadClosed|1001|1|3");
-                Assert.Equal("OK\n0003|", Answer(run));
+                Assert.Equal("OK\n0003|", run.Answer());
                 run.Till("001", "SHOW-DBOXMENGEBEILAGE");
                 run.Device("NumpadClosed|1001|4|");
-                Assert.Equal("C", Answer(run));
+                Assert.Equal("C", run.Answer());
             }
         }
 
@@ -292,10 +290,10 @@ namespace KassePelrivexGalvonia.Tests
             using (var run = Table())
             {
                 run.Device("ListItemSelected|1001|-1|KA02|1|x|1", "ListItemSelected|1001|-1|KA02|2|x|1", "ListItemSelected|1001|1|KA02|0|x|1");
-                Assert.Equal("BONIERUNG\n00001|+|0001|00031|00002|KA02", Answer(run));
+                Assert.Equal("BONIERUNG\n00001|+|0001|00031|00002|KA02", run.Answer());
                 run.Till("001", "REFRESH-TISCH", "00003|+|0001|00031|Pommes|0||+|3750|00002|0|00");
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
-                Assert.Equal("BONIERUNG\n00003|+|0001|00032|00002|KA02", Answer(run));
+                Assert.Equal("BONIERUNG\n00003|+|0001|00032|00002|KA02", run.Answer());
             }
         }
 
@@ -310,10 +308,10 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("1001\tprintoem\tVorspeise", shown);
                 Assert.Contains("G-VOR", shown);
                 run.Device("TouchButtonPressed|1001|101|0|0", "TouchButtonPressed|1001|24|0|0");
-                Assert.Equal("BONIERUNG\n00001|+|0001|00090|00002|    |1", Answer(run));
+                Assert.Equal("BONIERUNG\n00001|+|0001|00090|00002|    |1", run.Answer());
                 run.Till("001", "MBOX-O-W", "Gang gesetzt");
                 run.Device("MsgBoxClosed|1001|MSG_BOX_OK_KEY");
-                Assert.Equal("OK", Answer(run));
+                Assert.Equal("OK", run.Answer());
             }
         }
 
@@ -340,7 +338,7 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("1001\tprintoem\tvom Kalb", shown);
                 Assert.Contains("1001\tprintoem\t12,50", shown);
                 run.Device("TouchButtonPressed|1001|23|0|0");
-                Assert.Equal("OK", Answer(run));
+                Assert.Equal("OK", run.Answer());
             }
         }
     }

@@ -5,23 +5,10 @@ namespace KassePelrivexGalvonia.Tests
     /// <summary>F2-F5: info and message screen, two-button prompt, HKS screen, table functions.</summary>
     public class DialogTests
     {
-        private static ProgramRun Started()
-        {
-            var run = new ProgramRun();
-            run.PowerOn();
-            run.Output();
-            return run;
-        }
-
-        private static string Reply(ProgramRun run)
-        {
-            return run.Reply()?.Replace("\r", string.Empty);
-        }
-
         [Fact]
         public void InfoScreenShowsItsLinesAndAnswersOk()
         {
-            using (var run = Started())
+            using (var run = ProgramRun.Started())
             {
                 run.Till("001", "MBOX-O-I-X", "Gutschein 12|gueltig bis Mai");
                 var output = run.Output();
@@ -30,81 +17,81 @@ namespace KassePelrivexGalvonia.Tests
                 run.Device("TouchButtonPressed|1001|22|0|0");
                 Assert.Null(run.Reply("001", 800));
                 run.Device("TouchButtonPressed|1001|23|0|0");
-                Assert.Equal("OK", Reply(run));
+                Assert.Equal("OK", run.Answer());
             }
         }
 
         [Fact]
         public void ReceivedMessageIsShownAndAnsweredReadOrCancel()
         {
-            using (var run = Started())
+            using (var run = ProgramRun.Started())
             {
                 run.Till("001", "SHOW-DBOXMESSAGEEMPFANGEN", "Tisch 5 ist fertig", "Bitte abholen");
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tNACHRICHT EMPFANGEN", output);
                 Assert.Contains("1001\tprintoem\tBitte abholen", output);
                 run.Device("TouchButtonPressed|1001|23|0|0");
-                Assert.Equal("GELESEN", Reply(run));
+                Assert.Equal("GELESEN", run.Answer());
                 run.Device("TouchButtonPressed|1001|22|0|0");
-                Assert.Equal("C", Reply(run));
+                Assert.Equal("C", run.Answer());
             }
         }
 
         [Fact]
         public void TwoButtonPromptReportsTheTouchedButton()
         {
-            using (var run = Started())
+            using (var run = ProgramRun.Started())
             {
                 run.Till("001", "SHOW-DBOX2BUTTONS", "Drucken", "Nicht drucken");
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tDrucken", output);
                 Assert.Contains("1001\tprintoem\tNicht drucken", output);
                 run.Device("TouchButtonPressed|1001|17|0|0");
-                Assert.Equal("BUTTON1", Reply(run));
+                Assert.Equal("BUTTON1", run.Answer());
                 run.Device("TouchButtonPressed|1001|18|0|0");
-                Assert.Equal("BUTTON2", Reply(run));
+                Assert.Equal("BUTTON2", run.Answer());
             }
         }
 
         [Fact]
         public void HksScreenGoesOnOrCancels()
         {
-            using (var run = Started())
+            using (var run = ProgramRun.Started())
             {
                 run.Till("001", "SHOW-DBOXHKS", "Hauptgang Schnitzel", "Beilage waehlen");
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tBeilage waehlen", output);
                 Assert.Contains("1001\tTouchButton\t3\t3\t64\t0\t\tWEITER", output);
                 run.Device("TouchButtonPressed|1001|3|0|0");
-                Assert.Equal("OK", Reply(run));
+                Assert.Equal("OK", run.Answer());
                 run.Device("TouchButtonPressed|1001|2|0|0");
-                Assert.Equal("C", Reply(run));
+                Assert.Equal("C", run.Answer());
             }
         }
 
         [Fact]
         public void TableFunctionsSendTheCommandOfTheTouchedLine()
         {
-            using (var run = Started())
+            using (var run = ProgramRun.Started())
             {
                 run.Till("001", "SHOW-DBOXTISCHFUNKTIONEN", "BONST|Bonstorno", "ZEIT|Zeit", "ENDE|Ende");
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tBonstorno", output);
                 run.Device("TouchButtonPressed|1001|3|0|0");
-                Assert.Equal("T-ZEIT", Reply(run));
+                Assert.Equal("T-ZEIT", run.Answer());
                 run.Device("TouchButtonPressed|1001|31|0|0");
-                Assert.Equal("OK", Reply(run));
+                Assert.Equal("OK", run.Answer());
             }
         }
 
         [Fact]
         public void TableFunctionsEndSkipsTheNextRedraw()
         {
-            using (var run = Started())
+            using (var run = ProgramRun.Started())
             {
                 run.Till("001", "SHOW-DBOXTISCHFUNKTIONEN", "BONST|Bonstorno", "ENDE|Ende");
                 run.Device("TouchButtonPressed|1001|3|0|0");
-                Assert.Equal("ENDE", Reply(run));
+                Assert.Equal("ENDE", run.Answer());
                 run.Output();
                 run.Till("001", "SHOW-DBOXTISCHFUNKTIONEN", "BONST|Bonstorno", "ENDE|Ende");
                 Assert.DoesNotContain("1001\tprintoem\tBonstorno", run.Output());

@@ -53,6 +53,18 @@ namespace KassePelrivexGalvonia.Tests
         public string LogFile => Path.Combine(Prog, "Galvonia.log");
         public string Log => File.Exists(LogFile) ? File.ReadAllText(LogFile) : string.Empty;
 
+        /// <summary>Started with handheld 1001 on, its readers as given, and the power-on output read.</summary>
+        public static ProgramRun Started(string readers = "")
+        {
+            var run = new ProgramRun();
+            run.PowerOn(1001, readers);
+            run.Output();
+            return run;
+        }
+
+        /// <summary>The next reply with its line ends as "\n"; null when none comes.</summary>
+        public string Answer() => Reply()?.Replace("\r", string.Empty);
+
         /// <summary>Sends device-input lines and waits until the stand-in has taken them.</summary>
         public void Device(params string[] lines)
         {
