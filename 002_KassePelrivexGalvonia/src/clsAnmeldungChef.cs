@@ -145,9 +145,8 @@ namespace KassePelrivexGalvonia
             char keyCode = System.Convert.ToChar(OD.OMDaten.KeyCode);
 
             #region key numbers
-            // Codes 44 to 57 are appended as characters, so punctuation keys below '0' also reach
-            // the code.
-            if (OD.OMDaten.KeyCode >= 44 && OD.OMDaten.KeyCode <= 57)
+            // Only the digit codes 48 to 57 are appended as characters.
+            if (OD.OMDaten.KeyCode >= 48 && OD.OMDaten.KeyCode <= 57)
 			{
 				code += keyCode.ToString();
 			}

@@ -128,9 +128,8 @@ namespace KassePelrivexGalvonia
                 {
                     string ZeilePlus = OD.OMDaten.OMList[OD.OMDaten.ListIndex];
                     string[] daten = ZeilePlus.Split('|');
-                    // Reads the second field of the line, not the third one shown as the table
-                    // number in the list.
-                    long tischnummer = long.Parse(daten[1]);
+                    // The third field is the table number shown in the list.
+                    long tischnummer = long.Parse(daten[2]);
                     OD.OMDaten.Tischnummer = tischnummer;
                     // The number is sent zero-padded to 16 digits: 7 becomes "0000000000000007".
                     GalvoniaFilePCOM.WriteGalvoniaFile(string.Format("{0:D16}", tischnummer), OD.WS);

@@ -53,8 +53,8 @@ namespace KassePelrivexGalvonia
 
                 posy = 5 + 6 + 4;
                 posx = 5;
-                // Touch area 17 shows OMList[1] and is reported as BUTTON1. posx and posy are set
-                // here, but no Locate call uses them.
+                // Touch area 17 shows OMList[1] and is reported as BUTTON1.
+                OD.FrmOM.axOman.Locate(posx, posy);
                 OD.FrmOM.axOman.TouchStart(17, verschiebeunten + verschiebelinks, 0, "");
                 OD.FrmOM.axOman.selectfont(1);
                 OD.FrmOM.axOman.printoem(OD.OMDaten.OMList[1]);

@@ -106,8 +106,9 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.TouchEnable();
                 OD.FrmOM.axOman.getstring(255, 255, 0);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                WriteLog.OnLogFileEvent(new object(), new LogFileArgs(ex, "CreateMask", ex.Message, "clsGang"));
             }
             finally
             {

@@ -95,13 +95,15 @@ namespace KassePelrivexGalvonia
                 // REKO file before it is displayed.
                 OD.FrmOM.axOman.ListfileShow("REKO", 1, 0, 0);
                 OD.FrmOM.axOman.getstring(255, 255, (int)TIO.ioUpdate);
-
-                OD.FrmOM.axOman.closedevice(OD.Serial);
             }
             catch (Exception ex)
             {
                 WriteLog.OnLogFileEvent(new object(),
                     new LogFileArgs(ex, "CreateMask", ex.Message, "clsRekorr"));
+            }
+            finally
+            {
+                OD.FrmOM.axOman.closedevice(OD.Serial);
             }
         }
         //***************************************************************************************

@@ -46,6 +46,7 @@ namespace KassePelrivexGalvonia.Tests
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tDrucken", output);
                 Assert.Contains("1001\tprintoem\tNicht drucken", output);
+                Assert.Equal("1001\tLocate\t5\t15", output[output.IndexOf("1001\tTouchStart\t17\t72\t0\t") - 1]);
                 run.Device("TouchButtonPressed|1001|17|0|0");
                 Assert.Equal("BUTTON1", run.Answer());
                 run.Device("TouchButtonPressed|1001|18|0|0");

@@ -55,7 +55,7 @@ namespace KassePelrivexGalvonia.Tests
                 var output = run.Output();
                 Assert.Contains("1001\tprintoem\tName: Huber", output);
                 Assert.Contains("1001\teditstring\t255\t255\t15\t", output);
-                run.Device("TouchButtonPressed|1001|52|0|0", "TouchButtonPressed|1001|50|0|0", "TouchButtonPressed|1001|28|0|0");
+                run.Device("TouchButtonPressed|1001|52|0|0", "TouchButtonPressed|1001|45|0|0", "TouchButtonPressed|1001|50|0|0", "TouchButtonPressed|1001|28|0|0");
                 Assert.Equal("OK" + Environment.NewLine + "0042|", run.Reply());
                 run.Device("TouchButtonPressed|1001|57|0|0", "TouchButtonPressed|1001|27|0|0");
                 Assert.Equal("C", run.Reply());

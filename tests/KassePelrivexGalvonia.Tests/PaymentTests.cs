@@ -173,6 +173,8 @@ namespace KassePelrivexGalvonia.Tests
                 run.Output();
                 run.Till("001", "PRINT-OMG");
                 Assert.Contains(run.Output(), l => l.Contains("\tSendSequence\tTisch: 5\\x0D"));
+                run.Till("001", "REFRESH-DBOXREDISP", "125|x|Eva|500");
+                Assert.Contains("1001\tclosedevice\t1001", run.Output());
             }
         }
 

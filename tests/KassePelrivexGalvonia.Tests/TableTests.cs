@@ -72,7 +72,7 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains(output, l => l.StartsWith("1001\tprintoem\t14") && l.Contains("14,50"));
                 Assert.Contains("1001\tListfileShow\tBLTI\t1\t0\t0", output);
                 run.Device("ListItemSelected|1001|-2|BLTI|2|x|1");
-                Assert.Equal("0000000000001450", run.Reply());
+                Assert.Equal("0000000000000009", run.Reply());
                 run.Till("001", "SHOW-ORDISP");
                 Assert.Equal("C", run.Reply());
             }
