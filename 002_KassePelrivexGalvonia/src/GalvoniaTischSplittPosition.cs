@@ -123,6 +123,8 @@ namespace KassePelrivexGalvonia
                     tiarbez = arrUmspltt[4].Trim();
                     tipreis = arrUmspltt[5].Trim();
                     tibondruck = arrUmspltt[6].Trim();
+                    suvorz = arrUmspltt[7].Trim();
+                    subetrag = arrUmspltt[8].Trim();
 
                     if (arrUmspltt.Length == 12)
                     {
@@ -225,6 +227,8 @@ namespace KassePelrivexGalvonia
                     tiarbez = arrUmspltt[4].Trim();
                     tipreis = arrUmspltt[5].Trim();
                     tibondruck = arrUmspltt[6].Trim();
+                    suvorz = arrUmspltt[7].Trim();
+                    subetrag = arrUmspltt[8].Trim();
 
                     if (arrUmspltt.Length == 12)
                     {
