@@ -366,9 +366,8 @@ namespace KassePelrivexGalvonia
                     if (OD.OMDaten.Daten != String.Empty)
                         {
 
-                        // For the Swiss setting, commas become dots before parsing. double.Parse
-                        // still uses the current culture, so the result depends on the machine's
-                        // locale.
+                        // For the Swiss setting, commas become dots, and the dot is parsed as the
+                        // decimal point whatever the machine's culture.
                         if (clsVariablen.schweiz)
                             {
                             if (OD.OMDaten.Daten.Contains(","))
@@ -391,7 +390,7 @@ namespace KassePelrivexGalvonia
                         // The price is sent in cents, zero-padded to 16 digits. For example,
                         // 12.345 rounds to 12.35 and is sent as 0000000000001235. Parse errors end
                         // in the catch below, which sends "C".
-                        int intpreis = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten), 2) * 100);
+                        int intpreis = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten, clsVariablen.schweiz ? System.Globalization.CultureInfo.InvariantCulture : System.Globalization.CultureInfo.CurrentCulture), 2) * 100);
                         GalvoniaFilePCOM.WriteGalvoniaFile(string.Format("{0:D16}", intpreis), OD.WS);
 
                         }
