@@ -32,7 +32,7 @@ namespace KassePelrivexGalvonia
         /// <summary>
         /// Counts outstanding getstring requests. Every path that calls getstring first checks that
         /// it is zero, so only one input request is pending at a time. Each incoming touch or data
-        /// event decrements it.
+        /// event decrements it, but not below zero.
         /// </summary>
         private int getStringCounter = 0;
         #endregion
@@ -124,7 +124,7 @@ namespace KassePelrivexGalvonia
             {
             // The touch event answers the pending getstring request, so the counter drops back
             // toward zero.
-            getStringCounter = getStringCounter - 1;
+            if (getStringCounter > 0) getStringCounter = getStringCounter - 1;
             int key_menge = 100;
             int key_art = 130;
             int key_plu = 17;
@@ -429,7 +429,7 @@ namespace KassePelrivexGalvonia
                 }
             else
                 {
-                getStringCounter = getStringCounter - 1;
+                if (getStringCounter > 0) getStringCounter = getStringCounter - 1;
                 if (OD.OMDaten.Daten == "SHOW-TISCH")
                     {
                     // The reader is armed once only. The flag is cleared so that a later

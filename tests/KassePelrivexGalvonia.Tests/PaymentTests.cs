@@ -191,6 +191,9 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("1001\trunmacro\t89", run.Output());
                 run.Device("NumpadClosed|1001|1|12");
                 Assert.Equal("0000000000001200", run.Answer());
+                run.Output();
+                run.Device("TouchButtonPressed|1001|121|0|0");
+                Assert.Contains("1001\tgetstring\t255\t255\t0", run.Output());
             }
         }
 
