@@ -32,7 +32,7 @@ namespace KassePelrivexGalvonia
         /// <summary>
         /// Counts outstanding getstring requests. Every path that calls getstring first checks that
         /// it is zero, so only one input request is pending at a time. Each incoming touch or data
-        /// event decrements it.
+        /// event decrements it, but not below zero.
         /// </summary>
         private int getStringCounter = 0;
         #endregion
@@ -124,7 +124,7 @@ namespace KassePelrivexGalvonia
             {
             // The touch event answers the pending getstring request, so the counter drops back
             // toward zero.
-            getStringCounter = getStringCounter - 1;
+            if (getStringCounter > 0) getStringCounter = getStringCounter - 1;
             int key_menge = 100;
             int key_art = 130;
             int key_plu = 17;
@@ -366,9 +366,8 @@ namespace KassePelrivexGalvonia
                     if (OD.OMDaten.Daten != String.Empty)
                         {
 
-                        // For the Swiss setting, commas become dots before parsing. double.Parse
-                        // still uses the current culture, so the result depends on the machine's
-                        // locale.
+                        // For the Swiss setting, commas become dots, and the dot is parsed as the
+                        // decimal point whatever the machine's culture.
                         if (clsVariablen.schweiz)
                             {
                             if (OD.OMDaten.Daten.Contains(","))
@@ -391,7 +390,7 @@ namespace KassePelrivexGalvonia
                         // The price is sent in cents, zero-padded to 16 digits. For example,
                         // 12.345 rounds to 12.35 and is sent as 0000000000001235. Parse errors end
                         // in the catch below, which sends "C".
-                        int intpreis = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten), 2) * 100);
+                        int intpreis = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten, clsVariablen.schweiz ? System.Globalization.CultureInfo.InvariantCulture : System.Globalization.CultureInfo.CurrentCulture), 2) * 100);
                         GalvoniaFilePCOM.WriteGalvoniaFile(string.Format("{0:D16}", intpreis), OD.WS);
 
                         }
@@ -430,7 +429,7 @@ namespace KassePelrivexGalvonia
                 }
             else
                 {
-                getStringCounter = getStringCounter - 1;
+                if (getStringCounter > 0) getStringCounter = getStringCounter - 1;
                 if (OD.OMDaten.Daten == "SHOW-TISCH")
                     {
                     // The reader is armed once only. The flag is cleared so that a later
