@@ -188,7 +188,6 @@ namespace KassePelrivexGalvonia
         public void TouchMenuCard(GalvoniaDevice OD)
         {
 
-            int Chipnummer;
             string ChipnummerStr;
 
             if (OD.OMDaten.Daten == "LEGIC")
@@ -196,12 +195,8 @@ namespace KassePelrivexGalvonia
 
                 if (!string.IsNullOrEmpty(OD.OMDaten.Daten2))
                 {
-                    // int.Parse throws on non-digit text or on values above Int32.MaxValue, and no
-                    // exception handling surrounds it here.
-                    Chipnummer = int.Parse(OD.OMDaten.Daten2);
-                    // Round-tripping through int drops leading zeros: "00042" becomes "42", which
-                    // is then padded to ten characters as "42" followed by eight spaces.
-                    ChipnummerStr = string.Format("{0:D}", Chipnummer);
+                    // Legic numbers are passed on as text, like ISO numbers, keeping leading zeros.
+                    ChipnummerStr = OD.OMDaten.Daten2;
                     // PadRight(10) only fills up to ten characters; a longer number is passed
                     // through uncut.
                     GalvoniaFilePCOM.WriteGalvoniaFile(ChipnummerStr.PadRight(10), OD.WS);

@@ -860,10 +860,8 @@ namespace KassePelrivexGalvonia
             {
                 if (!string.IsNullOrEmpty(OD.OMDaten.Daten2))
                 {
-                    int x = int.Parse(OD.OMDaten.Daten2);
-                    // A LEGIC number is parsed as an int, so leading zeros are lost before padding
-                    // to 10.
-                    string zs = chipZahlungssatz + "|" +  string.Format("{0:D}", x).PadRight(10);
+                    // The LEGIC number goes on as text, keeping leading zeros, padded to 10.
+                    string zs = chipZahlungssatz + "|" +  OD.OMDaten.Daten2.PadRight(10);
                     GalvoniaFilePCOM.WriteGalvoniaFile(zs, OD.WS);
                 }
                 else

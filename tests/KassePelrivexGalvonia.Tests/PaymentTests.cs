@@ -68,6 +68,9 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("CHIP  |CH|0|0|7         ", run.Answer());
                 run.Device("TouchButtonPressed|1001|4|0|0", "ReceivedTelegram2|1001|34|00000000");
                 Assert.Equal("CCHIP", run.Answer());
+                // A 0x88 answer carries the number as hex text: its leading zeros stay.
+                run.Device("TouchButtonPressed|1001|4|0|0", "ReceivedTelegram2|1001|34|00000088001000000012340000000000");
+                Assert.Equal("CHIP  |CH|0|0|001234    ", run.Answer());
             }
         }
 

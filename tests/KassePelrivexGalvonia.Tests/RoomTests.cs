@@ -97,6 +97,10 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains(LegicRequest, output);
                 run.Device(LegicSieben);
                 Assert.Equal("7         ", run.Answer());
+                // A 0x88 answer carries the number as hex text: its leading zeros stay.
+                run.Till("001", "SHOW-DBOXREADCHIP");
+                run.Device("ReceivedTelegram2|1001|34|00000088001000000012340000000000");
+                Assert.Equal("001234    ", run.Answer());
             }
         }
 
