@@ -16,6 +16,7 @@ namespace KassePelrivexGalvonia
         private bool bmwst = false;
         private bool sform = false;
         private int zeileIndex = -1;
+        private int hauptZeile = 0; // hashZa key of the main button, which key 10 pays with
         private bool bFw = false;
         private string sBetrag = string.Empty;
         private string betrag = string.Empty;
@@ -88,6 +89,7 @@ namespace KassePelrivexGalvonia
                 smwst = 0;
                 sformular = 5;
                 sform = false;
+                hauptZeile = 0;
                 bool rgmlisted = false;
                 int y = 0;
                 int x = 5;
@@ -155,8 +157,9 @@ namespace KassePelrivexGalvonia
                     {
                         // The first non-CHIP record becomes the highlighted main button. Its
                         // optional fifth field "1" adds the MW-RE VAT button.
-                        if (iz == 1)
+                        if (hauptZeile == 0)
                         {
+                            hauptZeile = iz;
                             if (werte.Length > 4)
                             {
                                 if (werte[4].Trim() == "1")
@@ -418,11 +421,11 @@ namespace KassePelrivexGalvonia
                     }
                     else
                     {
-                        // Key 10 stands for the first button and forces payment code "BA". Other
+                        // Key 10 stands for the main button and forces payment code "BA". Other
                         // keys map to hashZa key KeyCode - 1.
                         if (OD.OMDaten.KeyCode == 10) // "-" auf Tastatur betätigt --> Button 1 MWST
                         {
-                            zeileIndex = 1; //Index 1 für Zeile 1 MWST in Rechnungsmaske: k.fvg.:= 0+1 (iz)
+                            zeileIndex = hauptZeile; // row 1 of the bill mask, the first record without CHIP
                         }
                         else
                         {
@@ -734,7 +737,7 @@ namespace KassePelrivexGalvonia
             }
             else
             {
-                if (OD.OMDaten.Daten2 == "MWST")
+                if (OD.OMDaten.Daten2 == "MWST" && !OD.OMDaten.ExitList)
                 {
                     bmwst = true;
                     // ListIndex von Devices: Zeile 2   CaptureDevice.OK_Pressed(Aufruf MWST):= ListIndex + 1 für MWST == 1;
@@ -752,7 +755,11 @@ namespace KassePelrivexGalvonia
                         // requested again here.
                         return; // bei if (OD.OMDaten.ExitList) gibt es die Möglichkeit der Rückkehr zur Rechnungsmaske ohne Zahlungsart zu buchen!!!!
                     }
-                    if (OD.OMDaten.KeyCode == 99)
+                    if (OD.OMDaten.Daten2 == "MWST")
+                    {
+                        // A VAT list result or exit leaves the form choice as it is.
+                    }
+                    else if (OD.OMDaten.KeyCode == 99)
                     {
                         sform = false;
                     }

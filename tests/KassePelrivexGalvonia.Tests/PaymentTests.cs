@@ -38,6 +38,13 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("BAR   |BA|1|0", run.Answer());
                 run.Device("ListItemSelected|1001|-2|ZMZM|1|x|1");
                 Assert.Equal("ZM2   |KK|3|0", run.Answer());
+                // A CHIP record first: the first other record is still the main button key 10 pays with.
+                run.Till("001", "SHOW-DBOXREDRUCK", "CHIP|CH|0|Chip", "BAR|BA|1|Bar|1", "ZI|ZI|2|Zimmer");
+                var output = run.Output();
+                Assert.Contains("1001\tTouchButton\t3\t3\t64\t0\t\t***Bar***", output);
+                Assert.Contains("1001\tTouchButton\t3\t0\t4\t0\tMWST\tMW-RE", output);
+                run.Device("TouchButtonPressed|1001|10|0|0");
+                Assert.Equal("BAR   |BA|1|0", run.Answer());
             }
         }
 
@@ -53,6 +60,15 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("ZI    |ZI|3|1", run.Answer());
                 run.Device("TouchButtonPressed|1001|2|0|0");
                 Assert.Equal("BAR   |BA|1|1", run.Answer());
+                // A VAT choice alone keeps the record's form; leaving the VAT list keeps VAT and form.
+                run.Till("001", "SHOW-DBOXREDRUCK", "BAR|BA|1|Bar|1", "ZI|ZI|2|Zimmer");
+                run.Device("ListItemSelected|1001|-2|MWST|1|x|1");
+                run.Device("TouchButtonPressed|1001|3|0|0");
+                Assert.Equal("ZI    |ZI|2|1", run.Answer());
+                run.Till("001", "SHOW-DBOXREDRUCK", "BAR|BA|1|Bar|1", "ZI|ZI|2|Zimmer");
+                run.Device("ListItemSelected|1001|-2|FORM|1|x|1", "ListItemSelected|1001|255|MWST|1|x|1");
+                run.Device("TouchButtonPressed|1001|3|0|0");
+                Assert.Equal("ZI    |ZI|1|0", run.Answer());
             }
         }
 
