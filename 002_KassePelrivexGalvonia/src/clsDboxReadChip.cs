@@ -99,8 +99,9 @@ namespace KassePelrivexGalvonia
                 // Code page 1252 turns the bytes into a string for SendSequence, one character a byte.
                 OD.FrmOM.axOman.SendSequence (Encoding.GetEncoding(1252).GetString (new byte[] { STX, OM_CMD_VERSION,OM_CMD_READ_LEGIC,OM_ONE,OM_CMD_CHIPSIZE }));
             }
-            catch
+            catch (Exception ex)
             {
+				WriteLog.OnLogFileEvent(new object(), new LogFileArgs(ex, "EnableLegicReader", ex.Message, "clsDboxReadChip"));
             }
 			finally
 			{
@@ -132,8 +133,9 @@ namespace KassePelrivexGalvonia
 
                 OD.FrmOM.axOman.SendSequence (Encoding.GetEncoding(1252).GetString (new byte[] { STX, OM_CMD_READ_ISO,OM_ONE,OM_ONE,OM_CMD_LESEMODUS }));
             }
-            catch
+            catch (Exception ex)
             {
+				WriteLog.OnLogFileEvent(new object(), new LogFileArgs(ex, "EnableIsoReader", ex.Message, "clsDboxReadChip"));
             }
 			finally
 			{

@@ -833,8 +833,9 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.printoem("Chip wird gelesen");
                 OD.FrmOM.axOman.SendSequence(System.Text.Encoding.GetEncoding(1252).GetString(a));
             }
-            catch
+            catch (Exception er)
             {
+                WriteLog.WriteLogFile("EnableIsoReader - Exception" + er.Message);
             }
             finally
             {
