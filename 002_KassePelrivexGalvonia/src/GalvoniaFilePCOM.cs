@@ -92,7 +92,7 @@ namespace KassePelrivexGalvonia
 
         }
 
-        public static void WriteGalvoniaFile(string text, string text2, string ws)
+        public static void WriteGalvoniaFile(string text, string text2, string ws, int versuch = 0)
         {
             // GetPath is used here, while the first overload builds the folder from
             // clsVariablen.Path or the current directory.
@@ -116,13 +116,13 @@ namespace KassePelrivexGalvonia
 
             }
 
-            catch (IOException)
+            catch (IOException ioe)
             {
                 // An IOException, such as the file being held by the reader, retries the whole
-                // call, including the wait. The retry has no limit or delay, so a lasting I/O
-                // fault recurses until the stack overflows, and each nested call also raises its
-                // own event in its finally.
-                WriteGalvoniaFile(text, text2, ws);
+                // call, including the wait, up to ten times; a lasting I/O fault is then logged
+                // as in the one-line overload. Only the first call raises the event.
+                if (versuch < 10) WriteGalvoniaFile(text, text2, ws, versuch + 1);
+                else WriteLog.WriteLogFile(ioe.Message);
             }
 
             catch (Exception e)
@@ -131,7 +131,7 @@ namespace KassePelrivexGalvonia
             }
             finally
             {
-                OnGalvoniaFileEvent(new object(), new GalvoniaFileArgs(text, "OM", ws));
+                if (versuch == 0) OnGalvoniaFileEvent(new object(), new GalvoniaFileArgs(text, "OM", ws));
             }
         }
 
@@ -140,7 +140,7 @@ namespace KassePelrivexGalvonia
         /// <summary>
         /// Pauses 50 ms between existence checks, against 10 ms in the other overloads.
         /// </summary>
-        public static void WriteGalvoniaFile(string text, List<string> list, string ws)
+        public static void WriteGalvoniaFile(string text, List<string> list, string ws, int versuch = 0)
         {
             string pathstring = clsVariablen.GetPath + "om-pc" + ws.Trim() + ".txt";
             while (File.Exists(pathstring))
@@ -166,11 +166,12 @@ namespace KassePelrivexGalvonia
 
             }
 
-            catch (IOException)
+            catch (IOException ioe)
             {
-                // Same unbounded retry as the two-line overload. The list is written after the
+                // Same bounded retry as the two-line overload. The list is written after the
                 // head line, one entry per line, with no count or terminator line.
-                WriteGalvoniaFile(text, list, ws);
+                if (versuch < 10) WriteGalvoniaFile(text, list, ws, versuch + 1);
+                else WriteLog.WriteLogFile(ioe.Message);
             }
 
             catch (Exception e)
@@ -179,7 +180,7 @@ namespace KassePelrivexGalvonia
             }
             finally
             {
-                OnGalvoniaFileEvent(new object(), new GalvoniaFileArgs(text, "OM", ws));
+                if (versuch == 0) OnGalvoniaFileEvent(new object(), new GalvoniaFileArgs(text, "OM", ws));
             }
         }
 
