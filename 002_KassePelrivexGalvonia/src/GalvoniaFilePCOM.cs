@@ -806,9 +806,8 @@ namespace KassePelrivexGalvonia
                     string line = string.Empty;
                     while ((line = sr.ReadLine()) != null)
                     {
-                        // Any line containing REM anywhere, in any case, is skipped, not only
-                        // lines that start with it.
-                        if (line.ToUpper().Contains("REM"))
+                        // A line starting with REM, in any case, is a comment and skipped.
+                        if (line.Trim().ToUpper().StartsWith("REM"))
                         {
                             continue;
                         }
@@ -818,10 +817,9 @@ namespace KassePelrivexGalvonia
                             if (line != string.Empty)
                             {
                                 string[] tasteninfo = line.Split(' ');
-                                // A line with fewer than three fields, or a key number seen twice,
-                                // throws. The catch then ends reading and returns the entries
-                                // added so far.
-                                tablemenucard.Add(tasteninfo[0].Trim(), new GalvoniaArtikelMenu(tasteninfo[1].Trim(), tasteninfo[2].Trim()));
+                                // A line with fewer than three fields is skipped; a key number seen
+                                // twice takes the later line, as the handheld's key link does.
+                                if (tasteninfo.Length > 2) tablemenucard[tasteninfo[0].Trim()] = new GalvoniaArtikelMenu(tasteninfo[1].Trim(), tasteninfo[2].Trim());
                                 
                             }
                         }
@@ -926,7 +924,7 @@ namespace KassePelrivexGalvonia
 
                         
 
-                        if (line.ToUpper().Contains("REM"))
+                        if (line.Trim().ToUpper().StartsWith("REM"))
                         {
                             continue;
                         }
@@ -943,6 +941,7 @@ namespace KassePelrivexGalvonia
 
 
                                 string[] tasteninfo = line.Split(' ');
+                                if (tasteninfo.Length < 3) continue;
 
                                 if (tasteninfo[1] == "K")
                                 {
@@ -1011,7 +1010,6 @@ namespace KassePelrivexGalvonia
                             isHead = true;
                         }
                     }
-                    // If an exception is thrown, this close is skipped and the device stays open.
                     _OD.FrmOM.axOman.closedevice(_OD.Serial);
                 }
 
@@ -1020,6 +1018,8 @@ namespace KassePelrivexGalvonia
             }
             catch (Exception ex)
             {
+                // A line that fails (e.g. a key number that is no number) still closes the device.
+                _OD.FrmOM.axOman.closedevice(_OD.Serial);
                 WriteLog.WriteLogFile(ex.Message + " " + pathstring);
             }
             finally

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Xunit;
 
@@ -109,6 +110,14 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("BONIERUNG\n00001|+|0003|00012|00000|    |0", run.Answer());
                 Key(run, 16);
                 Assert.Contains("1001\tListfileShow\tKA01", Shown(run));
+                // A short line does not end reading, a card name may hold "REM", a later line of a key wins.
+                File.WriteAllText(Path.Combine(run.Kasse, "OM", "galvonia-tasten001.ini"), Keys + "18 K\n19 K CREM\n16 K KA02\n", ProgramRun.Ansi);
+                run.PowerOn();
+                Shown(run);
+                Key(run, 19);
+                Assert.Contains("1001\tListfileShow\tCREM", Shown(run));
+                Key(run, 16);
+                Assert.Contains("1001\tListfileShow\tKA02", Shown(run));
             }
         }
 
@@ -121,6 +130,14 @@ namespace KassePelrivexGalvonia.Tests
                 string shown = Shown(run);
                 Assert.Contains("1001\tKeylink\t16\t7\t104\tKA01", shown);
                 Assert.Single(shown.Split('\n'), l => l.Contains("\tKeylink\t"));
+                // A short line is passed over, a card name may hold "REM", and a key number that is
+                // no number still leaves the device closed.
+                File.WriteAllText(Path.Combine(run.Kasse, "OM", "galvonia-tasten001.ini"), Keys + "18 K\n19 K CREM\nF1 K KA02\n", ProgramRun.Ansi);
+                run.Device("MAXPowerOn|1001|0|1|");
+                var output = Shown(run).Split('\n').ToList();
+                int last = output.FindLastIndex(l => l.Contains("\tKeylink\t"));
+                Assert.Equal(new[] { "1001\tKeylink\t16\t7\t104\tKA01", "1001\tKeylink\t19\t7\t104\tCREM" }, output.FindAll(l => l.Contains("\tKeylink\t")));
+                Assert.Equal("1001\tclosedevice\t1001", output[last + 1]);
             }
         }
 
