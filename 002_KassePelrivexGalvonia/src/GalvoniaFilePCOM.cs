@@ -1059,11 +1059,13 @@ namespace KassePelrivexGalvonia
                         }
                         else
                         {
-                            // The index is not capped here as in ReadGalvoniaFile, so a third line
-                            // before the REFRESH-ARV marker runs past the two-slot array; the
-                            // catch below logs that and the method still returns true.
-                            textarr[linescount] = line;
-                            linescount++;
+                            // As in ReadGalvoniaFile, lines past the two slots of textarr are
+                            // dropped until the REFRESH-ARV marker.
+                            if (linescount <= 1)
+                            {
+                                textarr[linescount] = line;
+                                linescount++;
+                            }
                         }
 
                         if (line.Trim().ToUpper() == "REFRESH-ARV")

@@ -29,6 +29,16 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("1001\tprintoem\tCola\\x0D", output[open + 3]);
                 Assert.Equal("1001\tprintoem\tBier\\x0D", output[open + 4]);
                 Assert.Contains("1001\tListfileOpen\tBEIL", output);
+                // A head line and a second line before the marker line.
+                File.WriteAllText(Path.Combine(run.Kasse, "arv001.txt"),
+                    "ARTIKEL\r\n001\r\nREFRESH-ARV\r\n00103|Wasser|KA01|\r\n", ProgramRun.Ansi);
+                run.Till("001", "SHOW-DBOXCODE");
+                run.Device("NumpadClosed|1001|1|31234");
+                Assert.Equal("31234", run.Reply());
+                output = run.Output();
+                open = output.IndexOf("1001\tListfileOpen\tKA01");
+                Assert.True(open >= 0);
+                Assert.Equal("1001\tprintoem\tWasser\\x0D", output[open + 3]);
             }
         }
 
