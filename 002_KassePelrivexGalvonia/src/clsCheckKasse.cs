@@ -32,19 +32,32 @@ namespace KassePelrivexGalvonia
                 if (System.IO.Directory.Exists(@"c:\wkckasse"))
                 {
                     // The working directory is switched to the till folder only for the duration
-                    // of Process.Start and is then set back to clsVariablen.Path.
+                    // of Process.Start and is then set back to clsVariablen.Path, also when the
+                    // start fails.
                     System.Environment.CurrentDirectory = clsVariablen.GetPathOfKasse(true);
                     // When c:\wkckasse exists, the till is started from there and that folder is
                     // passed as a second argument after the WS number.
                     cmd = @"c:\wkckasse\kassa.exe";
-                    Process.Start(cmd, ws + " c:\\wkckasse");
-                    System.Environment.CurrentDirectory = clsVariablen.Path;
+                    try
+                    {
+                        Process.Start(cmd, ws + " c:\\wkckasse");
+                    }
+                    finally
+                    {
+                        System.Environment.CurrentDirectory = clsVariablen.Path;
+                    }
                 }
                 else
                 {
                     System.Environment.CurrentDirectory = clsVariablen.GetPathOfKasse(true);
-                    Process.Start(cmd, ws);
-                    System.Environment.CurrentDirectory = clsVariablen.Path;
+                    try
+                    {
+                        Process.Start(cmd, ws);
+                    }
+                    finally
+                    {
+                        System.Environment.CurrentDirectory = clsVariablen.Path;
+                    }
                 }
             }
             catch (IOException)
