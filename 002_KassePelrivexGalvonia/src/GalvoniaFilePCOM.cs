@@ -92,7 +92,7 @@ namespace KassePelrivexGalvonia
 
         }
 
-        public static void WriteGalvoniaFile(string text, string text2, string ws)
+        public static void WriteGalvoniaFile(string text, string text2, string ws, int versuch = 0)
         {
             // GetPath is used here, while the first overload builds the folder from
             // clsVariablen.Path or the current directory.
@@ -116,13 +116,13 @@ namespace KassePelrivexGalvonia
 
             }
 
-            catch (IOException)
+            catch (IOException ioe)
             {
                 // An IOException, such as the file being held by the reader, retries the whole
-                // call, including the wait. The retry has no limit or delay, so a lasting I/O
-                // fault recurses until the stack overflows, and each nested call also raises its
-                // own event in its finally.
-                WriteGalvoniaFile(text, text2, ws);
+                // call, including the wait, up to ten times; a lasting I/O fault is then logged
+                // as in the one-line overload. Only the first call raises the event.
+                if (versuch < 10) WriteGalvoniaFile(text, text2, ws, versuch + 1);
+                else WriteLog.WriteLogFile(ioe.Message);
             }
 
             catch (Exception e)
@@ -131,7 +131,7 @@ namespace KassePelrivexGalvonia
             }
             finally
             {
-                OnGalvoniaFileEvent(new object(), new GalvoniaFileArgs(text, "OM", ws));
+                if (versuch == 0) OnGalvoniaFileEvent(new object(), new GalvoniaFileArgs(text, "OM", ws));
             }
         }
 
@@ -140,7 +140,7 @@ namespace KassePelrivexGalvonia
         /// <summary>
         /// Pauses 50 ms between existence checks, against 10 ms in the other overloads.
         /// </summary>
-        public static void WriteGalvoniaFile(string text, List<string> list, string ws)
+        public static void WriteGalvoniaFile(string text, List<string> list, string ws, int versuch = 0)
         {
             string pathstring = clsVariablen.GetPath + "om-pc" + ws.Trim() + ".txt";
             while (File.Exists(pathstring))
@@ -166,11 +166,12 @@ namespace KassePelrivexGalvonia
 
             }
 
-            catch (IOException)
+            catch (IOException ioe)
             {
-                // Same unbounded retry as the two-line overload. The list is written after the
+                // Same bounded retry as the two-line overload. The list is written after the
                 // head line, one entry per line, with no count or terminator line.
-                WriteGalvoniaFile(text, list, ws);
+                if (versuch < 10) WriteGalvoniaFile(text, list, ws, versuch + 1);
+                else WriteLog.WriteLogFile(ioe.Message);
             }
 
             catch (Exception e)
@@ -179,7 +180,7 @@ namespace KassePelrivexGalvonia
             }
             finally
             {
-                OnGalvoniaFileEvent(new object(), new GalvoniaFileArgs(text, "OM", ws));
+                if (versuch == 0) OnGalvoniaFileEvent(new object(), new GalvoniaFileArgs(text, "OM", ws));
             }
         }
 
@@ -805,9 +806,8 @@ namespace KassePelrivexGalvonia
                     string line = string.Empty;
                     while ((line = sr.ReadLine()) != null)
                     {
-                        // Any line containing REM anywhere, in any case, is skipped, not only
-                        // lines that start with it.
-                        if (line.ToUpper().Contains("REM"))
+                        // A line starting with REM, in any case, is a comment and skipped.
+                        if (line.Trim().ToUpper().StartsWith("REM"))
                         {
                             continue;
                         }
@@ -817,10 +817,9 @@ namespace KassePelrivexGalvonia
                             if (line != string.Empty)
                             {
                                 string[] tasteninfo = line.Split(' ');
-                                // A line with fewer than three fields, or a key number seen twice,
-                                // throws. The catch then ends reading and returns the entries
-                                // added so far.
-                                tablemenucard.Add(tasteninfo[0].Trim(), new GalvoniaArtikelMenu(tasteninfo[1].Trim(), tasteninfo[2].Trim()));
+                                // A line with fewer than three fields is skipped; a key number seen
+                                // twice takes the later line, as the handheld's key link does.
+                                if (tasteninfo.Length > 2) tablemenucard[tasteninfo[0].Trim()] = new GalvoniaArtikelMenu(tasteninfo[1].Trim(), tasteninfo[2].Trim());
                                 
                             }
                         }
@@ -925,7 +924,7 @@ namespace KassePelrivexGalvonia
 
                         
 
-                        if (line.ToUpper().Contains("REM"))
+                        if (line.Trim().ToUpper().StartsWith("REM"))
                         {
                             continue;
                         }
@@ -942,6 +941,7 @@ namespace KassePelrivexGalvonia
 
 
                                 string[] tasteninfo = line.Split(' ');
+                                if (tasteninfo.Length < 3) continue;
 
                                 if (tasteninfo[1] == "K")
                                 {
@@ -1010,7 +1010,6 @@ namespace KassePelrivexGalvonia
                             isHead = true;
                         }
                     }
-                    // If an exception is thrown, this close is skipped and the device stays open.
                     _OD.FrmOM.axOman.closedevice(_OD.Serial);
                 }
 
@@ -1019,6 +1018,8 @@ namespace KassePelrivexGalvonia
             }
             catch (Exception ex)
             {
+                // A line that fails (e.g. a key number that is no number) still closes the device.
+                _OD.FrmOM.axOman.closedevice(_OD.Serial);
                 WriteLog.WriteLogFile(ex.Message + " " + pathstring);
             }
             finally
@@ -1058,11 +1059,13 @@ namespace KassePelrivexGalvonia
                         }
                         else
                         {
-                            // The index is not capped here as in ReadGalvoniaFile, so a third line
-                            // before the REFRESH-ARV marker runs past the two-slot array; the
-                            // catch below logs that and the method still returns true.
-                            textarr[linescount] = line;
-                            linescount++;
+                            // As in ReadGalvoniaFile, lines past the two slots of textarr are
+                            // dropped until the REFRESH-ARV marker.
+                            if (linescount <= 1)
+                            {
+                                textarr[linescount] = line;
+                                linescount++;
+                            }
                         }
 
                         if (line.Trim().ToUpper() == "REFRESH-ARV")
