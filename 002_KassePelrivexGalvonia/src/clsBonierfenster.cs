@@ -864,10 +864,9 @@ namespace KassePelrivexGalvonia
                        OD.OMDaten.IsGangVisible = GetPosArtikelVisibleGang(OD.OMDaten);
                        OD.OMDaten.IsProduktInfo = true;
 
-                        if (BonierListe.Count > 0)
+                        // Without a selected row (e.g. -1 after a cancel) TiposGang is not taken.
+                        if (zeileIndex >= 0 && zeileIndex < BonierListe.Count)
                         {
-                            // zeileIndex is used as it stands, so a stale index outside the list
-                            // throws here and is only logged.
                             string veraenderteMenge = BonierListe[zeileIndex];
                             string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
                             OD.OMDaten.TiposGang = teileMenge[0];

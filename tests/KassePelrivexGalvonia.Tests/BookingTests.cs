@@ -312,6 +312,12 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "MBOX-O-W", "Gang gesetzt");
                 run.Device("MsgBoxClosed|1001|MSG_BOX_OK_KEY");
                 Assert.Equal("OK", run.Answer());
+                run.Till("001", "REFRESH-TISCH", Printed, Open);
+                run.Till("001", "SHOW-DBOXBONIEREN", "0001");
+                run.Device("TouchButtonPressed|1001|112|2|0");
+                Assert.Equal("STORNO\n00002|00001", run.Answer());
+                Key(run, 17);
+                Assert.Contains("1001\tprintoem\tVorspeise", Shown(run));
             }
         }
 
