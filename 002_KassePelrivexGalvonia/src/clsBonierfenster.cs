@@ -1064,7 +1064,7 @@ namespace KassePelrivexGalvonia
         {
             try
             {
-                if (BonierListe.Count > 0 && Index <= BonierListe.Count - 1)
+                if (BonierListe.Count > 0 && Index >= 0 && Index <= BonierListe.Count - 1)
 
                 {
                     OD.OMDaten.Tipos1Zeile = BonierListe[0].Split(new[] { '|' })[0];
@@ -1122,7 +1122,7 @@ namespace KassePelrivexGalvonia
         {
             try
             {
-                if (BonierListe.Count > 0 && Index <= BonierListe.Count - 1)
+                if (BonierListe.Count > 0 && Index >= 0 && Index <= BonierListe.Count - 1)
 
                 {
                     OD.OMDaten.Tipos1Zeile = BonierListe[0].Split(new[] { '|' })[0];

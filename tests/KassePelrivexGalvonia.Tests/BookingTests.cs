@@ -15,7 +15,7 @@ namespace KassePelrivexGalvonia.Tests
             "REFRESH-ARV", "00012|Schnitzel|KA01|", "00015|Bier|KA01|", "00031|Pommes|KA02|B", "00032|Reis|KA02|B",
             "00090|Vorspeise||G", "00091|Hauptgang||G", "WG|KA01|Speisen||KA02" };
 
-        const string Keys = "[GALVONIA-TASTEN]\n10 A 00012\n11 Z 1\n12 Z 2\n13 Z 3\n14 Z *\n15 Z OK\n16 K KA01\n17 Z GANG\n";
+        const string Keys = "[GALVONIA-TASTEN]\n10 A 00012\n11 Z 1\n12 Z 2\n13 Z 3\n14 Z *\n15 Z OK\n16 K KA01\n17 Z GANG\n18 Z -\n19 Z +\n";
 
         /// <summary>Handheld 1001 on, menu keys present, articles loaded, a table of two rows shown.</summary>
         private static ProgramRun Table(params string[] rows)
@@ -141,6 +141,11 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("UPDATETI\n+|0004|00015|00002|00001", run.Answer());
                 run.Device("TouchButtonPressed|1001|112|TG_STORNO|0");
                 Assert.Equal("STORNO\n00002|00001", run.Answer());
+                Shown(run);
+                Key(run, 18);
+                Assert.Contains("1001\tgetstring", Shown(run));
+                Key(run, 19);
+                Assert.Contains("1001\tgetstring", Shown(run));
             }
         }
 
