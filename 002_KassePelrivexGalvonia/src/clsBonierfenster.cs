@@ -1132,9 +1132,8 @@ namespace KassePelrivexGalvonia
                     int menge = 0;
                     string operation = teileMenge[1];
 
-                    // This mirrors AddMengeToBonierung with the direction reversed, but only "J"
-                    // counts as a single unit here, so "B" rows take the quantity branch.
-                    if (teileMenge[6] == "J")
+                    // This mirrors AddMengeToBonierung with the direction reversed.
+                    if (teileMenge[6] == "J" || teileMenge[6] == "B")
                     {
                         if (operation == "-") menge = 1;
                         else menge = -1;

@@ -146,6 +146,10 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Contains("1001\tgetstring", Shown(run));
                 Key(run, 19);
                 Assert.Contains("1001\tgetstring", Shown(run));
+                run.Till("001", "REFRESH-TISCH", Printed, "00002|+|0002|00015|Bier|1250|B|+|3750|00000|2500|00");
+                run.Device("TouchButtonPressed|1001|112|0|0");
+                Key(run, 18);
+                Assert.Equal("UPDATETI\n-|0001|00015|00002|00001", run.Answer());
             }
         }
 
