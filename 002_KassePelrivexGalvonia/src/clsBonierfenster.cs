@@ -119,9 +119,8 @@ namespace KassePelrivexGalvonia
             {
                 if (_timer != null)                
                 {
-                    // TimeSpan.Minutes is only the minute part (0-59), so this check is never true
-                    // and the timer never leaves the table.
-                    if (((DateTime.Now - vglDateTime).Minutes >= 60))
+                    // Leaves the table once a minute has passed since the last input request.
+                    if (((DateTime.Now - vglDateTime).TotalMinutes >= 1))
                     {
                         GalvoniaFilePCOM.WriteGalvoniaFile("T-TI", _OD.WS);
                         BonierfensterAktiv = false;
