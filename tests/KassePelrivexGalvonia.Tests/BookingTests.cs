@@ -166,6 +166,8 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("UPDATETI\n-|0001|00015|00002|00001|02", run.Answer());
                 run.Device("TouchButtonPressed|1001|121|TG_MENGE|0");
                 Assert.Null(run.Reply("001", 800));
+                run.Device("TouchButtonPressed|1001|101|TG_STORNO|0");
+                Assert.Null(run.Reply("001", 800));
             }
         }
 
