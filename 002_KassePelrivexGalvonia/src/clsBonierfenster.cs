@@ -119,9 +119,8 @@ namespace KassePelrivexGalvonia
             {
                 if (_timer != null)                
                 {
-                    // TimeSpan.Minutes is only the minute part (0-59), so this check is never true
-                    // and the timer never leaves the table.
-                    if (((DateTime.Now - vglDateTime).Minutes >= 60))
+                    // Leaves the table once a minute has passed since the last input request.
+                    if (((DateTime.Now - vglDateTime).TotalMinutes >= 1))
                     {
                         GalvoniaFilePCOM.WriteGalvoniaFile("T-TI", _OD.WS);
                         BonierfensterAktiv = false;
@@ -864,10 +863,9 @@ namespace KassePelrivexGalvonia
                        OD.OMDaten.IsGangVisible = GetPosArtikelVisibleGang(OD.OMDaten);
                        OD.OMDaten.IsProduktInfo = true;
 
-                        if (BonierListe.Count > 0)
+                        // Without a selected row (e.g. -1 after a cancel) TiposGang is not taken.
+                        if (zeileIndex >= 0 && zeileIndex < BonierListe.Count)
                         {
-                            // zeileIndex is used as it stands, so a stale index outside the list
-                            // throws here and is only logged.
                             string veraenderteMenge = BonierListe[zeileIndex];
                             string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
                             OD.OMDaten.TiposGang = teileMenge[0];
@@ -1065,7 +1063,7 @@ namespace KassePelrivexGalvonia
         {
             try
             {
-                if (BonierListe.Count > 0 && Index <= BonierListe.Count - 1)
+                if (BonierListe.Count > 0 && Index >= 0 && Index <= BonierListe.Count - 1)
 
                 {
                     OD.OMDaten.Tipos1Zeile = BonierListe[0].Split(new[] { '|' })[0];
@@ -1123,7 +1121,7 @@ namespace KassePelrivexGalvonia
         {
             try
             {
-                if (BonierListe.Count > 0 && Index <= BonierListe.Count - 1)
+                if (BonierListe.Count > 0 && Index >= 0 && Index <= BonierListe.Count - 1)
 
                 {
                     OD.OMDaten.Tipos1Zeile = BonierListe[0].Split(new[] { '|' })[0];
@@ -1133,9 +1131,8 @@ namespace KassePelrivexGalvonia
                     int menge = 0;
                     string operation = teileMenge[1];
 
-                    // This mirrors AddMengeToBonierung with the direction reversed, but only "J"
-                    // counts as a single unit here, so "B" rows take the quantity branch.
-                    if (teileMenge[6] == "J")
+                    // This mirrors AddMengeToBonierung with the direction reversed.
+                    if (teileMenge[6] == "J" || teileMenge[6] == "B")
                     {
                         if (operation == "-") menge = 1;
                         else menge = -1;

@@ -16,7 +16,7 @@ namespace KassePelrivexGalvonia.Tests
             "REFRESH-ARV", "00012|Schnitzel|KA01|", "00015|Bier|KA01|", "00031|Pommes|KA02|B", "00032|Reis|KA02|B",
             "00090|Vorspeise||G", "00091|Hauptgang||G", "WG|KA01|Speisen||KA02" };
 
-        const string Keys = "[GALVONIA-TASTEN]\n10 A 00012\n11 Z 1\n12 Z 2\n13 Z 3\n14 Z *\n15 Z OK\n16 K KA01\n17 Z GANG\n";
+        const string Keys = "[GALVONIA-TASTEN]\n10 A 00012\n11 Z 1\n12 Z 2\n13 Z 3\n14 Z *\n15 Z OK\n16 K KA01\n17 Z GANG\n18 Z -\n19 Z +\n";
 
         /// <summary>Handheld 1001 on, menu keys present, articles loaded, a table of two rows shown.</summary>
         private static ProgramRun Table(params string[] rows)
@@ -158,6 +158,15 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Equal("UPDATETI\n+|0004|00015|00002|00001", run.Answer());
                 run.Device("TouchButtonPressed|1001|112|TG_STORNO|0");
                 Assert.Equal("STORNO\n00002|00001", run.Answer());
+                Shown(run);
+                Key(run, 18);
+                Assert.Contains("1001\tgetstring", Shown(run));
+                Key(run, 19);
+                Assert.Contains("1001\tgetstring", Shown(run));
+                run.Till("001", "REFRESH-TISCH", Printed, "00002|+|0002|00015|Bier|1250|B|+|3750|00000|2500|00");
+                run.Device("TouchButtonPressed|1001|112|0|0");
+                Key(run, 18);
+                Assert.Equal("UPDATETI\n-|0001|00015|00002|00001", run.Answer());
             }
         }
 
@@ -173,6 +182,8 @@ namespace KassePelrivexGalvonia.Tests
                 run.Device("TouchButtonPressed|1001|122|TG_STORNO|0");
                 Assert.Equal("UPDATETI\n-|0001|00015|00002|00001|02", run.Answer());
                 run.Device("TouchButtonPressed|1001|121|TG_MENGE|0");
+                Assert.Null(run.Reply("001", 800));
+                run.Device("TouchButtonPressed|1001|101|TG_STORNO|0");
                 Assert.Null(run.Reply("001", 800));
             }
         }
@@ -329,6 +340,12 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "MBOX-O-W", "Gang gesetzt");
                 run.Device("MsgBoxClosed|1001|MSG_BOX_OK_KEY");
                 Assert.Equal("OK", run.Answer());
+                run.Till("001", "REFRESH-TISCH", Printed, Open);
+                run.Till("001", "SHOW-DBOXBONIEREN", "0001");
+                run.Device("TouchButtonPressed|1001|112|2|0");
+                Assert.Equal("STORNO\n00002|00001", run.Answer());
+                Key(run, 17);
+                Assert.Contains("1001\tprintoem\tVorspeise", Shown(run));
             }
         }
 
