@@ -525,11 +525,11 @@ namespace KassePelrivexGalvonia
                         {
                             if(clsVariablen.schweiz)
                             {
-                                // In Swiss mode a decimal comma is turned into a point before
-                                // parsing.
+                                // In Swiss mode a decimal comma is turned into a point, which is
+                                // parsed as the decimal point.
                                 OD.OMDaten.Daten = OD.OMDaten.Daten.Replace(',', '.');
                             }
-                            double preis = double.Parse(OD.OMDaten.Daten);
+                            double preis = double.Parse(OD.OMDaten.Daten, clsVariablen.schweiz ? System.Globalization.CultureInfo.InvariantCulture : System.Globalization.CultureInfo.CurrentCulture);
                             // The price goes to the till in cents, zero-padded to seven digits:
                             // 12.5 gives 1250 and is sent as "0001250|".
                             int menge = Convert.ToInt32(Math.Round((preis * 100), 2));
