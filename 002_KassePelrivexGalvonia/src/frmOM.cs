@@ -27,6 +27,7 @@ namespace KassePelrivexGalvonia {
     private int comPort;
     private Hashtable HashGalvonia;
     private Hashtable HashGalvoniaStopped;
+    private Dictionary<int, List<GalvoniaBonierung>> kontrollListen;
     private string[] arWS;
     private Hashtable hashSerial;
     private IGalvoniaState aktState;
@@ -153,8 +154,8 @@ namespace KassePelrivexGalvonia {
         clsVariablen.UseMrtReport = readini.UseMrtReport;
         clsVariablen.Path = readini.Path;
         clsVariablen.PathOM = readini.PathOM;
-        // A fresh control list.
-        clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+        // Fresh control lists, one per device from its first power-on.
+        kontrollListen = new Dictionary<int, List<GalvoniaBonierung>>();
         clsVariablen.hashPrinterSNR = readini.HashPrinterSNR;
         // A fresh printer handle table.
         clsVariablen.hashPrinterHandles = new Hashtable();
@@ -222,7 +223,7 @@ namespace KassePelrivexGalvonia {
         clsVariablen.UseMrtReport = readini.UseMrtReport;
         clsVariablen.Path = readini.Path;
         clsVariablen.PathOM = readini.PathOM;
-        clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+        kontrollListen = new Dictionary<int, List<GalvoniaBonierung>>();
         clsVariablen.hashPrinterSNR = readini.HashPrinterSNR;
         clsVariablen.hashPrinterHandles = new Hashtable();
 
@@ -619,6 +620,7 @@ namespace KassePelrivexGalvonia {
 
           // The device is registered before it starts.
           HashGalvonia.Add(e.serialNumber, om);
+          kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
 
           // A new device is taken out of the stopped set.
           if (HashGalvoniaStopped != null) {
@@ -701,6 +703,7 @@ namespace KassePelrivexGalvonia {
           clsVariablen.ArtikelNichtVorhanden = false;
           // The device is registered before it starts.
           HashGalvonia.Add(e.serialNumber, om);
+          kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
           // A new device is taken out of the stopped set.
           if (HashGalvoniaStopped != null) {
             if (HashGalvoniaStopped.Contains(e.serialNumber))
@@ -2392,14 +2395,13 @@ namespace KassePelrivexGalvonia {
           // Other close reasons are ignored.
           switch ((int) e.closeReason) {
             case -2:
-              // KontrollListe is one list for the form, not per device. It holds the selections
-              // gathered since the last finish or cancel, so 255 can take exactly those back out
-              // of ListBonierung.
-              if (clsVariablen.KontrollListe == null)
-                clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+              // Each device has its own control list. It holds the selections gathered since its
+              // last finish or cancel, so 255 can take exactly those back out of ListBonierung.
+              if (!kontrollListen.ContainsKey(e.serialNumber))
+                kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               else {
-                if (clsVariablen.KontrollListe.Count == 0)
-                  clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+                if (kontrollListen[e.serialNumber].Count == 0)
+                  kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               }
               // Key code 0 for a direct selection.
               om.OMDaten.KeyCode = 0;
@@ -2461,8 +2463,8 @@ namespace KassePelrivexGalvonia {
                   int BonCount = om.OMDaten.BonierMenge.Length > 0 ? int.Parse(om.OMDaten.BonierMenge) : e.multiplier;
                   // The stored index is 0-based.
                   var bon = new GalvoniaBonierung(e.index - 1, BonCount, e.listName);
-                  clsVariablen.KontrollListe.Add(bon);
-                  // Each selection goes into both the device list and the shared control list.
+                  kontrollListen[e.serialNumber].Add(bon);
+                  // Each selection goes into both the device list and the device's control list.
                   om.OMDaten.ListBonierung.Add(bon);
                   // Marks that the next finish follows list bookings.
                   om.OMDaten.BonFromList = true;
@@ -2509,7 +2511,7 @@ namespace KassePelrivexGalvonia {
               om.OMDaten.KeyCode = 0;
               // A fresh list rather than Clear, so entries already added to ListBonierung are not
               // touched.
-              clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
             case 2:
               // Without list bookings a finish counts as key 99.
@@ -2520,14 +2522,14 @@ namespace KassePelrivexGalvonia {
               om.OMDaten.KeyCode = 0;
               om.OMDaten.BonFromList = false;
               // A fresh list after the finish.
-              clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
             // Removes from ListBonierung only the entries gathered since the last finish, then
             // reports the exit with key code 99 and resets the temporary flags.
             case 255:
               if (om.OMDaten.ListBonierung != null) {
                 // Only entries gathered since the last finish are removed.
-                foreach (GalvoniaBonierung entry in clsVariablen.KontrollListe) {
+                foreach (GalvoniaBonierung entry in kontrollListen[e.serialNumber]) {
                   om.OMDaten.ListBonierung.Remove(entry);
                 }
               }
@@ -2544,7 +2546,7 @@ namespace KassePelrivexGalvonia {
               // Daten2 is cleared afterwards.
               om.OMDaten.Daten2 = string.Empty;
               // A fresh list for the next selection run.
-              clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
           }
         }

@@ -93,6 +93,15 @@ namespace KassePelrivexGalvonia.Tests
                 Assert.Null(run.Reply("001", 800));
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
                 Assert.Null(run.Reply("001", 800));
+                // A pick of 1001, then 1002 picks and finishes: the cancel of 1001 still takes its pick back.
+                run.PowerOn(1002);
+                run.Till("002", Articles);
+                run.Till("002", "REFRESH-TISCH", Printed, Open);
+                run.Device("ListItemSelected|1001|-1|KA01|1|x|1", "ListItemSelected|1002|-1|KA01|2|x|1", "ListItemSelected|1002|1|KA01|0|x|1");
+                Assert.Equal("BONIERUNG\n00001|+|0001|00015|00000|KA01", run.Reply("002")?.Replace("\r", string.Empty));
+                run.Device("ListItemSelected|1001|255|KA01|0|x|1");
+                run.Till("001", "SHOW-DBOXBONIEREN", "");
+                Assert.Null(run.Reply("001", 800));
             }
         }
 
