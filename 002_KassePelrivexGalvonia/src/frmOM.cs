@@ -33,7 +33,8 @@ namespace KassePelrivexGalvonia {
     private IGalvoniaState aktState;
     private bool LogFunctionON = false;
     private System.Windows.Forms.Timer OMTimer;
-    private bool vorschalttaste;
+    // Serials of the devices whose next SHOW-DBOXBONIEREN takes the pre-key shortcut.
+    private readonly Hashtable vorschalttaste = new Hashtable();
     private List<string> listKassenWsnr = null;
 
     /// <summary>
@@ -1223,8 +1224,8 @@ namespace KassePelrivexGalvonia {
             // The next booking skips the text entry.
             om.GetBonierfenster.NeedGetString = false;
             om.OMDaten.CreateMaskOK = true;
-            // Sets the shared pre-key flag.
-            vorschalttaste = true;
+            // Sets the device's pre-key flag.
+            vorschalttaste[om.Serial] = true;
             if (LogFunctionON)
               WriteLog.WriteLogFile("Vorschalttaste", om.WS, "OK");
             break;
@@ -1235,8 +1236,8 @@ namespace KassePelrivexGalvonia {
             // Requests the comment text at once.
             om.GetBonierfenster.GetString(om);
             om.OMDaten.CreateMaskOK = true;
-            // Sets the shared pre-key flag.
-            vorschalttaste = true;
+            // Sets the device's pre-key flag.
+            vorschalttaste[om.Serial] = true;
             if (LogFunctionON)
               WriteLog.WriteLogFile("Vorschalttaste", om.WS, "OK");
             break;
@@ -1253,12 +1254,11 @@ namespace KassePelrivexGalvonia {
             }
             // Course entry is switched off first.
             om.OMDaten.IsGangEnabled = false;
-            // vorschalttaste is one field for the whole form, not per device. VORSCHALTTASTE or
-            // KOMMENTAR on any device makes the next SHOW-DBOXBONIEREN, from whichever device,
+            // VORSCHALTTASTE or KOMMENTAR makes the next SHOW-DBOXBONIEREN of the same device
             // take this shortcut and clear it.
-            if (vorschalttaste) {
-              // Clears the shared pre-key flag.
-              vorschalttaste = false;
+            if (vorschalttaste.Contains(om.Serial)) {
+              // Clears the device's pre-key flag.
+              vorschalttaste.Remove(om.Serial);
               if (om.OMDaten.ListBonierung != null) {
                 if (om.OMDaten.ListBonierung.Count > 0) {
                   // The device handles the pending bookings.

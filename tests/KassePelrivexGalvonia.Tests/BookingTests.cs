@@ -49,6 +49,8 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.PowerOn();
                 run.PowerOn();
+                run.PowerOn(1002);
+                run.PowerOn(1002);
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
                 Assert.Equal("T-TI", run.Answer());
                 run.Till("001", "REFRESH-TISCH", Printed, Open);
@@ -58,6 +60,9 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "REFRESH-TISCH-PGUP", Open);
                 Assert.Contains("1001\tprintoem\t  1* Bier", Shown(run));
                 run.Till("001", "VORSCHALTTASTE");
+                // The pre-key of 001 leaves the booking request of 002 alone.
+                run.Till("002", "SHOW-DBOXBONIEREN", "");
+                Assert.Equal("T-TI", run.Reply("002"));
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
                 Assert.DoesNotContain("getstring", Shown(run));
                 run.Till("001", "KOMMENTAR");
