@@ -424,10 +424,8 @@ namespace KassePelrivexGalvonia {
     /// it powers on again, because the power-on handlers remove it from HashGalvoniaStopped.
     /// </summary>
     private void btnOmDelete_Click(object sender, EventArgs e) {
-      if (cboOm.Text.Length == 3) {
+      if (cboOm.Text.Length == 3 && hashSerial.Contains(cboOm.Text.Trim())) {
         string ws = cboOm.Text.Trim();
-        // Throws if the name has no serial in hashSerial. The button click has no catch of its
-        // own.
         var serialNumber = (int) hashSerial[ws];
         if (HashGalvoniaStopped == null)
           HashGalvoniaStopped = new Hashtable();

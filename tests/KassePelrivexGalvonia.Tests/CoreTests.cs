@@ -114,6 +114,8 @@ namespace KassePelrivexGalvonia.Tests
                 run.PowerOn();
                 Assert.Null(run.Reply("001", 800));
                 Assert.Contains("1001\trunmacro\t54", run.Output());
+                StopFromWindow("003");
+                Assert.DoesNotContain("Exception", run.Console);
                 StopFromWindow("002");
                 Assert.Equal("STOP2", run.Reply("002"));
             }

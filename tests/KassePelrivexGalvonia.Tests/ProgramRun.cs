@@ -24,6 +24,7 @@ namespace KassePelrivexGalvonia.Tests
         public string Prog => Path.Combine(Root, "prog");
         public string Kasse => Path.Combine(Root, "kasse");
         private Process process;
+        private readonly StringBuilder console = new StringBuilder();
 
         public ProgramRun(string iniExtra = "", bool start = true)
         {
@@ -41,15 +42,22 @@ namespace KassePelrivexGalvonia.Tests
 
         public void Start(string args = "")
         {
-            var info = new ProcessStartInfo("mono", "KassePelrivexGalvonia.exe " + args) { WorkingDirectory = Prog, UseShellExecute = false };
+            var info = new ProcessStartInfo("mono", "KassePelrivexGalvonia.exe " + args) { WorkingDirectory = Prog, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["LANG"] = "de_DE.UTF-8";
             process = Process.Start(info);
+            DataReceivedEventHandler keep = (s, e) => { lock (console) console.AppendLine(e.Data); };
+            process.OutputDataReceived += keep;
+            process.ErrorDataReceived += keep;
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
             Wait(() => File.Exists(LogFile) && File.ReadAllText(LogFile).Contains("frmOM_Load"), "program start");
             Thread.Sleep(300);
         }
 
         public bool Exited => process.HasExited;
+        /// <summary>What the program printed, e.g. an exception no handler caught (Mono prints it and goes on).</summary>
+        public string Console { get { lock (console) return console.ToString(); } }
         public string LogFile => Path.Combine(Prog, "Galvonia.log");
         public string Log => File.Exists(LogFile) ? File.ReadAllText(LogFile) : string.Empty;
 
