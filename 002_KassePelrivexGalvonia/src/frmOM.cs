@@ -2766,7 +2766,7 @@ namespace KassePelrivexGalvonia {
       // data and a stride of 32. When i reaches 32*1-2=30 it jumps to 32, and bmpi moves on to the
       // next row. Without this step, padding bytes would be read as pixels and every later row
       // would shift.
-      for (int i = 0; i < numBytes2 - 3; i += 3) {
+      for (int i = 0; i < numBytes2 - padding; i += 3) {
         // bmpi counts completed rows starting at 1, so the first jump happens at the end of row 0.
         if (i == (bitmapData.Stride*bmpi) - padding) {
           i += padding;

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Threading;
 using Xunit;
@@ -254,13 +255,19 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXFAX", "fax1.bmp");
                 Assert.Contains("1001\trunmacro\t103", Shown(run));
                 run.Device("FAXReceived2|1001|10,10;11,11;12,12|");
-                Assert.True(File.Exists(Path.Combine(run.Kasse, "BitmapsFax", "fax1.bmp")));
+                using (var note = new Bitmap(Path.Combine(run.Kasse, "BitmapsFax", "fax1.bmp")))
+                    Assert.Equal(new Size(4, 4), note.Size);
                 run.Device("TouchButtonPressed|1001|1|0|0");
                 Assert.Equal("OK", run.Answer());
                 run.Till("001", "INIT", "00000000|0|00099");
                 Assert.Equal("OK", run.Answer());
                 run.Device("KeybStringInstr|1001|17|74|0");
                 Assert.Equal("BONIERUNG\n00001|+|0001|00099|00002|    |0", run.Answer());
+                // The same note drawn at the bottom edge is cropped alike.
+                run.Till("001", "SHOW-DBOXFAX", "fax2.bmp");
+                run.Device("FAXReceived2|1001|10,156;11,157;12,158|");
+                using (var note = new Bitmap(Path.Combine(run.Kasse, "BitmapsFax", "fax2.bmp")))
+                    Assert.Equal(new Size(4, 4), note.Size);
             }
         }
 
