@@ -2919,6 +2919,8 @@ namespace KassePelrivexGalvonia {
                 pb_original.SetPixel(x[i], y[i], Color.Black);
               }
 
+              // The image shown so far, released once a new one has replaced it.
+              var altesBild = pb1.Image;
               // Drawn side-dish notes are cropped and stored under BitmapsFax with FileFaxBeilage
               // as the file name. Signatures go to FilenameSign, and are cropped only when
               // UseMrtReport is set.
@@ -2959,6 +2961,10 @@ namespace KassePelrivexGalvonia {
                 }
               }
 
+              // The replaced image, and the template copy once cropped, are released.
+              altesBild?.Dispose();
+              if (pb1.Image != pb_original)
+                pb_original.Dispose();
               // Cleared after each image, so every signature file name is written at most once.
               om.OMDaten.FilenameSign = string.Empty;
             }
