@@ -27,12 +27,14 @@ namespace KassePelrivexGalvonia {
     private int comPort;
     private Hashtable HashGalvonia;
     private Hashtable HashGalvoniaStopped;
+    private Dictionary<int, List<GalvoniaBonierung>> kontrollListen;
     private string[] arWS;
     private Hashtable hashSerial;
     private IGalvoniaState aktState;
     private bool LogFunctionON = false;
     private System.Windows.Forms.Timer OMTimer;
-    private bool vorschalttaste;
+    // Serials of the devices whose next SHOW-DBOXBONIEREN takes the pre-key shortcut.
+    private readonly Hashtable vorschalttaste = new Hashtable();
     private List<string> listKassenWsnr = null;
 
     /// <summary>
@@ -153,8 +155,8 @@ namespace KassePelrivexGalvonia {
         clsVariablen.UseMrtReport = readini.UseMrtReport;
         clsVariablen.Path = readini.Path;
         clsVariablen.PathOM = readini.PathOM;
-        // A fresh control list.
-        clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+        // Fresh control lists, one per device from its first power-on.
+        kontrollListen = new Dictionary<int, List<GalvoniaBonierung>>();
         clsVariablen.hashPrinterSNR = readini.HashPrinterSNR;
         // A fresh printer handle table.
         clsVariablen.hashPrinterHandles = new Hashtable();
@@ -222,7 +224,7 @@ namespace KassePelrivexGalvonia {
         clsVariablen.UseMrtReport = readini.UseMrtReport;
         clsVariablen.Path = readini.Path;
         clsVariablen.PathOM = readini.PathOM;
-        clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+        kontrollListen = new Dictionary<int, List<GalvoniaBonierung>>();
         clsVariablen.hashPrinterSNR = readini.HashPrinterSNR;
         clsVariablen.hashPrinterHandles = new Hashtable();
 
@@ -422,10 +424,8 @@ namespace KassePelrivexGalvonia {
     /// it powers on again, because the power-on handlers remove it from HashGalvoniaStopped.
     /// </summary>
     private void btnOmDelete_Click(object sender, EventArgs e) {
-      if (cboOm.Text.Length == 3) {
+      if (cboOm.Text.Length == 3 && hashSerial.Contains(cboOm.Text.Trim())) {
         string ws = cboOm.Text.Trim();
-        // Throws if the name has no serial in hashSerial. The button click has no catch of its
-        // own.
         var serialNumber = (int) hashSerial[ws];
         if (HashGalvoniaStopped == null)
           HashGalvoniaStopped = new Hashtable();
@@ -619,6 +619,7 @@ namespace KassePelrivexGalvonia {
 
           // The device is registered before it starts.
           HashGalvonia.Add(e.serialNumber, om);
+          kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
 
           // A new device is taken out of the stopped set.
           if (HashGalvoniaStopped != null) {
@@ -701,6 +702,7 @@ namespace KassePelrivexGalvonia {
           clsVariablen.ArtikelNichtVorhanden = false;
           // The device is registered before it starts.
           HashGalvonia.Add(e.serialNumber, om);
+          kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
           // A new device is taken out of the stopped set.
           if (HashGalvoniaStopped != null) {
             if (HashGalvoniaStopped.Contains(e.serialNumber))
@@ -1220,8 +1222,8 @@ namespace KassePelrivexGalvonia {
             // The next booking skips the text entry.
             om.GetBonierfenster.NeedGetString = false;
             om.OMDaten.CreateMaskOK = true;
-            // Sets the shared pre-key flag.
-            vorschalttaste = true;
+            // Sets the device's pre-key flag.
+            vorschalttaste[om.Serial] = true;
             if (LogFunctionON)
               WriteLog.WriteLogFile("Vorschalttaste", om.WS, "OK");
             break;
@@ -1232,8 +1234,8 @@ namespace KassePelrivexGalvonia {
             // Requests the comment text at once.
             om.GetBonierfenster.GetString(om);
             om.OMDaten.CreateMaskOK = true;
-            // Sets the shared pre-key flag.
-            vorschalttaste = true;
+            // Sets the device's pre-key flag.
+            vorschalttaste[om.Serial] = true;
             if (LogFunctionON)
               WriteLog.WriteLogFile("Vorschalttaste", om.WS, "OK");
             break;
@@ -1250,12 +1252,11 @@ namespace KassePelrivexGalvonia {
             }
             // Course entry is switched off first.
             om.OMDaten.IsGangEnabled = false;
-            // vorschalttaste is one field for the whole form, not per device. VORSCHALTTASTE or
-            // KOMMENTAR on any device makes the next SHOW-DBOXBONIEREN, from whichever device,
+            // VORSCHALTTASTE or KOMMENTAR makes the next SHOW-DBOXBONIEREN of the same device
             // take this shortcut and clear it.
-            if (vorschalttaste) {
-              // Clears the shared pre-key flag.
-              vorschalttaste = false;
+            if (vorschalttaste.Contains(om.Serial)) {
+              // Clears the device's pre-key flag.
+              vorschalttaste.Remove(om.Serial);
               if (om.OMDaten.ListBonierung != null) {
                 if (om.OMDaten.ListBonierung.Count > 0) {
                   // The device handles the pending bookings.
@@ -2392,14 +2393,13 @@ namespace KassePelrivexGalvonia {
           // Other close reasons are ignored.
           switch ((int) e.closeReason) {
             case -2:
-              // KontrollListe is one list for the form, not per device. It holds the selections
-              // gathered since the last finish or cancel, so 255 can take exactly those back out
-              // of ListBonierung.
-              if (clsVariablen.KontrollListe == null)
-                clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+              // Each device has its own control list. It holds the selections gathered since its
+              // last finish or cancel, so 255 can take exactly those back out of ListBonierung.
+              if (!kontrollListen.ContainsKey(e.serialNumber))
+                kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               else {
-                if (clsVariablen.KontrollListe.Count == 0)
-                  clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+                if (kontrollListen[e.serialNumber].Count == 0)
+                  kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               }
               // Key code 0 for a direct selection.
               om.OMDaten.KeyCode = 0;
@@ -2461,8 +2461,8 @@ namespace KassePelrivexGalvonia {
                   int BonCount = om.OMDaten.BonierMenge.Length > 0 ? int.Parse(om.OMDaten.BonierMenge) : e.multiplier;
                   // The stored index is 0-based.
                   var bon = new GalvoniaBonierung(e.index - 1, BonCount, e.listName);
-                  clsVariablen.KontrollListe.Add(bon);
-                  // Each selection goes into both the device list and the shared control list.
+                  kontrollListen[e.serialNumber].Add(bon);
+                  // Each selection goes into both the device list and the device's control list.
                   om.OMDaten.ListBonierung.Add(bon);
                   // Marks that the next finish follows list bookings.
                   om.OMDaten.BonFromList = true;
@@ -2509,7 +2509,7 @@ namespace KassePelrivexGalvonia {
               om.OMDaten.KeyCode = 0;
               // A fresh list rather than Clear, so entries already added to ListBonierung are not
               // touched.
-              clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
             case 2:
               // Without list bookings a finish counts as key 99.
@@ -2520,14 +2520,14 @@ namespace KassePelrivexGalvonia {
               om.OMDaten.KeyCode = 0;
               om.OMDaten.BonFromList = false;
               // A fresh list after the finish.
-              clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
             // Removes from ListBonierung only the entries gathered since the last finish, then
             // reports the exit with key code 99 and resets the temporary flags.
             case 255:
               if (om.OMDaten.ListBonierung != null) {
                 // Only entries gathered since the last finish are removed.
-                foreach (GalvoniaBonierung entry in clsVariablen.KontrollListe) {
+                foreach (GalvoniaBonierung entry in kontrollListen[e.serialNumber]) {
                   om.OMDaten.ListBonierung.Remove(entry);
                 }
               }
@@ -2544,7 +2544,7 @@ namespace KassePelrivexGalvonia {
               // Daten2 is cleared afterwards.
               om.OMDaten.Daten2 = string.Empty;
               // A fresh list for the next selection run.
-              clsVariablen.KontrollListe = new List<GalvoniaBonierung>();
+              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
           }
         }
@@ -2766,7 +2766,7 @@ namespace KassePelrivexGalvonia {
       // data and a stride of 32. When i reaches 32*1-2=30 it jumps to 32, and bmpi moves on to the
       // next row. Without this step, padding bytes would be read as pixels and every later row
       // would shift.
-      for (int i = 0; i < numBytes2 - 3; i += 3) {
+      for (int i = 0; i < numBytes2 - padding; i += 3) {
         // bmpi counts completed rows starting at 1, so the first jump happens at the end of row 0.
         if (i == (bitmapData.Stride*bmpi) - padding) {
           i += padding;
@@ -2919,6 +2919,8 @@ namespace KassePelrivexGalvonia {
                 pb_original.SetPixel(x[i], y[i], Color.Black);
               }
 
+              // The image shown so far, released once a new one has replaced it.
+              var altesBild = pb1.Image;
               // Drawn side-dish notes are cropped and stored under BitmapsFax with FileFaxBeilage
               // as the file name. Signatures go to FilenameSign, and are cropped only when
               // UseMrtReport is set.
@@ -2959,6 +2961,10 @@ namespace KassePelrivexGalvonia {
                 }
               }
 
+              // The replaced image, and the template copy once cropped, are released.
+              altesBild?.Dispose();
+              if (pb1.Image != pb_original)
+                pb_original.Dispose();
               // Cleared after each image, so every signature file name is written at most once.
               om.OMDaten.FilenameSign = string.Empty;
             }

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -50,6 +51,8 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.PowerOn();
                 run.PowerOn();
+                run.PowerOn(1002);
+                run.PowerOn(1002);
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
                 Assert.Equal("T-TI", run.Answer());
                 run.Till("001", "REFRESH-TISCH", Printed, Open);
@@ -59,6 +62,9 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "REFRESH-TISCH-PGUP", Open);
                 Assert.Contains("1001\tprintoem\t  1* Bier", Shown(run));
                 run.Till("001", "VORSCHALTTASTE");
+                // The pre-key of 001 leaves the booking request of 002 alone.
+                run.Till("002", "SHOW-DBOXBONIEREN", "");
+                Assert.Equal("T-TI", run.Reply("002"));
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
                 Assert.DoesNotContain("getstring", Shown(run));
                 run.Till("001", "KOMMENTAR");
@@ -92,6 +98,15 @@ namespace KassePelrivexGalvonia.Tests
             {
                 run.Device("ListItemSelected|1001|-1|KA01|1|x|1", "ListItemSelected|1001|255|KA01|0|x|1");
                 Assert.Null(run.Reply("001", 800));
+                run.Till("001", "SHOW-DBOXBONIEREN", "");
+                Assert.Null(run.Reply("001", 800));
+                // A pick of 1001, then 1002 picks and finishes: the cancel of 1001 still takes its pick back.
+                run.PowerOn(1002);
+                run.Till("002", Articles);
+                run.Till("002", "REFRESH-TISCH", Printed, Open);
+                run.Device("ListItemSelected|1001|-1|KA01|1|x|1", "ListItemSelected|1002|-1|KA01|2|x|1", "ListItemSelected|1002|1|KA01|0|x|1");
+                Assert.Equal("BONIERUNG\n00001|+|0001|00015|00000|KA01", run.Reply("002")?.Replace("\r", string.Empty));
+                run.Device("ListItemSelected|1001|255|KA01|0|x|1");
                 run.Till("001", "SHOW-DBOXBONIEREN", "");
                 Assert.Null(run.Reply("001", 800));
             }
@@ -268,13 +283,19 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXFAX", "fax1.bmp");
                 Assert.Contains("1001\trunmacro\t103", Shown(run));
                 run.Device("FAXReceived2|1001|10,10;11,11;12,12|");
-                Assert.True(File.Exists(Path.Combine(run.Kasse, "BitmapsFax", "fax1.bmp")));
+                using (var note = new Bitmap(Path.Combine(run.Kasse, "BitmapsFax", "fax1.bmp")))
+                    Assert.Equal(new Size(4, 4), note.Size);
                 run.Device("TouchButtonPressed|1001|1|0|0");
                 Assert.Equal("OK", run.Answer());
                 run.Till("001", "INIT", "00000000|0|00099");
                 Assert.Equal("OK", run.Answer());
                 run.Device("KeybStringInstr|1001|17|74|0");
                 Assert.Equal("BONIERUNG\n00001|+|0001|00099|00002|    |0", run.Answer());
+                // The same note drawn at the bottom edge is cropped alike.
+                run.Till("001", "SHOW-DBOXFAX", "fax2.bmp");
+                run.Device("FAXReceived2|1001|10,156;11,157;12,158|");
+                using (var note = new Bitmap(Path.Combine(run.Kasse, "BitmapsFax", "fax2.bmp")))
+                    Assert.Equal(new Size(4, 4), note.Size);
             }
         }
 
