@@ -5,7 +5,7 @@ namespace KassePelrivexGalvonia
     /// <summary>
     /// Hex text of card data. From bytes: two upper-case digits per byte in array order, so 0x10,
     /// 0x2A gives "102A". From a number: the value in upper-case hex, padded with zeros to the
-    /// given digits. ToInt and ToUInt give the value of the hex text.
+    /// given digits. ToUInt gives the value of the hex text.
     /// </summary>
     public class Hex
     {
@@ -24,11 +24,6 @@ namespace KassePelrivexGalvonia
         public Hex(string hexText)
         {
             this.hexText = hexText;
-        }
-
-        public int ToInt()
-        {
-            return Convert.ToInt32(hexText, 16);
         }
 
         public uint ToUInt()

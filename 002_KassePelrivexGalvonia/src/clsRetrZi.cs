@@ -208,12 +208,9 @@ namespace KassePelrivexGalvonia
                     }
                     if (OD.OMDaten.LegicCardReader)
                     {
-                        // Legic data is parsed as an int, which drops leading zeros, e.g. "000123"
-                        // becomes "CHIP  |123". Text that is not a number, or is too large, throws
-                        // here outside any try.
-                        int i = int.Parse(OD.OMDaten.Daten2);
-
-                        retr = "CHIP  |" + i.ToString();
+                        // The Legic number goes on as text, keeping leading zeros, as in the chip
+                        // read screen.
+                        retr = "CHIP  |" + OD.OMDaten.Daten2;
                         GalvoniaFilePCOM.WriteGalvoniaFile(retr, OD.WS);
                         retr = string.Empty;
                         OD.OMDaten.Daten2 = string.Empty;

@@ -3297,8 +3297,8 @@ namespace KassePelrivexGalvonia {
                 var myHF = new Hex(valueList);
                 // The hex text is replaced by the decimal value below.
                 erg = myHF.ToString();
-                // The integer value.
-                var ergInt = myHF.ToInt();
+                // The unsigned value, so an id from 0x80000000 up stays positive.
+                var ergInt = myHF.ToUInt();
                 // The decimal value is returned.
                 erg = ergInt.ToString();
               }

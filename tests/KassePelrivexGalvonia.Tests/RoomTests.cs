@@ -47,6 +47,8 @@ namespace KassePelrivexGalvonia.Tests
                 run.Device(LegicSieben);
                 Assert.Equal("CHIP  |7", run.Answer());
                 Assert.DoesNotContain(run.Output(), l => l.Contains("abortdevice"));
+                run.Device("TouchButtonPressed|1001|25|0|0", "ReceivedTelegram2|1001|34|00000088001000000012340000000000");
+                Assert.Equal("CHIP  |001234", run.Answer());
                 // A 0x87 data-segment telegram: its serial 04 C5 56 E4 78 goes whole into the segment request.
                 run.Device("ReceivedTelegram2|1001|34|0000008700010010000004C556E478");
                 Assert.Contains(run.Output(), l => l.StartsWith("1001\tSendSequence\t") && l.Contains("\\x04\u00C5V\u00E4x\\x01@"));
@@ -101,6 +103,9 @@ namespace KassePelrivexGalvonia.Tests
                 run.Till("001", "SHOW-DBOXREADCHIP");
                 run.Device("ReceivedTelegram2|1001|34|00000088001000000012340000000000");
                 Assert.Equal("001234    ", run.Answer());
+                run.Till("001", "SHOW-DBOXREADCHIP");
+                run.Device("ReceivedTelegram2|1001|34|000000860001100480000000");
+                Assert.Equal("2147483648", run.Answer());
             }
         }
 
