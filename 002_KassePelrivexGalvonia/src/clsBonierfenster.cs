@@ -529,7 +529,7 @@ namespace KassePelrivexGalvonia
                                 // parsed as the decimal point.
                                 OD.OMDaten.Daten = OD.OMDaten.Daten.Replace(',', '.');
                             }
-                            double preis = double.Parse(OD.OMDaten.Daten, clsVariablen.schweiz ? System.Globalization.CultureInfo.InvariantCulture : System.Globalization.CultureInfo.CurrentCulture);
+                            double preis = double.Parse(OD.OMDaten.Daten, clsVariablen.Zahlenformat);
                             // The price goes to the till in cents, zero-padded to seven digits:
                             // 12.5 gives 1250 and is sent as "0001250|".
                             int menge = Convert.ToInt32(Math.Round((preis * 100), 2));

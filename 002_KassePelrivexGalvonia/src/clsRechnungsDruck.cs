@@ -364,7 +364,7 @@ namespace KassePelrivexGalvonia
                     string zeichen = "+";
                     // The amount is sent as sign and 7-digit unsigned cents, e.g. "12.5" gives
                     // "+|0001250" and "-5" gives "-|0000500".
-                    int wert = (int)Math.Round(double.Parse(betrag, clsVariablen.schweiz ? System.Globalization.CultureInfo.InvariantCulture : System.Globalization.CultureInfo.CurrentCulture) * 100, 2);
+                    int wert = (int)Math.Round(double.Parse(betrag, clsVariablen.Zahlenformat) * 100, 2);
                     bFw = false;
 
                     if (betrag.Contains("-"))
@@ -615,7 +615,7 @@ namespace KassePelrivexGalvonia
                     }
                     // The Swiss setting changes commas to dots and parses the dot as the decimal
                     // point. "12.345" rounds to 12.35 and is sent as 1235.
-                    int wert = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten, clsVariablen.schweiz ? System.Globalization.CultureInfo.InvariantCulture : System.Globalization.CultureInfo.CurrentCulture), 2) * 100);
+                    int wert = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten, clsVariablen.Zahlenformat), 2) * 100);
                     GalvoniaFilePCOM.WriteGalvoniaFile("OK", string.Format("{0:D16}|", wert), OD.WS);
                 }
             }

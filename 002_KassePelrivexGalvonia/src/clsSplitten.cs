@@ -390,7 +390,7 @@ namespace KassePelrivexGalvonia
                         // The price is sent in cents, zero-padded to 16 digits. For example,
                         // 12.345 rounds to 12.35 and is sent as 0000000000001235. Parse errors end
                         // in the catch below, which sends "C".
-                        int intpreis = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten, clsVariablen.schweiz ? System.Globalization.CultureInfo.InvariantCulture : System.Globalization.CultureInfo.CurrentCulture), 2) * 100);
+                        int intpreis = (int)Math.Round(Math.Round(double.Parse(OD.OMDaten.Daten, clsVariablen.Zahlenformat), 2) * 100);
                         GalvoniaFilePCOM.WriteGalvoniaFile(string.Format("{0:D16}", intpreis), OD.WS);
 
                         }

@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 
 namespace KassePelrivexGalvonia
 {
@@ -22,7 +23,7 @@ namespace KassePelrivexGalvonia
         public static string OMLetzteBeilagenKarte;
 
         public static List<string> HeaderList;
-        public static List<GalvoniaBonierung> KontrollListe;
+        public static Dictionary<int, List<GalvoniaBonierung>> KontrollListe; // one list per device serial
 
         //debug SaveInstallationFile
         public static Hashtable saveInstFile; // enthält Copy der Installationsdatei _GalvoniaINIFileCopy
@@ -42,6 +43,15 @@ namespace KassePelrivexGalvonia
         public static Hashtable hashPrinterSNR = null;
         public static frmOM frmOM = null;
         public static bool showTischplan = false;
+
+        /// <summary>
+        /// Format of typed amounts: with schweiz the dot (commas already turned into dots) is the
+        /// decimal point, otherwise the culture's separator.
+        /// </summary>
+        public static IFormatProvider Zahlenformat
+        {
+            get { return schweiz ? CultureInfo.InvariantCulture : CultureInfo.CurrentCulture; }
+        }
 
         /// <summary>
         /// Pfad zur galvonia.ini (i.d.R der Pfad der Kasse / Galvonia)

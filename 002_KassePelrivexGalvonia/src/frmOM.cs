@@ -27,14 +27,13 @@ namespace KassePelrivexGalvonia {
     private int comPort;
     private Hashtable HashGalvonia;
     private Hashtable HashGalvoniaStopped;
-    private Dictionary<int, List<GalvoniaBonierung>> kontrollListen;
     private string[] arWS;
     private Hashtable hashSerial;
     private IGalvoniaState aktState;
     private bool LogFunctionON = false;
     private System.Windows.Forms.Timer OMTimer;
     // Serials of the devices whose next SHOW-DBOXBONIEREN takes the pre-key shortcut.
-    private readonly Hashtable vorschalttaste = new Hashtable();
+    private readonly HashSet<int> vorschalttaste = new HashSet<int>();
     private List<string> listKassenWsnr = null;
 
     /// <summary>
@@ -156,7 +155,7 @@ namespace KassePelrivexGalvonia {
         clsVariablen.Path = readini.Path;
         clsVariablen.PathOM = readini.PathOM;
         // Fresh control lists, one per device from its first power-on.
-        kontrollListen = new Dictionary<int, List<GalvoniaBonierung>>();
+        clsVariablen.KontrollListe = new Dictionary<int, List<GalvoniaBonierung>>();
         clsVariablen.hashPrinterSNR = readini.HashPrinterSNR;
         // A fresh printer handle table.
         clsVariablen.hashPrinterHandles = new Hashtable();
@@ -224,7 +223,7 @@ namespace KassePelrivexGalvonia {
         clsVariablen.UseMrtReport = readini.UseMrtReport;
         clsVariablen.Path = readini.Path;
         clsVariablen.PathOM = readini.PathOM;
-        kontrollListen = new Dictionary<int, List<GalvoniaBonierung>>();
+        clsVariablen.KontrollListe = new Dictionary<int, List<GalvoniaBonierung>>();
         clsVariablen.hashPrinterSNR = readini.HashPrinterSNR;
         clsVariablen.hashPrinterHandles = new Hashtable();
 
@@ -619,7 +618,7 @@ namespace KassePelrivexGalvonia {
 
           // The device is registered before it starts.
           HashGalvonia.Add(e.serialNumber, om);
-          kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
+          clsVariablen.KontrollListe[e.serialNumber] = new List<GalvoniaBonierung>();
 
           // A new device is taken out of the stopped set.
           if (HashGalvoniaStopped != null) {
@@ -702,7 +701,7 @@ namespace KassePelrivexGalvonia {
           clsVariablen.ArtikelNichtVorhanden = false;
           // The device is registered before it starts.
           HashGalvonia.Add(e.serialNumber, om);
-          kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
+          clsVariablen.KontrollListe[e.serialNumber] = new List<GalvoniaBonierung>();
           // A new device is taken out of the stopped set.
           if (HashGalvoniaStopped != null) {
             if (HashGalvoniaStopped.Contains(e.serialNumber))
@@ -1223,7 +1222,7 @@ namespace KassePelrivexGalvonia {
             om.GetBonierfenster.NeedGetString = false;
             om.OMDaten.CreateMaskOK = true;
             // Sets the device's pre-key flag.
-            vorschalttaste[om.Serial] = true;
+            vorschalttaste.Add(om.Serial);
             if (LogFunctionON)
               WriteLog.WriteLogFile("Vorschalttaste", om.WS, "OK");
             break;
@@ -1235,7 +1234,7 @@ namespace KassePelrivexGalvonia {
             om.GetBonierfenster.GetString(om);
             om.OMDaten.CreateMaskOK = true;
             // Sets the device's pre-key flag.
-            vorschalttaste[om.Serial] = true;
+            vorschalttaste.Add(om.Serial);
             if (LogFunctionON)
               WriteLog.WriteLogFile("Vorschalttaste", om.WS, "OK");
             break;
@@ -1254,9 +1253,8 @@ namespace KassePelrivexGalvonia {
             om.OMDaten.IsGangEnabled = false;
             // VORSCHALTTASTE or KOMMENTAR makes the next SHOW-DBOXBONIEREN of the same device
             // take this shortcut and clear it.
-            if (vorschalttaste.Contains(om.Serial)) {
-              // Clears the device's pre-key flag.
-              vorschalttaste.Remove(om.Serial);
+            // Clears the device's pre-key flag.
+            if (vorschalttaste.Remove(om.Serial)) {
               if (om.OMDaten.ListBonierung != null) {
                 if (om.OMDaten.ListBonierung.Count > 0) {
                   // The device handles the pending bookings.
@@ -2395,11 +2393,11 @@ namespace KassePelrivexGalvonia {
             case -2:
               // Each device has its own control list. It holds the selections gathered since its
               // last finish or cancel, so 255 can take exactly those back out of ListBonierung.
-              if (!kontrollListen.ContainsKey(e.serialNumber))
-                kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
+              if (!clsVariablen.KontrollListe.ContainsKey(e.serialNumber))
+                clsVariablen.KontrollListe[e.serialNumber] = new List<GalvoniaBonierung>();
               else {
-                if (kontrollListen[e.serialNumber].Count == 0)
-                  kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
+                if (clsVariablen.KontrollListe[e.serialNumber].Count == 0)
+                  clsVariablen.KontrollListe[e.serialNumber] = new List<GalvoniaBonierung>();
               }
               // Key code 0 for a direct selection.
               om.OMDaten.KeyCode = 0;
@@ -2461,7 +2459,7 @@ namespace KassePelrivexGalvonia {
                   int BonCount = om.OMDaten.BonierMenge.Length > 0 ? int.Parse(om.OMDaten.BonierMenge) : e.multiplier;
                   // The stored index is 0-based.
                   var bon = new GalvoniaBonierung(e.index - 1, BonCount, e.listName);
-                  kontrollListen[e.serialNumber].Add(bon);
+                  clsVariablen.KontrollListe[e.serialNumber].Add(bon);
                   // Each selection goes into both the device list and the device's control list.
                   om.OMDaten.ListBonierung.Add(bon);
                   // Marks that the next finish follows list bookings.
@@ -2509,7 +2507,7 @@ namespace KassePelrivexGalvonia {
               om.OMDaten.KeyCode = 0;
               // A fresh list rather than Clear, so entries already added to ListBonierung are not
               // touched.
-              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
+              clsVariablen.KontrollListe[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
             case 2:
               // Without list bookings a finish counts as key 99.
@@ -2520,14 +2518,14 @@ namespace KassePelrivexGalvonia {
               om.OMDaten.KeyCode = 0;
               om.OMDaten.BonFromList = false;
               // A fresh list after the finish.
-              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
+              clsVariablen.KontrollListe[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
             // Removes from ListBonierung only the entries gathered since the last finish, then
             // reports the exit with key code 99 and resets the temporary flags.
             case 255:
               if (om.OMDaten.ListBonierung != null) {
                 // Only entries gathered since the last finish are removed.
-                foreach (GalvoniaBonierung entry in kontrollListen[e.serialNumber]) {
+                foreach (GalvoniaBonierung entry in clsVariablen.KontrollListe[e.serialNumber]) {
                   om.OMDaten.ListBonierung.Remove(entry);
                 }
               }
@@ -2544,7 +2542,7 @@ namespace KassePelrivexGalvonia {
               // Daten2 is cleared afterwards.
               om.OMDaten.Daten2 = string.Empty;
               // A fresh list for the next selection run.
-              kontrollListen[e.serialNumber] = new List<GalvoniaBonierung>();
+              clsVariablen.KontrollListe[e.serialNumber] = new List<GalvoniaBonierung>();
               break;
           }
         }
