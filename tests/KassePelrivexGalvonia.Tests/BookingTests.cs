@@ -6,7 +6,7 @@ using Xunit;
 
 namespace KassePelrivexGalvonia.Tests
 {
-    /// <summary>E1-E12: the booking window, article lists, menu keys, entries of the booking screens.</summary>
+    /// <summary>The booking window, article lists, menu keys, entries of the booking screens.</summary>
     public class BookingTests
     {
         // tipos|sign|quantity|article|text|price|printed|total sign|total|main position|amount|sort
@@ -45,7 +45,7 @@ namespace KassePelrivexGalvonia.Tests
         private static void Key(ProgramRun run, int scan) => run.Device("KeybStringInstr|1001|31|" + scan + "|0");
 
         [Fact]
-        public void E1_BookingWindowShowsTheTableAndItsCommands()
+        public void BookingWindowShowsTheTableAndItsCommands()
         {
             using (var run = new ProgramRun())
             {
@@ -78,7 +78,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E2_ArticlesPickedFromAListGoToTheTillOneAtATime()
+        public void ArticlesPickedFromAListGoToTheTillOneAtATime()
         {
             using (var run = Table())
             {
@@ -92,7 +92,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E2_CancelledListTakesBackOnlyItsOwnPicks()
+        public void CancelledListTakesBackOnlyItsOwnPicks()
         {
             using (var run = Table())
             {
@@ -113,7 +113,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E3_MenuKeysBookAnArticleEnterNumbersAndOpenACard()
+        public void MenuKeysBookAnArticleEnterNumbersAndOpenACard()
         {
             using (var run = Table())
             {
@@ -137,7 +137,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E3_MacroChecksumZeroLinksTheCardAndFunctionKeysOnly()
+        public void MacroChecksumZeroLinksTheCardAndFunctionKeysOnly()
         {
             using (var run = Table())
             {
@@ -157,7 +157,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E4_TouchedRowsChangeQuantityOrAreCancelledButPrintedRowsAreKept()
+        public void TouchedRowsChangeQuantityOrAreCancelledButPrintedRowsAreKept()
         {
             using (var run = Table())
             {
@@ -186,7 +186,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E4_ReceiptSortingCountsUpToItsLimitAndDown()
+        public void ReceiptSortingCountsUpToItsLimitAndDown()
         {
             using (var run = Table(Printed, "00002|-|0001|00015|Bier|1250||+|3750|00000|1250|03"))
             {
@@ -204,7 +204,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E5_WindowKeysSplitBillPageAndCalculator()
+        public void WindowKeysSplitBillPageAndCalculator()
         {
             using (var run = Table())
             {
@@ -223,7 +223,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E5_SplitAndBonOnAnEmptyTableOnlyWaitForInput()
+        public void SplitAndBonOnAnEmptyTableOnlyWaitForInput()
         {
             using (var run = Table(new string[0]))
             {
@@ -234,7 +234,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E6_PriceEntryGoesToTheTillInCents()
+        public void PriceEntryGoesToTheTillInCents()
         {
             using (var run = Table())
             {
@@ -249,7 +249,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E7_CancelQuantityIsLimitedToTheBookedQuantity()
+        public void CancelQuantityIsLimitedToTheBookedQuantity()
         {
             using (var run = Table())
             {
@@ -264,7 +264,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E8_ArticleTextIsTypedAndSent()
+        public void ArticleTextIsTypedAndSent()
         {
             using (var run = Table())
             {
@@ -276,7 +276,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E9_FaxNoteIsConfirmedAndTheFaxArticleIsBookedToTheSelectedRow()
+        public void FaxNoteIsConfirmedAndTheFaxArticleIsBookedToTheSelectedRow()
         {
             using (var run = Table())
             {
@@ -300,7 +300,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E10_SideDishesFromTheTillsListAreBookedToTheirMainDish()
+        public void SideDishesFromTheTillsListAreBookedToTheirMainDish()
         {
             using (var run = Table())
             {
@@ -316,7 +316,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E10_SideDishGroupsAndSideDishQuantity()
+        public void SideDishGroupsAndSideDishQuantity()
         {
             using (var run = Table())
             {
@@ -334,7 +334,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E10_SideDishFromACardFollowsItsMainDishOntoAShortPage()
+        public void SideDishFromACardFollowsItsMainDishOntoAShortPage()
         {
             using (var run = Table())
             {
@@ -347,7 +347,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E11_CourseIsPlacedBeforeTheSelectedDish()
+        public void CourseIsPlacedBeforeTheSelectedDish()
         {
             using (var run = Table())
             {
@@ -371,7 +371,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E11_CourseKeyWithoutCourseFunctionOnlyWaitsForInput()
+        public void CourseKeyWithoutCourseFunctionOnlyWaitsForInput()
         {
             using (var run = Table())
             {
@@ -384,7 +384,7 @@ namespace KassePelrivexGalvonia.Tests
         }
 
         [Fact]
-        public void E12_ProductInfoIsShownAndConfirmed()
+        public void ProductInfoIsShownAndConfirmed()
         {
             using (var run = Table())
             {
