@@ -337,7 +337,6 @@ namespace KassePelrivexGalvonia {
         // Folders are searched only at the top level.
         var arWS = Directory.GetDirectories(clsVariablen.GetPathOfKasse(true), "WS*",
                                             SearchOption.TopDirectoryOnly);
-        var path = clsVariablen.GetPathOfKasse(true);
         foreach (var folder in arWS) {
           // The folder's own name.
           var datapath = Path.GetFileName(folder);
@@ -462,8 +461,6 @@ namespace KassePelrivexGalvonia {
     /// </summary>
     private void GalvoniaFilePCOM_GalvoniaFileEvent(object o, GalvoniaFileArgs e) {
       try {
-        var dtLast = new DateTime();
-
         var lvi = new ListViewItem();
         // PC-direction entries are highlighted.
         if (e.Direction == "PC") {
@@ -732,12 +729,10 @@ namespace KassePelrivexGalvonia {
     /// the instruction is dropped.
     /// </summary>
     public void EvaluatePCOM(GalvoniaDevice om) {
-      var instruction = string.Empty;
       try {
         var str = GalvoniaFilePCOM.ReadGalvoniaFile(om.WS, om);
-        instruction = str[0];
         // Commands are matched in upper case.
-        switch (str[0].ToString().ToUpper()) {
+        switch (str[0].ToUpper()) {
           case "TESTGALVONIAEXE":
             // The test command is always acknowledged.
             GalvoniaFilePCOM.WriteGalvoniaFile("OK", om.WS);
@@ -1707,13 +1702,11 @@ namespace KassePelrivexGalvonia {
     /// never be shown. STOP-OK finally aborts the device and drops it from HashGalvonia.
     /// </summary>
     public void EvaluatePCOMExit(GalvoniaDevice om) {
-      var instruction = string.Empty;
       try {
         // Reads the same instruction file as in normal operation.
         var str = GalvoniaFilePCOM.ReadGalvoniaFile(om.WS, om);
-        instruction = str[0];
         // Commands are matched in upper case.
-        switch (str[0].ToString().ToUpper()) {
+        switch (str[0].ToUpper()) {
           case "TESTGALVONIAEXE":
             // Always acknowledged.
             GalvoniaFilePCOM.WriteGalvoniaFile("OK", om.WS);
@@ -2024,13 +2017,11 @@ namespace KassePelrivexGalvonia {
     /// other command, and any error, is silently dropped.
     /// </summary>
     public void EvaluatePrinterFiles(string ws) {
-      var instruction = string.Empty;
       try {
         // Reads the printer instruction file.
         var str = GalvoniaFilePCOM.ReadGalvoniaFilePrinterFile(ws);
-        instruction = str[0];
         // Commands are matched in upper case.
-        switch (str[0].ToString().ToUpper()) {
+        switch (str[0].ToUpper()) {
           case "PRINT-DS1":
             clsHelpFunc.PrintToRFPrinterStation("DS1", ws);
             if (LogFunctionON)
@@ -2088,12 +2079,10 @@ namespace KassePelrivexGalvonia {
     /// Reads the file and answers "OK" only for TESTGALVONIAEXE. It returns true just in that case.
     /// </summary>
     private bool EvaluateTest(string ws) {
-      var instruction = string.Empty;
       try {
         // Reads the instruction file by workstation name.
         var str = GalvoniaFilePCOM.ReadGalvoniaFile(ws);
-        instruction = str[0];
-        switch (str[0].ToString().ToUpper()) {
+        switch (str[0].ToUpper()) {
           case "TESTGALVONIAEXE":
             // The test command is always acknowledged.
             GalvoniaFilePCOM.WriteGalvoniaFile("OK", ws);
@@ -2336,8 +2325,6 @@ namespace KassePelrivexGalvonia {
     private void axOman_TouchButtonPressed(object sender, _DOmanEvents_TouchButtonPressedEvent e) {
       try {
         if (HashGalvonia.Contains(e.serialNumber)) {
-          // The count is not used further.
-          short wedelCount = e.wedelCount;
           var om = (GalvoniaDevice) HashGalvonia[e.serialNumber];
           // Missing device data is created before the key is stored.
           if (om.OMDaten == null)
@@ -2562,9 +2549,6 @@ namespace KassePelrivexGalvonia {
     /// </summary>
     private void axOman_KeybStringInstr(object sender, _DOmanEvents_KeybStringInstrEvent e) {
       try {
-        var test = e.keyCodes;
-        var modus = e.mode;
-        var test2 = e.scanCodes;
         // Code page 1252 maps each character to one byte for these codes.
         var keyCodes = Encoding.GetEncoding(1252).GetBytes(e.keyCodes);
         // Converts the scan codes to bytes.
@@ -2657,8 +2641,6 @@ namespace KassePelrivexGalvonia {
             var om = (GalvoniaDevice) HashGalvonia[e.serialNumber];
             // Menu buttons act only in the booking window.
             if (om.GetState() == om.GetBonierfenster) {
-              // The key code as an int.
-              var keycode = Convert.ToInt32(keyCodes[i]);
               // The scan code as an int.
               var scancode = Convert.ToInt32(scanCodesBytes[i]);
 
@@ -3163,12 +3145,6 @@ namespace KassePelrivexGalvonia {
         // Character 3 identifies the result.
         var nexIdentification = data.Substring(3, 1);
 
-        // The telegram characters.
-        var dataArray = data.ToCharArray();
-
-        // The bytes are not used further.
-        var encodedBytes = Encoding.GetEncoding(1252).GetBytes(dataArray);
-
         // These identifiers leave the result empty.
         if (nexIdentification == "\0") {
           // An empty result.
@@ -3529,12 +3505,8 @@ namespace KassePelrivexGalvonia {
           // Ignored when the order-card reader is off, so the ISO path in ReceivedTelegram2
           // handles the card instead.
           if (om.OMDaten.UseOrdercardReader) {
-            // The card text.
-            string str = string.Empty;
             // A first read and a read error are passed on the same way, both with key code 0.
             if (e.status == ORDER_CARD_READ_STATES.ORDER_CARD_READ_SUCCESS_FIRST_READ) {
-              // The card number goes into Daten2.
-              str = e.cardNumber;
               // Key code 0 for a first read.
               om.OMDaten.KeyCode = 0;
               // OC marks an order card.
@@ -3546,7 +3518,6 @@ namespace KassePelrivexGalvonia {
             }
             // A read error.
             if (e.status == ORDER_CARD_READ_STATES.ORDER_CARD_READ_ERROR) {
-              str = e.cardNumber;
               // Key code 0 for a read error.
               om.OMDaten.KeyCode = 0;
               // OC marks an order card.
@@ -3558,7 +3529,6 @@ namespace KassePelrivexGalvonia {
             }
             // Status 128 is passed on with key code 1.
             if ((int) e.status == 128) {
-              str = e.cardNumber;
               // Key code 1 for status 128.
               om.OMDaten.KeyCode = 1;
               // OC marks an order card.
