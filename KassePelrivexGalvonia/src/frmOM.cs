@@ -1925,15 +1925,13 @@ namespace KassePelrivexGalvonia {
             break;
           case "SHOW-DBOXFWBETRAG":
             // The reply for the amount prompt.
-            var hexStr = string.Empty;
-            var empty = string.Empty;
             const int intbetrag = 9999999;
             // D7 pads to seven digits. The constant already has seven, so the reply is
             // "-|9999999".
-            hexStr = string.Format("{0:D7}", intbetrag);
-            empty = "-";
+            var betrag = string.Format("{0:D7}", intbetrag);
+            var vorzeichen = "-";
             // The reply is "-|" plus the seven digits.
-            var erg1 = empty + "|" + hexStr;
+            var erg1 = vorzeichen + "|" + betrag;
             GalvoniaFilePCOM.WriteGalvoniaFile(erg1, om.WS);
             break;
           case "LEERZ":
@@ -1963,17 +1961,14 @@ namespace KassePelrivexGalvonia {
             GalvoniaFilePCOM.WriteGalvoniaFile("C", om.WS);
             break;
           case "SHOW-DBOXPREIS":
-            var empty2 = string.Empty;
-            const int i3 = 9999999;
+            const int intpreis = 9999999;
             // The price prompt is answered with the seven-digit constant.
-            empty2 = string.Format("{0:D7}", i3);
-            GalvoniaFilePCOM.WriteGalvoniaFile(empty2, om.WS);
+            var preis = string.Format("{0:D7}", intpreis);
+            GalvoniaFilePCOM.WriteGalvoniaFile(preis, om.WS);
             break;
           case "SHOW-DBOXARTEXT":
-            var empty3 = string.Empty;
             // The article text prompt is answered with ENDE.
-            empty3 = "ENDE";
-            GalvoniaFilePCOM.WriteGalvoniaFile(empty3, om.WS);
+            GalvoniaFilePCOM.WriteGalvoniaFile("ENDE", om.WS);
             break;
           case "SHOW-DBOXBEILAGEN":
             if (clsVariablen.oldVersion)
@@ -2247,7 +2242,7 @@ namespace KassePelrivexGalvonia {
           om.OMDaten.Daten = string.Empty;
           om.OMDaten.Daten2 = string.Empty;
           // Close reasons 4 and 5 carry no input, so Daten stays empty.
-          if ((int) e.closeReason == 4 || (int) e.closeReason == 5) {
+          if (e.closeReason == 4 || e.closeReason == 5) {
             // OMDaten is replaced only when missing. The two assignments above already used it.
             if (om.OMDaten == null) {
               var daten = new GalvoniaDaten();
@@ -2376,7 +2371,7 @@ namespace KassePelrivexGalvonia {
             om.OMDaten = new GalvoniaDaten();
           }
           // Other close reasons are ignored.
-          switch ((int) e.closeReason) {
+          switch (e.closeReason) {
             case -2:
               // Each device has its own control list. It holds the selections gathered since its
               // last finish or cancel, so 255 can take exactly those back out of ListBonierung.
@@ -2803,9 +2798,8 @@ namespace KassePelrivexGalvonia {
       for (int i = 0; i < colorArray[0].Length; i++) {
         // The column.
         int x = i%maxX;
-        // i/maxX is already integer division, so Math.Floor changes nothing. For example, i=25
-        // with maxX=10 gives y=2.
-        int y = (int) Math.Floor((decimal) (i/maxX));
+        // The row, by integer division. For example, i=25 with maxX=10 gives y=2.
+        int y = i/maxX;
         // Integer arithmetic: 255*95/100 = 24225/100 = 242. Channels of 242 or more count as
         // white.
         int percent = (255*threshold)/100;
@@ -2856,9 +2850,7 @@ namespace KassePelrivexGalvonia {
 
       // The clone rectangle must stay inside the bitmap, so right-left+1 and bottom-top must not
       // exceed the image size. Otherwise Clone throws, and the caller's inner catch logs it.
-      Bitmap tmp = bmp.Clone(new Rectangle(left, top, right - left + 1, bottom - top), bmp.PixelFormat);
-      // Returns the cropped copy.
-      return tmp;
+      return bmp.Clone(new Rectangle(left, top, right - left + 1, bottom - top), bmp.PixelFormat);
     }
 
     /// <summary>
@@ -3235,7 +3227,7 @@ namespace KassePelrivexGalvonia {
         var encodedBytes = Encoding.GetEncoding(1252).GetBytes(dataArray);
 
         // Byte 4 must be zero for a valid result.
-        if (encodedBytes[3] == Convert.ToByte(0x86)) {
+        if (encodedBytes[3] == 0x86) {
           // Byte 4 must be zero for a valid result.
           if (encodedBytes[4] != 0) {
             // An empty result.
@@ -3284,7 +3276,7 @@ namespace KassePelrivexGalvonia {
           }
         }
         // Kind 0x87 reads the data segment instead of the id.
-        if (encodedBytes[3] == Convert.ToByte(0x87)) {
+        if (encodedBytes[3] == 0x87) {
           // Daten is set before the status check, so it is marked as a data segment even when
           // empty is returned.
           om.OMDaten.Daten = "LEGICDATASEG";
@@ -3332,7 +3324,7 @@ namespace KassePelrivexGalvonia {
           }
         }
         // Error 0x02, abort 0x01 and timeout 0x00 all return empty.
-        if (encodedBytes[3] == Convert.ToByte(0x02)) {
+        if (encodedBytes[3] == 0x02) {
           // Logs the error.
           WriteLog.WriteLogFile("Fehler beim Chiplesen Daten: FehlerCode 0x02 Daten:" + encodedBytes);
           // An empty result.
@@ -3341,7 +3333,7 @@ namespace KassePelrivexGalvonia {
           return erg;
         }
         // Abort over touch.
-        if (encodedBytes[3] == Convert.ToByte(0x01)) {
+        if (encodedBytes[3] == 0x01) {
           // Logs the abort.
           WriteLog.WriteLogFile("Abort over touch");
           // An empty result.
@@ -3350,7 +3342,7 @@ namespace KassePelrivexGalvonia {
           return erg;
         }
         // Timeout.
-        if (encodedBytes[3] == Convert.ToByte(0x00)) {
+        if (encodedBytes[3] == 0x00) {
           // Logs the timeout.
           WriteLog.WriteLogFile("Timeout");
           // An empty result.
@@ -3359,7 +3351,7 @@ namespace KassePelrivexGalvonia {
           return erg;
         }
         // Kind 0x88 needs byte 5 to be 0x10, or the result is empty.
-        if (encodedBytes[3] == Convert.ToByte(0x88)) {
+        if (encodedBytes[3] == 0x88) {
           // Byte 4 must be zero for a valid result.
           if (encodedBytes[4] != 0) {
             // An empty result.
