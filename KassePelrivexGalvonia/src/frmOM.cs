@@ -22,7 +22,7 @@ namespace KassePelrivexGalvonia {
 
     private bool bExit = false;
     private readonly bool bshowArtikelNummerInList = false;
-    private readonly float version = 3.995f;
+    private readonly float minDriverVersion = 3.995f;
     private int baudRate;
     private int comPort;
     private Hashtable HashGalvonia;
@@ -162,7 +162,7 @@ namespace KassePelrivexGalvonia {
 
         // The driver version is compared as a float. Anything below 3.995 only shows a warning; it
         // does not stop startup.
-        if (axOman.version() < version) {
+        if (axOman.version() < minDriverVersion) {
           MessageBox.Show("Sie verwenden eine falsche Version " + axOman.version() +
                           " es wird die Version 3.995 benötigt");
         }
@@ -227,7 +227,7 @@ namespace KassePelrivexGalvonia {
         clsVariablen.hashPrinterSNR = readini.HashPrinterSNR;
         clsVariablen.hashPrinterHandles = new Hashtable();
 
-        if (axOman.version() < version) {
+        if (axOman.version() < minDriverVersion) {
           MessageBox.Show("Sie verwenden eine falsche Version " + axOman.version() +
                           " es wird die Version 3.995 benötigt");
         }
@@ -335,21 +335,21 @@ namespace KassePelrivexGalvonia {
         // printer files.
         listKassenWsnr = new List<string>();
         // Folders are searched only at the top level.
-        var arWS = Directory.GetDirectories(clsVariablen.GetPathOfKasse(true), "WS*",
-                                            SearchOption.TopDirectoryOnly);
-        foreach (var folder in arWS) {
+        var wsFolders = Directory.GetDirectories(clsVariablen.GetPathOfKasse(true), "WS*",
+                                                 SearchOption.TopDirectoryOnly);
+        foreach (var folder in wsFolders) {
           // The folder's own name.
-          var datapath = Path.GetFileName(folder);
-          if (datapath.Length != 5)
+          var folderName = Path.GetFileName(folder);
+          if (folderName.Length != 5)
             continue;
           int numTest = 0;
           // The last three characters must be a number.
-          if (!int.TryParse(datapath.Substring(2, 3), out numTest))
+          if (!int.TryParse(folderName.Substring(2, 3), out numTest))
             continue;
           // Workstations that have a handheld are left out.
-          if (hashSerial.Contains(datapath.Substring(2, 3)))
+          if (hashSerial.Contains(folderName.Substring(2, 3)))
             continue;
-          listKassenWsnr.Add(datapath.Substring(2, 3));
+          listKassenWsnr.Add(folderName.Substring(2, 3));
         }
       }
       catch (Exception ex) {
@@ -2717,7 +2717,7 @@ namespace KassePelrivexGalvonia {
 
       // The number of pixels, not bytes, which is the length of each plane. numBytes2 below is the
       // real buffer size including row padding.
-      var numBytes = bmp.Width*bmp.Height;
+      var pixelCount = bmp.Width*bmp.Height;
       // The buffer size including padding.
       var numBytes2 = bitmapData.Stride*bmp.Height;
       // Padding bytes at the end of each row.
@@ -2728,9 +2728,9 @@ namespace KassePelrivexGalvonia {
       int bmpi = 1;
 
       // One plane per channel.
-      var Rbyte = new byte[numBytes];
-      var Gbyte = new byte[numBytes];
-      var Bbyte = new byte[numBytes];
+      var Rbyte = new byte[pixelCount];
+      var Gbyte = new byte[pixelCount];
+      var Bbyte = new byte[pixelCount];
 
       // The full buffer including padding.
       var rgbValues = new byte[numBytes2];
@@ -2790,7 +2790,7 @@ namespace KassePelrivexGalvonia {
       // The white run length in the current row.
       int lineWidth = 0;
       // Whether the last row held content.
-      bool whiteLine = false;
+      bool lastRowHadContent = false;
       // The white threshold in percent.
       int threshold = 95;
 
@@ -2802,11 +2802,11 @@ namespace KassePelrivexGalvonia {
         int y = i/maxX;
         // Integer arithmetic: 255*95/100 = 24225/100 = 242. Channels of 242 or more count as
         // white.
-        int percent = (255*threshold)/100;
+        int whiteLevel = (255*threshold)/100;
         // All three channels must be white.
-        if ((colorArray[0][i] >= percent)
-            && (colorArray[1][i] >= percent)
-            && (colorArray[2][i] >= percent)) {
+        if ((colorArray[0][i] >= whiteLevel)
+            && (colorArray[1][i] >= whiteLevel)
+            && (colorArray[2][i] >= whiteLevel)) {
           // Extends the white run.
           lineWidth++;
           // The first white pixel after non-white content moves right.
@@ -2826,18 +2826,18 @@ namespace KassePelrivexGalvonia {
           // top moves only within the top rows.
           top = (y - top < 3) ? y : top;
           // bottom is fixed by a white row that follows content.
-          bottom = (whiteLine && (x == maxX - 1) && (y > top + 1)) ? y : bottom;
+          bottom = (lastRowHadContent && (x == maxX - 1) && (y > top + 1)) ? y : bottom;
         }
         // A non-white pixel in column 0 pins the left edge to 0.
         left = ((x == 0) && (lineWidth == 0)) ? 0 : left;
         // A non-white last row extends the crop to include it.
-        bottom = ((y == maxY) && (x == (maxX - 1)) && (lineWidth != maxX) && whiteLine) ? maxY + 1 : bottom;
+        bottom = ((y == maxY) && (x == (maxX - 1)) && (lineWidth != maxX) && lastRowHadContent) ? maxY + 1 : bottom;
 
-        // At the last column of each row, whiteLine records whether the row just finished held any
-        // non-white pixel, and lineWidth resets for the next row.
+        // At the last column of each row, lastRowHadContent records whether the row just finished
+        // held any non-white pixel, and lineWidth resets for the next row.
         if (x == (maxX - 1)) {
           // Marks a row with content.
-          whiteLine = lineWidth < maxX;
+          lastRowHadContent = lineWidth < maxX;
           // Resets the run for the next row.
           lineWidth = 0;
         }
