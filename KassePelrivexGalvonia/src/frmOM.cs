@@ -22,7 +22,7 @@ namespace KassePelrivexGalvonia {
 
     private bool bExit = false;
     private readonly bool bshowArtikelNummerInList = false;
-    private readonly float version = 3.995f;
+    private readonly float minDriverVersion = 3.995f;
     private int baudRate;
     private int comPort;
     private Hashtable HashGalvonia;
@@ -162,7 +162,7 @@ namespace KassePelrivexGalvonia {
 
         // The driver version is compared as a float. Anything below 3.995 only shows a warning; it
         // does not stop startup.
-        if (axOman.version() < version) {
+        if (axOman.version() < minDriverVersion) {
           MessageBox.Show("Sie verwenden eine falsche Version " + axOman.version() +
                           " es wird die Version 3.995 benötigt");
         }
@@ -227,7 +227,7 @@ namespace KassePelrivexGalvonia {
         clsVariablen.hashPrinterSNR = readini.HashPrinterSNR;
         clsVariablen.hashPrinterHandles = new Hashtable();
 
-        if (axOman.version() < version) {
+        if (axOman.version() < minDriverVersion) {
           MessageBox.Show("Sie verwenden eine falsche Version " + axOman.version() +
                           " es wird die Version 3.995 benötigt");
         }
@@ -335,22 +335,21 @@ namespace KassePelrivexGalvonia {
         // printer files.
         listKassenWsnr = new List<string>();
         // Folders are searched only at the top level.
-        var arWS = Directory.GetDirectories(clsVariablen.GetPathOfKasse(true), "WS*",
-                                            SearchOption.TopDirectoryOnly);
-        var path = clsVariablen.GetPathOfKasse(true);
-        foreach (var folder in arWS) {
+        var wsFolders = Directory.GetDirectories(clsVariablen.GetPathOfKasse(true), "WS*",
+                                                 SearchOption.TopDirectoryOnly);
+        foreach (var folder in wsFolders) {
           // The folder's own name.
-          var datapath = Path.GetFileName(folder);
-          if (datapath.Length != 5)
+          var folderName = Path.GetFileName(folder);
+          if (folderName.Length != 5)
             continue;
           int numTest = 0;
           // The last three characters must be a number.
-          if (!int.TryParse(datapath.Substring(2, 3), out numTest))
+          if (!int.TryParse(folderName.Substring(2, 3), out numTest))
             continue;
           // Workstations that have a handheld are left out.
-          if (hashSerial.Contains(datapath.Substring(2, 3)))
+          if (hashSerial.Contains(folderName.Substring(2, 3)))
             continue;
-          listKassenWsnr.Add(datapath.Substring(2, 3));
+          listKassenWsnr.Add(folderName.Substring(2, 3));
         }
       }
       catch (Exception ex) {
@@ -462,8 +461,6 @@ namespace KassePelrivexGalvonia {
     /// </summary>
     private void GalvoniaFilePCOM_GalvoniaFileEvent(object o, GalvoniaFileArgs e) {
       try {
-        var dtLast = new DateTime();
-
         var lvi = new ListViewItem();
         // PC-direction entries are highlighted.
         if (e.Direction == "PC") {
@@ -732,12 +729,10 @@ namespace KassePelrivexGalvonia {
     /// the instruction is dropped.
     /// </summary>
     public void EvaluatePCOM(GalvoniaDevice om) {
-      var instruction = string.Empty;
       try {
         var str = GalvoniaFilePCOM.ReadGalvoniaFile(om.WS, om);
-        instruction = str[0];
         // Commands are matched in upper case.
-        switch (str[0].ToString().ToUpper()) {
+        switch (str[0].ToUpper()) {
           case "TESTGALVONIAEXE":
             // The test command is always acknowledged.
             GalvoniaFilePCOM.WriteGalvoniaFile("OK", om.WS);
@@ -1707,13 +1702,11 @@ namespace KassePelrivexGalvonia {
     /// never be shown. STOP-OK finally aborts the device and drops it from HashGalvonia.
     /// </summary>
     public void EvaluatePCOMExit(GalvoniaDevice om) {
-      var instruction = string.Empty;
       try {
         // Reads the same instruction file as in normal operation.
         var str = GalvoniaFilePCOM.ReadGalvoniaFile(om.WS, om);
-        instruction = str[0];
         // Commands are matched in upper case.
-        switch (str[0].ToString().ToUpper()) {
+        switch (str[0].ToUpper()) {
           case "TESTGALVONIAEXE":
             // Always acknowledged.
             GalvoniaFilePCOM.WriteGalvoniaFile("OK", om.WS);
@@ -1932,15 +1925,13 @@ namespace KassePelrivexGalvonia {
             break;
           case "SHOW-DBOXFWBETRAG":
             // The reply for the amount prompt.
-            var hexStr = string.Empty;
-            var empty = string.Empty;
             const int intbetrag = 9999999;
             // D7 pads to seven digits. The constant already has seven, so the reply is
             // "-|9999999".
-            hexStr = string.Format("{0:D7}", intbetrag);
-            empty = "-";
+            var betrag = string.Format("{0:D7}", intbetrag);
+            var vorzeichen = "-";
             // The reply is "-|" plus the seven digits.
-            var erg1 = empty + "|" + hexStr;
+            var erg1 = vorzeichen + "|" + betrag;
             GalvoniaFilePCOM.WriteGalvoniaFile(erg1, om.WS);
             break;
           case "LEERZ":
@@ -1970,17 +1961,14 @@ namespace KassePelrivexGalvonia {
             GalvoniaFilePCOM.WriteGalvoniaFile("C", om.WS);
             break;
           case "SHOW-DBOXPREIS":
-            var empty2 = string.Empty;
-            const int i3 = 9999999;
+            const int intpreis = 9999999;
             // The price prompt is answered with the seven-digit constant.
-            empty2 = string.Format("{0:D7}", i3);
-            GalvoniaFilePCOM.WriteGalvoniaFile(empty2, om.WS);
+            var preis = string.Format("{0:D7}", intpreis);
+            GalvoniaFilePCOM.WriteGalvoniaFile(preis, om.WS);
             break;
           case "SHOW-DBOXARTEXT":
-            var empty3 = string.Empty;
             // The article text prompt is answered with ENDE.
-            empty3 = "ENDE";
-            GalvoniaFilePCOM.WriteGalvoniaFile(empty3, om.WS);
+            GalvoniaFilePCOM.WriteGalvoniaFile("ENDE", om.WS);
             break;
           case "SHOW-DBOXBEILAGEN":
             if (clsVariablen.oldVersion)
@@ -2024,13 +2012,11 @@ namespace KassePelrivexGalvonia {
     /// other command, and any error, is silently dropped.
     /// </summary>
     public void EvaluatePrinterFiles(string ws) {
-      var instruction = string.Empty;
       try {
         // Reads the printer instruction file.
         var str = GalvoniaFilePCOM.ReadGalvoniaFilePrinterFile(ws);
-        instruction = str[0];
         // Commands are matched in upper case.
-        switch (str[0].ToString().ToUpper()) {
+        switch (str[0].ToUpper()) {
           case "PRINT-DS1":
             clsHelpFunc.PrintToRFPrinterStation("DS1", ws);
             if (LogFunctionON)
@@ -2088,12 +2074,10 @@ namespace KassePelrivexGalvonia {
     /// Reads the file and answers "OK" only for TESTGALVONIAEXE. It returns true just in that case.
     /// </summary>
     private bool EvaluateTest(string ws) {
-      var instruction = string.Empty;
       try {
         // Reads the instruction file by workstation name.
         var str = GalvoniaFilePCOM.ReadGalvoniaFile(ws);
-        instruction = str[0];
-        switch (str[0].ToString().ToUpper()) {
+        switch (str[0].ToUpper()) {
           case "TESTGALVONIAEXE":
             // The test command is always acknowledged.
             GalvoniaFilePCOM.WriteGalvoniaFile("OK", ws);
@@ -2258,7 +2242,7 @@ namespace KassePelrivexGalvonia {
           om.OMDaten.Daten = string.Empty;
           om.OMDaten.Daten2 = string.Empty;
           // Close reasons 4 and 5 carry no input, so Daten stays empty.
-          if ((int) e.closeReason == 4 || (int) e.closeReason == 5) {
+          if (e.closeReason == 4 || e.closeReason == 5) {
             // OMDaten is replaced only when missing. The two assignments above already used it.
             if (om.OMDaten == null) {
               var daten = new GalvoniaDaten();
@@ -2336,8 +2320,6 @@ namespace KassePelrivexGalvonia {
     private void axOman_TouchButtonPressed(object sender, _DOmanEvents_TouchButtonPressedEvent e) {
       try {
         if (HashGalvonia.Contains(e.serialNumber)) {
-          // The count is not used further.
-          short wedelCount = e.wedelCount;
           var om = (GalvoniaDevice) HashGalvonia[e.serialNumber];
           // Missing device data is created before the key is stored.
           if (om.OMDaten == null)
@@ -2389,7 +2371,7 @@ namespace KassePelrivexGalvonia {
             om.OMDaten = new GalvoniaDaten();
           }
           // Other close reasons are ignored.
-          switch ((int) e.closeReason) {
+          switch (e.closeReason) {
             case -2:
               // Each device has its own control list. It holds the selections gathered since its
               // last finish or cancel, so 255 can take exactly those back out of ListBonierung.
@@ -2562,9 +2544,6 @@ namespace KassePelrivexGalvonia {
     /// </summary>
     private void axOman_KeybStringInstr(object sender, _DOmanEvents_KeybStringInstrEvent e) {
       try {
-        var test = e.keyCodes;
-        var modus = e.mode;
-        var test2 = e.scanCodes;
         // Code page 1252 maps each character to one byte for these codes.
         var keyCodes = Encoding.GetEncoding(1252).GetBytes(e.keyCodes);
         // Converts the scan codes to bytes.
@@ -2657,8 +2636,6 @@ namespace KassePelrivexGalvonia {
             var om = (GalvoniaDevice) HashGalvonia[e.serialNumber];
             // Menu buttons act only in the booking window.
             if (om.GetState() == om.GetBonierfenster) {
-              // The key code as an int.
-              var keycode = Convert.ToInt32(keyCodes[i]);
               // The scan code as an int.
               var scancode = Convert.ToInt32(scanCodesBytes[i]);
 
@@ -2740,7 +2717,7 @@ namespace KassePelrivexGalvonia {
 
       // The number of pixels, not bytes, which is the length of each plane. numBytes2 below is the
       // real buffer size including row padding.
-      var numBytes = bmp.Width*bmp.Height;
+      var pixelCount = bmp.Width*bmp.Height;
       // The buffer size including padding.
       var numBytes2 = bitmapData.Stride*bmp.Height;
       // Padding bytes at the end of each row.
@@ -2751,9 +2728,9 @@ namespace KassePelrivexGalvonia {
       int bmpi = 1;
 
       // One plane per channel.
-      var Rbyte = new byte[numBytes];
-      var Gbyte = new byte[numBytes];
-      var Bbyte = new byte[numBytes];
+      var Rbyte = new byte[pixelCount];
+      var Gbyte = new byte[pixelCount];
+      var Bbyte = new byte[pixelCount];
 
       // The full buffer including padding.
       var rgbValues = new byte[numBytes2];
@@ -2813,7 +2790,7 @@ namespace KassePelrivexGalvonia {
       // The white run length in the current row.
       int lineWidth = 0;
       // Whether the last row held content.
-      bool whiteLine = false;
+      bool lastRowHadContent = false;
       // The white threshold in percent.
       int threshold = 95;
 
@@ -2821,16 +2798,15 @@ namespace KassePelrivexGalvonia {
       for (int i = 0; i < colorArray[0].Length; i++) {
         // The column.
         int x = i%maxX;
-        // i/maxX is already integer division, so Math.Floor changes nothing. For example, i=25
-        // with maxX=10 gives y=2.
-        int y = (int) Math.Floor((decimal) (i/maxX));
+        // The row, by integer division. For example, i=25 with maxX=10 gives y=2.
+        int y = i/maxX;
         // Integer arithmetic: 255*95/100 = 24225/100 = 242. Channels of 242 or more count as
         // white.
-        int percent = (255*threshold)/100;
+        int whiteLevel = (255*threshold)/100;
         // All three channels must be white.
-        if ((colorArray[0][i] >= percent)
-            && (colorArray[1][i] >= percent)
-            && (colorArray[2][i] >= percent)) {
+        if ((colorArray[0][i] >= whiteLevel)
+            && (colorArray[1][i] >= whiteLevel)
+            && (colorArray[2][i] >= whiteLevel)) {
           // Extends the white run.
           lineWidth++;
           // The first white pixel after non-white content moves right.
@@ -2850,18 +2826,18 @@ namespace KassePelrivexGalvonia {
           // top moves only within the top rows.
           top = (y - top < 3) ? y : top;
           // bottom is fixed by a white row that follows content.
-          bottom = (whiteLine && (x == maxX - 1) && (y > top + 1)) ? y : bottom;
+          bottom = (lastRowHadContent && (x == maxX - 1) && (y > top + 1)) ? y : bottom;
         }
         // A non-white pixel in column 0 pins the left edge to 0.
         left = ((x == 0) && (lineWidth == 0)) ? 0 : left;
         // A non-white last row extends the crop to include it.
-        bottom = ((y == maxY) && (x == (maxX - 1)) && (lineWidth != maxX) && whiteLine) ? maxY + 1 : bottom;
+        bottom = ((y == maxY) && (x == (maxX - 1)) && (lineWidth != maxX) && lastRowHadContent) ? maxY + 1 : bottom;
 
-        // At the last column of each row, whiteLine records whether the row just finished held any
-        // non-white pixel, and lineWidth resets for the next row.
+        // At the last column of each row, lastRowHadContent records whether the row just finished
+        // held any non-white pixel, and lineWidth resets for the next row.
         if (x == (maxX - 1)) {
           // Marks a row with content.
-          whiteLine = lineWidth < maxX;
+          lastRowHadContent = lineWidth < maxX;
           // Resets the run for the next row.
           lineWidth = 0;
         }
@@ -2874,9 +2850,7 @@ namespace KassePelrivexGalvonia {
 
       // The clone rectangle must stay inside the bitmap, so right-left+1 and bottom-top must not
       // exceed the image size. Otherwise Clone throws, and the caller's inner catch logs it.
-      Bitmap tmp = bmp.Clone(new Rectangle(left, top, right - left + 1, bottom - top), bmp.PixelFormat);
-      // Returns the cropped copy.
-      return tmp;
+      return bmp.Clone(new Rectangle(left, top, right - left + 1, bottom - top), bmp.PixelFormat);
     }
 
     /// <summary>
@@ -3163,12 +3137,6 @@ namespace KassePelrivexGalvonia {
         // Character 3 identifies the result.
         var nexIdentification = data.Substring(3, 1);
 
-        // The telegram characters.
-        var dataArray = data.ToCharArray();
-
-        // The bytes are not used further.
-        var encodedBytes = Encoding.GetEncoding(1252).GetBytes(dataArray);
-
         // These identifiers leave the result empty.
         if (nexIdentification == "\0") {
           // An empty result.
@@ -3259,7 +3227,7 @@ namespace KassePelrivexGalvonia {
         var encodedBytes = Encoding.GetEncoding(1252).GetBytes(dataArray);
 
         // Byte 4 must be zero for a valid result.
-        if (encodedBytes[3] == Convert.ToByte(0x86)) {
+        if (encodedBytes[3] == 0x86) {
           // Byte 4 must be zero for a valid result.
           if (encodedBytes[4] != 0) {
             // An empty result.
@@ -3308,7 +3276,7 @@ namespace KassePelrivexGalvonia {
           }
         }
         // Kind 0x87 reads the data segment instead of the id.
-        if (encodedBytes[3] == Convert.ToByte(0x87)) {
+        if (encodedBytes[3] == 0x87) {
           // Daten is set before the status check, so it is marked as a data segment even when
           // empty is returned.
           om.OMDaten.Daten = "LEGICDATASEG";
@@ -3356,7 +3324,7 @@ namespace KassePelrivexGalvonia {
           }
         }
         // Error 0x02, abort 0x01 and timeout 0x00 all return empty.
-        if (encodedBytes[3] == Convert.ToByte(0x02)) {
+        if (encodedBytes[3] == 0x02) {
           // Logs the error.
           WriteLog.WriteLogFile("Fehler beim Chiplesen Daten: FehlerCode 0x02 Daten:" + encodedBytes);
           // An empty result.
@@ -3365,7 +3333,7 @@ namespace KassePelrivexGalvonia {
           return erg;
         }
         // Abort over touch.
-        if (encodedBytes[3] == Convert.ToByte(0x01)) {
+        if (encodedBytes[3] == 0x01) {
           // Logs the abort.
           WriteLog.WriteLogFile("Abort over touch");
           // An empty result.
@@ -3374,7 +3342,7 @@ namespace KassePelrivexGalvonia {
           return erg;
         }
         // Timeout.
-        if (encodedBytes[3] == Convert.ToByte(0x00)) {
+        if (encodedBytes[3] == 0x00) {
           // Logs the timeout.
           WriteLog.WriteLogFile("Timeout");
           // An empty result.
@@ -3383,7 +3351,7 @@ namespace KassePelrivexGalvonia {
           return erg;
         }
         // Kind 0x88 needs byte 5 to be 0x10, or the result is empty.
-        if (encodedBytes[3] == Convert.ToByte(0x88)) {
+        if (encodedBytes[3] == 0x88) {
           // Byte 4 must be zero for a valid result.
           if (encodedBytes[4] != 0) {
             // An empty result.
@@ -3529,12 +3497,8 @@ namespace KassePelrivexGalvonia {
           // Ignored when the order-card reader is off, so the ISO path in ReceivedTelegram2
           // handles the card instead.
           if (om.OMDaten.UseOrdercardReader) {
-            // The card text.
-            string str = string.Empty;
             // A first read and a read error are passed on the same way, both with key code 0.
             if (e.status == ORDER_CARD_READ_STATES.ORDER_CARD_READ_SUCCESS_FIRST_READ) {
-              // The card number goes into Daten2.
-              str = e.cardNumber;
               // Key code 0 for a first read.
               om.OMDaten.KeyCode = 0;
               // OC marks an order card.
@@ -3546,7 +3510,6 @@ namespace KassePelrivexGalvonia {
             }
             // A read error.
             if (e.status == ORDER_CARD_READ_STATES.ORDER_CARD_READ_ERROR) {
-              str = e.cardNumber;
               // Key code 0 for a read error.
               om.OMDaten.KeyCode = 0;
               // OC marks an order card.
@@ -3558,7 +3521,6 @@ namespace KassePelrivexGalvonia {
             }
             // Status 128 is passed on with key code 1.
             if ((int) e.status == 128) {
-              str = e.cardNumber;
               // Key code 1 for status 128.
               om.OMDaten.KeyCode = 1;
               // OC marks an order card.
