@@ -46,12 +46,8 @@ namespace KassePelrivexGalvonia
         public void CreateMask(GalvoniaDevice OD)
         {
             _oldIndex = -1;
-            // oY + Sm = 8 + 32 = 40 is the value passed to TouchStart for every row. Bt is the
-            // value passed to each bottom button.
-            Int32 Sm = 32;
-            Int32 yPos = 128;
+            // Bt is the value passed to each bottom button.
             Int32 Bt = 64;
-            Int32 oY = 8;
             _Artikelnummer = String.Empty;
 
             try
@@ -68,33 +64,30 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.runmacro(104);
                 OD.FrmOM.axOman.printoem("Gang einfügen");
 
-                Boolean isOpen = false;
-                Int32 Ypos = 0;
-                Int32 Xpos = 1;
-                Int32 text = 1;
+                Int32 spalte = 0;
+                Int32 zeile = 1;
 
                 // Row n gets touch code 100 + n, so the first course is code 101. The touch area
                 // covers 80 blanks, and the course name is then printed over them at the start of
                 // the row.
                 foreach (var element in OD.OMDaten.DicGaenge)
                 {
-                    OD.FrmOM.axOman.Locate(0, Xpos);
-                    OD.FrmOM.axOman.TouchStart(100 + Xpos, oY + Sm, 0, "");
+                    OD.FrmOM.axOman.Locate(0, zeile);
+                    OD.FrmOM.axOman.TouchStart(100 + zeile, (int)TTouchEvents.touchCancelOutside + (int)TTouchEvents.touchMouseUp, 0, "");
                     OD.FrmOM.axOman.repeatsequence(80, " ");
                     OD.FrmOM.axOman.TouchStop();
-                    OD.FrmOM.axOman.Locate(Ypos, Xpos);
+                    OD.FrmOM.axOman.Locate(spalte, zeile);
                     OD.FrmOM.axOman.selectfont(0);
                     OD.FrmOM.axOman.printoem(element.Value);
-                    Xpos++;
+                    zeile++;
                     // Stops after row 8, so only the first eight DicGaenge entries can be picked.
                     // TouchButtonPressed counts rows in the same dictionary order.
-                    if (Xpos > 8)
+                    if (zeile > 8)
                     {
                         break;
                     }
                 }
 
-                Ypos = 20;
                 OD.FrmOM.axOman.Locate(0, 9);
                 OD.FrmOM.axOman.TouchButton(3, 23, Bt, 0, "", "C");
                 // G-VOR (code 24) is drawn only when IsGangVisible is set. C is 23 and G-OK is 25,
