@@ -23,10 +23,7 @@ namespace KassePelrivexGalvonia
 
         public void CreateMask(GalvoniaDevice OD)
         {
-            int formular = 32;
-            int bda = 128;
             int icol = 64;
-            int cu = 8;
             int sm = 1;
             int sa = 0;
             int g = 0;
@@ -55,7 +52,6 @@ namespace KassePelrivexGalvonia
                 int s = 1;
                 OD.FrmOM.axOman.TouchReset();
                 OD.FrmOM.axOman.selectfont(0);
-                bool b1 = false;
 
                 // Each record uses 3 rows for the header and 3 more before six detail rows, so z
                 // advances 12 rows per product, starting at row 4 for the first.
@@ -107,8 +103,6 @@ namespace KassePelrivexGalvonia
                 z += 1;
                 z += 1;
 
-                s = 20;
-
                 // The OK button is placed five rows below the last detail line.
                 OD.FrmOM.axOman.Locate(10, z);
                 OD.FrmOM.axOman.TouchButton(3, 23, icol, 0, "", "OK");
@@ -118,7 +112,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.getstring(255, 255, 0);
 
             }
-            catch(Exception er)
+            catch(Exception)
             {
                 return;
             }
