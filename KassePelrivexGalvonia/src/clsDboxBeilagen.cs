@@ -62,8 +62,7 @@ namespace KassePelrivexGalvonia
 
                     foreach (string beil in OD.OMDaten.OMList)
                         {
-                        string beililebil = beil;
-                        string[] beilagedata = beililebil.Split(Convert.ToChar("|"));
+                        string[] beilagedata = beil.Split(Convert.ToChar("|"));
                         OD.FrmOM.axOman.printoem(beilagedata[1].Trim() + Convert.ToChar(13));
                         }
 
@@ -83,8 +82,7 @@ namespace KassePelrivexGalvonia
 
                     foreach (string beil in OD.OMDaten.OMList)
                         {
-                        string beililebil = beil;
-                        string[] beilagedata = beililebil.Split(Convert.ToChar("|"));
+                        string[] beilagedata = beil.Split(Convert.ToChar("|"));
                         // Field 0 must be an integer, otherwise the whole mask stops in the catch.
                         string artnr = string.Format("{0:d}", int.Parse(beilagedata[0]));
                         OD.FrmOM.axOman.printoem(artnr + clsHelpFunc.ListTab(4) + beilagedata[1].Trim() + Convert.ToChar(13));
@@ -162,7 +160,7 @@ namespace KassePelrivexGalvonia
                 {
                 // Key code 99 ends the list. For groups it sends "C" and drops the collected
                 // picks. For single side dishes it sends "OK".
-                if (OD.OMDaten.KeyCode == 99)
+                if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear)
                     {
                     if (OD.OMDaten.Daten2 == "DBGR")
                         {
