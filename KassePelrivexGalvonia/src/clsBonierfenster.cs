@@ -89,7 +89,6 @@ namespace KassePelrivexGalvonia
                 {
                     if (OD.OMDaten.ListBonierung.Count > 0)
                     {
-                        GalvoniaBonierung bon = OD.OMDaten.ListBonierung[0];
                         bonsvorhanden = true;  
                     }
                 }
@@ -220,8 +219,6 @@ namespace KassePelrivexGalvonia
                             {
                                 if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_MENGE || OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_DEFERED)
                                 {
-                                    string veraenderteMenge = BonierListe[zeileIndex];
-                                    string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
                                     AddMengeToBonierung(zeileIndex, OD);
                                 }
                                 else if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_STORNO)
@@ -256,8 +253,6 @@ namespace KassePelrivexGalvonia
                                 }
                                 else
                                 {
-                                    string veraenderteMenge = BonierListe[zeileIndex];
-                                    string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
                                     AddMengeToBonierung(zeileIndex, OD);
                                 }
                             }
@@ -313,9 +308,6 @@ namespace KassePelrivexGalvonia
                         {
                             if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                             {
-                                string veraenderteMenge = BonierListe[zeileIndex];
-                                string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
-
                                 ShowNumPadMenge(OD, 86);
                             }
                             else
@@ -573,7 +565,6 @@ namespace KassePelrivexGalvonia
 
                     if (bMengeStorno)
                     {
-                        int menge = 0;
                         bPreiseingabe = false;
                         GalvoniaFilePCOM.WriteGalvoniaFile("C", OD.WS);
                     }
@@ -581,7 +572,6 @@ namespace KassePelrivexGalvonia
                     {
                         if (bPreiseingabe)
                         {
-                            int menge = 0;
                             bPreiseingabe = false;
                             GalvoniaFilePCOM.WriteGalvoniaFile("C", OD.WS);
                         }
@@ -1408,15 +1398,7 @@ namespace KassePelrivexGalvonia
 
                 pageup = false;
                 
-                string position = string.Empty;
-                string position2 = string.Empty;
-                string betrag = string.Empty;
-                string preis = string.Empty;
-                string menge = string.Empty;
-                string arbez = string.Empty;
-
                 List<string> list = new List<string>();
-                clsHelpFunc help = new clsHelpFunc(OD);
 
                 // From here on ShowZeileInvers must not open or close the device, because this
                 // method holds it open until its own closedevice.
@@ -1981,8 +1963,6 @@ namespace KassePelrivexGalvonia
         {
             try
             {
-                int i = 0;
-
                 oldCountOfList = BonierListe.Count;
                 bool isVisible = false;
                
@@ -1990,9 +1970,6 @@ namespace KassePelrivexGalvonia
                 {
                     if (BonierListe.Count > 0)
                     {
-                        string veraenderteMenge = BonierListe[BonierListe.Count - 1];
-                        string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
-
                         GalvoniaTischPosition otp1 = new GalvoniaTischPosition(BonierListe[BonierListe.Count - 1]);
                         if (otp1.FBonDruck == "J")
                             isVisible = false;
