@@ -980,8 +980,7 @@ namespace KassePelrivexGalvonia
 
                 foreach (GalvoniaBonierung bon in OD.OMDaten.ListBonierung)
                 {
-                   GalvoniaBonierung b = (GalvoniaBonierung)bon;
-                   tmpList.Add(b);
+                   tmpList.Add(bon);
                 }
 
                 for (int i = 0; i < tmpList.Count; i++)
@@ -1311,13 +1310,11 @@ namespace KassePelrivexGalvonia
                 {
                     if (BonierListe.Count > 0 && oldInversedIndex <= BonierListe.Count - 1)
                     {
-                        // These two steps cancel out. The line toggled is oldInversedIndex + 1,
+                        // The line toggled is oldInversedIndex + 1,
                         // i.e. screen rows are one-based against the list.
                         Row = oldInversedIndex + 1;
 
-                        Row = Row - 1;
-
-                        OD.FrmOM.axOman.toggleline(Row + 1);
+                        OD.FrmOM.axOman.toggleline(Row);
                         oldInversedIndex = -1;
                         inversed = false;
                         if (deleteInversed)
@@ -1592,9 +1589,9 @@ namespace KassePelrivexGalvonia
                 // shows as "-12.50" (the separator follows the current culture).
                 if(tischsumme[0].Trim() == "-")
                 {
-                    sum = tischsumme[0].Trim() + string.Format("{0:F}", (double)((double.Parse(tischsumme[1].Trim()))/100));
+                    sum = tischsumme[0].Trim() + string.Format("{0:F}", (double.Parse(tischsumme[1].Trim()))/100);
                 }else 
-                 sum = string.Format("{0:F}", (double)((double.Parse(tischsumme[1].Trim()))/100));
+                 sum = string.Format("{0:F}", (double.Parse(tischsumme[1].Trim()))/100);
             }
             catch
             {
@@ -1942,11 +1939,11 @@ namespace KassePelrivexGalvonia
                         i = int.Parse(teileMenge[9].Trim());
                         if(i > 0)
                         {
-                            posOfArtikel = teileMenge[9].ToString();
+                            posOfArtikel = teileMenge[9];
                         }
                         else
                         {
-                           posOfArtikel = teileMenge[0].ToString();
+                           posOfArtikel = teileMenge[0];
                         }
 
                         OD.usePositionOfList = true;
