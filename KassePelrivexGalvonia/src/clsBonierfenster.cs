@@ -302,9 +302,9 @@ namespace KassePelrivexGalvonia
                     if (OD.OMDaten.KeyCode > 110 && OD.OMDaten.KeyCode < 120)
                     {
                         zeileIndex = OD.OMDaten.KeyCode - 111;
-                        // Touch type 1 opens the quantity-cancel numpad (macro 86). Touch type 2
+                        // TG_MENGE opens the quantity-cancel numpad (macro 86). TG_STORNO
                         // cancels the touched row outright.
-                        if (OD.OMDaten.TouchTypes == (EldaTor.TOUCH_TYPES)1)
+                        if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_MENGE)
                         {
                             if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                             {
@@ -316,15 +316,15 @@ namespace KassePelrivexGalvonia
                             }
                            return;
                         }
-                        if (OD.OMDaten.TouchTypes == (EldaTor.TOUCH_TYPES)2)
+                        if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_STORNO)
                         {
                             if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                             {
                                 if( zeileIndex >= 0 && zeileIndex <= 8 && BonierListe.Count > 0 )
                                 {
                                     string[] position = BonierListe[0].Split(new[] { '|' });
-                                    string[] bla = BonierListe[zeileIndex].Split(new[] { '|' });
-                                    string s = bla[0].Trim() + "|" + position[0].Trim();
+                                    string[] teileZeile = BonierListe[zeileIndex].Split(new[] { '|' });
+                                    string s = teileZeile[0].Trim() + "|" + position[0].Trim();
                                     GalvoniaFilePCOM.WriteGalvoniaFile("STORNO", s, OD.WS);
                                     zeileIndex = -1;
                                 }
@@ -432,8 +432,8 @@ namespace KassePelrivexGalvonia
                    if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                    {
                        string[] position = BonierListe[0].Split(new[] { '|' });
-                       string[] bla = BonierListe[zeileIndex].Split(new[] { '|' });
-                       string s = bla[0].Trim() + "|" + position[0].Trim();
+                       string[] teileZeile = BonierListe[zeileIndex].Split(new[] { '|' });
+                       string s = teileZeile[0].Trim() + "|" + position[0].Trim();
                        GalvoniaFilePCOM.WriteGalvoniaFile("STORNO", s, OD.WS);
                        zeileIndex = -1;
                        BonierfensterAktiv = false;
@@ -524,9 +524,9 @@ namespace KassePelrivexGalvonia
                             double preis = double.Parse(OD.OMDaten.Daten, clsVariablen.Zahlenformat);
                             // The price goes to the till in cents, zero-padded to seven digits:
                             // 12.5 gives 1250 and is sent as "0001250|".
-                            int menge = Convert.ToInt32(Math.Round((preis * 100), 2));
+                            int preisCent = Convert.ToInt32(Math.Round((preis * 100), 2));
                             bPreiseingabe = false;
-                            GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D}", menge.ToString().PadLeft(7,'0'))+"|", OD.WS);
+                            GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D}", preisCent.ToString().PadLeft(7,'0'))+"|", OD.WS);
                         }
                         else
                         {
@@ -624,7 +624,7 @@ namespace KassePelrivexGalvonia
                     return;
                 }
 
-                if (OD.OMDaten.KeyCode == 99) // Bonierfenster öffnen nach Schliessen der "Karte"
+                if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear) // Bonierfenster öffnen nach Schliessen der "Karte"
                 {
                     OD.OMDaten.KeyCode = 0;
                     ActivateAndGetStringAfterClosingList(OD);
@@ -2046,9 +2046,9 @@ namespace KassePelrivexGalvonia
                         if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                         {
                             string[] position = BonierListe[0].Split(new[] { '|' });
-                            string[] bla = BonierListe[zeileIndex].Split(new[] { '|' });
+                            string[] teileZeile = BonierListe[zeileIndex].Split(new[] { '|' });
 
-                            string s = bla[0].Trim() + "|" + position[0].Trim();
+                            string s = teileZeile[0].Trim() + "|" + position[0].Trim();
                             GalvoniaFilePCOM.WriteGalvoniaFile("STORNO", s, OD.WS);
                             zeileIndex = -1;
                         }
