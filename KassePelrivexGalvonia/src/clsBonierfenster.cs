@@ -89,7 +89,6 @@ namespace KassePelrivexGalvonia
                 {
                     if (OD.OMDaten.ListBonierung.Count > 0)
                     {
-                        GalvoniaBonierung bon = OD.OMDaten.ListBonierung[0];
                         bonsvorhanden = true;  
                     }
                 }
@@ -220,8 +219,6 @@ namespace KassePelrivexGalvonia
                             {
                                 if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_MENGE || OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_DEFERED)
                                 {
-                                    string veraenderteMenge = BonierListe[zeileIndex];
-                                    string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
                                     AddMengeToBonierung(zeileIndex, OD);
                                 }
                                 else if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_STORNO)
@@ -256,8 +253,6 @@ namespace KassePelrivexGalvonia
                                 }
                                 else
                                 {
-                                    string veraenderteMenge = BonierListe[zeileIndex];
-                                    string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
                                     AddMengeToBonierung(zeileIndex, OD);
                                 }
                             }
@@ -307,15 +302,12 @@ namespace KassePelrivexGalvonia
                     if (OD.OMDaten.KeyCode > 110 && OD.OMDaten.KeyCode < 120)
                     {
                         zeileIndex = OD.OMDaten.KeyCode - 111;
-                        // Touch type 1 opens the quantity-cancel numpad (macro 86). Touch type 2
+                        // TG_MENGE opens the quantity-cancel numpad (macro 86). TG_STORNO
                         // cancels the touched row outright.
-                        if (OD.OMDaten.TouchTypes == (EldaTor.TOUCH_TYPES)1)
+                        if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_MENGE)
                         {
                             if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                             {
-                                string veraenderteMenge = BonierListe[zeileIndex];
-                                string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
-
                                 ShowNumPadMenge(OD, 86);
                             }
                             else
@@ -324,15 +316,15 @@ namespace KassePelrivexGalvonia
                             }
                            return;
                         }
-                        if (OD.OMDaten.TouchTypes == (EldaTor.TOUCH_TYPES)2)
+                        if (OD.OMDaten.TouchTypes == EldaTor.TOUCH_TYPES.TG_STORNO)
                         {
                             if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                             {
                                 if( zeileIndex >= 0 && zeileIndex <= 8 && BonierListe.Count > 0 )
                                 {
                                     string[] position = BonierListe[0].Split(new[] { '|' });
-                                    string[] bla = BonierListe[zeileIndex].Split(new[] { '|' });
-                                    string s = bla[0].Trim() + "|" + position[0].Trim();
+                                    string[] teileZeile = BonierListe[zeileIndex].Split(new[] { '|' });
+                                    string s = teileZeile[0].Trim() + "|" + position[0].Trim();
                                     GalvoniaFilePCOM.WriteGalvoniaFile("STORNO", s, OD.WS);
                                     zeileIndex = -1;
                                 }
@@ -440,8 +432,8 @@ namespace KassePelrivexGalvonia
                    if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                    {
                        string[] position = BonierListe[0].Split(new[] { '|' });
-                       string[] bla = BonierListe[zeileIndex].Split(new[] { '|' });
-                       string s = bla[0].Trim() + "|" + position[0].Trim();
+                       string[] teileZeile = BonierListe[zeileIndex].Split(new[] { '|' });
+                       string s = teileZeile[0].Trim() + "|" + position[0].Trim();
                        GalvoniaFilePCOM.WriteGalvoniaFile("STORNO", s, OD.WS);
                        zeileIndex = -1;
                        BonierfensterAktiv = false;
@@ -532,9 +524,9 @@ namespace KassePelrivexGalvonia
                             double preis = double.Parse(OD.OMDaten.Daten, clsVariablen.Zahlenformat);
                             // The price goes to the till in cents, zero-padded to seven digits:
                             // 12.5 gives 1250 and is sent as "0001250|".
-                            int menge = Convert.ToInt32(Math.Round((preis * 100), 2));
+                            int preisCent = Convert.ToInt32(Math.Round((preis * 100), 2));
                             bPreiseingabe = false;
-                            GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D}", menge.ToString().PadLeft(7,'0'))+"|", OD.WS);
+                            GalvoniaFilePCOM.WriteGalvoniaFile("OK", String.Format("{0:D}", preisCent.ToString().PadLeft(7,'0'))+"|", OD.WS);
                         }
                         else
                         {
@@ -573,7 +565,6 @@ namespace KassePelrivexGalvonia
 
                     if (bMengeStorno)
                     {
-                        int menge = 0;
                         bPreiseingabe = false;
                         GalvoniaFilePCOM.WriteGalvoniaFile("C", OD.WS);
                     }
@@ -581,7 +572,6 @@ namespace KassePelrivexGalvonia
                     {
                         if (bPreiseingabe)
                         {
-                            int menge = 0;
                             bPreiseingabe = false;
                             GalvoniaFilePCOM.WriteGalvoniaFile("C", OD.WS);
                         }
@@ -634,7 +624,7 @@ namespace KassePelrivexGalvonia
                     return;
                 }
 
-                if (OD.OMDaten.KeyCode == 99) // Bonierfenster öffnen nach Schliessen der "Karte"
+                if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear) // Bonierfenster öffnen nach Schliessen der "Karte"
                 {
                     OD.OMDaten.KeyCode = 0;
                     ActivateAndGetStringAfterClosingList(OD);
@@ -990,8 +980,7 @@ namespace KassePelrivexGalvonia
 
                 foreach (GalvoniaBonierung bon in OD.OMDaten.ListBonierung)
                 {
-                   GalvoniaBonierung b = (GalvoniaBonierung)bon;
-                   tmpList.Add(b);
+                   tmpList.Add(bon);
                 }
 
                 for (int i = 0; i < tmpList.Count; i++)
@@ -1321,13 +1310,11 @@ namespace KassePelrivexGalvonia
                 {
                     if (BonierListe.Count > 0 && oldInversedIndex <= BonierListe.Count - 1)
                     {
-                        // These two steps cancel out. The line toggled is oldInversedIndex + 1,
+                        // The line toggled is oldInversedIndex + 1,
                         // i.e. screen rows are one-based against the list.
                         Row = oldInversedIndex + 1;
 
-                        Row = Row - 1;
-
-                        OD.FrmOM.axOman.toggleline(Row + 1);
+                        OD.FrmOM.axOman.toggleline(Row);
                         oldInversedIndex = -1;
                         inversed = false;
                         if (deleteInversed)
@@ -1408,15 +1395,7 @@ namespace KassePelrivexGalvonia
 
                 pageup = false;
                 
-                string position = string.Empty;
-                string position2 = string.Empty;
-                string betrag = string.Empty;
-                string preis = string.Empty;
-                string menge = string.Empty;
-                string arbez = string.Empty;
-
                 List<string> list = new List<string>();
-                clsHelpFunc help = new clsHelpFunc(OD);
 
                 // From here on ShowZeileInvers must not open or close the device, because this
                 // method holds it open until its own closedevice.
@@ -1610,9 +1589,9 @@ namespace KassePelrivexGalvonia
                 // shows as "-12.50" (the separator follows the current culture).
                 if(tischsumme[0].Trim() == "-")
                 {
-                    sum = tischsumme[0].Trim() + string.Format("{0:F}", (double)((double.Parse(tischsumme[1].Trim()))/100));
+                    sum = tischsumme[0].Trim() + string.Format("{0:F}", (double.Parse(tischsumme[1].Trim()))/100);
                 }else 
-                 sum = string.Format("{0:F}", (double)((double.Parse(tischsumme[1].Trim()))/100));
+                 sum = string.Format("{0:F}", (double.Parse(tischsumme[1].Trim()))/100);
             }
             catch
             {
@@ -1960,11 +1939,11 @@ namespace KassePelrivexGalvonia
                         i = int.Parse(teileMenge[9].Trim());
                         if(i > 0)
                         {
-                            posOfArtikel = teileMenge[9].ToString();
+                            posOfArtikel = teileMenge[9];
                         }
                         else
                         {
-                           posOfArtikel = teileMenge[0].ToString();
+                           posOfArtikel = teileMenge[0];
                         }
 
                         OD.usePositionOfList = true;
@@ -1981,8 +1960,6 @@ namespace KassePelrivexGalvonia
         {
             try
             {
-                int i = 0;
-
                 oldCountOfList = BonierListe.Count;
                 bool isVisible = false;
                
@@ -1990,9 +1967,6 @@ namespace KassePelrivexGalvonia
                 {
                     if (BonierListe.Count > 0)
                     {
-                        string veraenderteMenge = BonierListe[BonierListe.Count - 1];
-                        string[] teileMenge = veraenderteMenge.Split(new[] { '|' });
-
                         GalvoniaTischPosition otp1 = new GalvoniaTischPosition(BonierListe[BonierListe.Count - 1]);
                         if (otp1.FBonDruck == "J")
                             isVisible = false;
@@ -2072,9 +2046,9 @@ namespace KassePelrivexGalvonia
                         if (BonierListe.Count > 0 && zeileIndex <= BonierListe.Count - 1)
                         {
                             string[] position = BonierListe[0].Split(new[] { '|' });
-                            string[] bla = BonierListe[zeileIndex].Split(new[] { '|' });
+                            string[] teileZeile = BonierListe[zeileIndex].Split(new[] { '|' });
 
-                            string s = bla[0].Trim() + "|" + position[0].Trim();
+                            string s = teileZeile[0].Trim() + "|" + position[0].Trim();
                             GalvoniaFilePCOM.WriteGalvoniaFile("STORNO", s, OD.WS);
                             zeileIndex = -1;
                         }
