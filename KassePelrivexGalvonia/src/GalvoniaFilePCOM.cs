@@ -41,7 +41,7 @@ namespace KassePelrivexGalvonia
             }
             else
             {
-                path = Environment.CurrentDirectory + "\\"; ;
+                path = Environment.CurrentDirectory + "\\";
             }
 
             string pathstring = path + "om-pc" + ws.Trim() + ".txt";
@@ -618,9 +618,6 @@ namespace KassePelrivexGalvonia
         /// </summary>
         public static string[] ReadGalvoniaFilePrinterFile(string ws)  //überladen
         {
-            bool isHead = false;
-
-            string instvar = string.Empty;
             blisteinlesen = false;
 
             string pathstring = clsVariablen.GetPathOfKasse(false) + "pc-om" + ws.Trim() + ".txt";
@@ -638,12 +635,6 @@ namespace KassePelrivexGalvonia
                     string line = string.Empty;
                     while ((line = sr.ReadLine()) != null)
                     {
-                        if (!isHead)
-                        {
-                            instvar = line.Trim().ToUpper();
-                        }
-                        isHead = true;
-
                         if (blisteinlesen)
                         {
                             list.Add(line);
@@ -746,9 +737,9 @@ namespace KassePelrivexGalvonia
                     }
 
 
-                    StreamReader streamreader2 = new StreamReader(filename, Encoding.GetEncoding(1252));
-                    string text = streamreader2.ReadToEnd();
-                    streamreader2.Close();
+                    StreamReader reader = new StreamReader(filename, Encoding.GetEncoding(1252));
+                    string text = reader.ReadToEnd();
+                    reader.Close();
 
                     if (clsVariablen.saveInstFile.Contains(ws))
                     {
@@ -904,7 +895,6 @@ namespace KassePelrivexGalvonia
 
             int rowcount = 0;
             bool issecondheadnecessary = false;
-            bool isftasterequired = false;
          
 
             try
@@ -1108,21 +1098,21 @@ namespace KassePelrivexGalvonia
 
             if (clsVariablen.Path.Length > 0)
             {
-                path = path = clsVariablen.Path + "\\";
+                path = clsVariablen.Path + "\\";
             }
             else
             {
-                path = Environment.CurrentDirectory + "\\"; ;
+                path = Environment.CurrentDirectory + "\\";
             }
 
             string[] files = Directory.GetFiles(path);
-            foreach (string o in files)
+            foreach (string file in files)
             {
-                FileInfo fi = new FileInfo(o);
+                FileInfo fi = new FileInfo(file);
 
                 if (fi.Extension.ToLower() == ".sav")
                 {
-                    File.Delete(o);
+                    File.Delete(file);
                 }
             }
         }
@@ -1134,11 +1124,11 @@ namespace KassePelrivexGalvonia
             string filepath = string.Empty;
             if (clsVariablen.Path.Length > 0)
             {
-                path = path = clsVariablen.Path + "\\";
+                path = clsVariablen.Path + "\\";
             }
             else
             {
-                path = Environment.CurrentDirectory + "\\"; ;
+                path = Environment.CurrentDirectory + "\\";
             }
 
            
@@ -1190,9 +1180,9 @@ namespace KassePelrivexGalvonia
                 }
 
                 // This overwrites any pc-om file already waiting for the terminal.
-                StreamWriter streamwriter1 = new StreamWriter(pathstring, false, Encoding.GetEncoding(1252));
-                streamwriter1.Write(text);
-                streamwriter1.Close();
+                StreamWriter writer = new StreamWriter(pathstring, false, Encoding.GetEncoding(1252));
+                writer.Write(text);
+                writer.Close();
                 WriteLog.WriteLogFile("SaveBuffer written OK " + ws + " " + pathstring);
 
             }
