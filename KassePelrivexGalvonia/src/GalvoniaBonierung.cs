@@ -137,7 +137,7 @@ namespace KassePelrivexGalvonia
 
                 string strmarker;
                 string strvar;
-                int i = Convert.ToInt32(OD.GetBonierfenster.BonierListe.Count - 1);
+                int i = OD.GetBonierfenster.BonierListe.Count - 1;
                 if (OD.GetBonierfenster.BonierListe.Count > 0)
                 {
                     string[] temparr = OD.GetBonierfenster.BonierListe[0].Split('|');
@@ -216,7 +216,7 @@ namespace KassePelrivexGalvonia
 
                 string strmarker;
                 string strvar;
-                int i = Convert.ToInt32(OD.GetBonierfenster.BonierListe.Count - 1);
+                int i = OD.GetBonierfenster.BonierListe.Count - 1;
                 if (OD.GetBonierfenster.BonierListe.Count > 0)
                 {
                     string[] temparr = OD.GetBonierfenster.BonierListe[0].Split('|');
@@ -288,14 +288,14 @@ namespace KassePelrivexGalvonia
             {
                 string sbeil;
                 string[] research;
-                int positionCounter = 0;
+                int hauptPosition = 0;
                 if (OD.OMDaten.TiposHauptBeilageIndex >= 0)
                 {
                     research = OD.GetBonierfenster.BonierListe[OD.OMDaten.TiposHauptBeilageIndex].Split('|');
                     // Field 9 must be numeric; otherwise the parse throws and the catch below only
                     // logs, so nothing is written.
-                    positionCounter = int.Parse(research[9].Trim());
-                    if (positionCounter > 0) sbeil = research[9].Trim(); else sbeil = research[0].Trim();
+                    hauptPosition = int.Parse(research[9].Trim());
+                    if (hauptPosition > 0) sbeil = research[9].Trim(); else sbeil = research[0].Trim();
                 }
                 else
                 {
@@ -415,7 +415,7 @@ namespace KassePelrivexGalvonia
         /// </summary>
         public void WriteBonierungToFile(GalvoniaDevice OD)
         {
-            int positionCounter = 0;
+            int hauptPosition = 0;
             try
             {
                 if (OD.OMDaten.HashArtikel.Contains(sparte))
@@ -441,8 +441,7 @@ namespace KassePelrivexGalvonia
                                 // index stays unchanged.
                                 foreach (string eintrag in OD.GetBonierfenster.BonierListe)
                                 {
-                                    string test = eintrag;
-                                    string[] umsplitt = test.Split('|');
+                                    string[] umsplitt = eintrag.Split('|');
                                     if (umsplitt[0] == strmarker)
                                     {
                                         OD.OMDaten.TiposHauptBeilageIndex = indexCounter;
@@ -455,18 +454,17 @@ namespace KassePelrivexGalvonia
                         else
                         {
                             string[] research = OD.GetBonierfenster.BonierListe[OD.OMDaten.TiposHauptBeilageIndex].Split('|');
-                            positionCounter = int.Parse(research[9].Trim());
+                            hauptPosition = int.Parse(research[9].Trim());
                             // A non-zero field 9 means this line is a side dish, so its main
                             // position becomes the marker.
-                            if (positionCounter > 0) strmarker = research[9].Trim(); else strmarker = research[0].Trim();
+                            if (hauptPosition > 0) strmarker = research[9].Trim(); else strmarker = research[0].Trim();
 
                             if (OD.OMDaten.usePositionOfList)
                             {
                                 int indexCounter = 0;
                                 foreach (string eintrag in OD.GetBonierfenster.BonierListe)
                                 {
-                                    string test = eintrag;
-                                    string[] umsplitt = test.Split('|');
+                                    string[] umsplitt = eintrag.Split('|');
                                     if (umsplitt[0] == strmarker)
                                     {
                                         OD.OMDaten.TiposHauptBeilageIndex = indexCounter;
@@ -497,11 +495,11 @@ namespace KassePelrivexGalvonia
                     string zvorz = "+";
                     // A copy is negated here, so multiplier keeps its sign and repeated writes
                     // stay the same.
-                    int teven = multiplier;
-                    if (teven < 0)
+                    int menge = multiplier;
+                    if (menge < 0)
                     {
                         zvorz = "-";
-                        teven = teven * -1;
+                        menge = menge * -1;
                     }
 
 
@@ -518,7 +516,7 @@ namespace KassePelrivexGalvonia
                     {
                         bstat = sbeil + "|"
                              + zvorz + "|"
-                             + string.Format("{0:d4}", teven) + "|"
+                             + string.Format("{0:d4}", menge) + "|"
                              + arr[0].Trim() + "|"
                              + strmarker;
                     }
@@ -526,7 +524,7 @@ namespace KassePelrivexGalvonia
                     {
                         bstat = sbeil + "|"
                             + zvorz + "|"
-                            + string.Format("{0:d4}", teven) + "|"
+                            + string.Format("{0:d4}", menge) + "|"
                             + arr[0].Trim() + "|"
                             + strmarker + "|"
                             + m_sparteFromListe;
