@@ -26,8 +26,7 @@ namespace KassePelrivexGalvonia
 
         public GalvoniaTischPosition(string data)
         {
-            string work = data;
-            string[] arr = work.Split('|');
+            string[] arr = data.Split('|');
             tipos = arr[0].Trim();
             vorz = arr[1].Trim();
             menge = arr[2].Trim();
@@ -62,8 +61,7 @@ namespace KassePelrivexGalvonia
         public GalvoniaTischPosition(string data, bool yesno)
         {
 
-            string work = data;
-            string[] arr = work.Split('|');
+            string[] arr = data.Split('|');
             tipos = arr[0].Trim();
             vorz = arr[1].Trim();
             menge = arr[2].Trim();
@@ -133,9 +131,7 @@ namespace KassePelrivexGalvonia
             get
             {
 
-                string strRet = string.Format("{0:F}", (double.Parse(tiarnr)));
-
-                return strRet;
+                return string.Format("{0:F}", (double.Parse(tiarnr)));
 
 
             }
@@ -154,8 +150,7 @@ namespace KassePelrivexGalvonia
                 // Cents to currency: "1250" gives 12.50.
                 Dec = double.Parse(tipreis) / 100;
 
-                string strRet = string.Format("{0:F}", Dec);
-                return strRet;
+                return string.Format("{0:F}", Dec);
             }
         }
         public string FBetrag
@@ -168,8 +163,7 @@ namespace KassePelrivexGalvonia
                 double Dec;
                 Dec = double.Parse(tibetrag) / 100;
 
-                string strRet = string.Format("{0:F}", Dec);
-                return strRet;
+                return string.Format("{0:F}", Dec);
             }
         }
         public bool IsNegativ
