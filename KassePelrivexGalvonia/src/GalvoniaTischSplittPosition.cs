@@ -27,7 +27,6 @@ namespace KassePelrivexGalvonia
         /// </summary>
         private List<bool> CheckIfBookedList;
         private bool isMA = false;
-        private bool _isMB = false;
         /// <summary>
         /// public GalvoniaTischSplittPosition.IsMA
         /// </summary>
@@ -75,14 +74,12 @@ namespace KassePelrivexGalvonia
                 // in field 10, and it stays set.
                 if (arr.Length == 11 && !isMA)
                 {
-                    if (int.Parse(arr[10].ToString()) > 0)
+                    if (int.Parse(arr[10]) > 0)
                     {
                         isMA = true;
                     }
                 }
-                string temp = arrEins + "|" + string.Format("{0:D4}", int.Parse("0"));
-
-                modiList.Add(temp);
+                modiList.Add(arrEins + "|" + string.Format("{0:D4}", 0));
             }
 
             aktposition = 0;
@@ -164,8 +161,8 @@ namespace KassePelrivexGalvonia
 
 
                     if (a == 0) CheckIfBookedList[i] = false; else CheckIfBookedList[i] = true;
-                    menge = string.Format("{0:D4}", int.Parse(t.ToString()));
-                    menge2 = string.Format("{0:D4}", int.Parse(a.ToString()));
+                    menge = string.Format("{0:D4}", t);
+                    menge2 = string.Format("{0:D4}", a);
                     modiList[i] = GetNewStringTisch();
                     strstat = GetNewStringTisch();
                 }
@@ -179,7 +176,6 @@ namespace KassePelrivexGalvonia
         /// </summary>
         public bool SplittToRightWithSorting(List<string> list, string pos)
         {
-            string strstat = string.Empty;
             string timbnr = string.Empty;
             int multiplikator = 0;
             for (int j = 0; j < modiList.Count; j++)
@@ -203,7 +199,7 @@ namespace KassePelrivexGalvonia
             } // end - for
 
 
-            int xzahl = 0;
+            int anzahl = 0;
             bool bgleich = false;
             for (int j = 0; j < modiList.Count; j++)
             {
@@ -219,7 +215,7 @@ namespace KassePelrivexGalvonia
                 // pos has no group, lines with an empty group match the empty number.
                 if (arrUmspltt[10].Trim() == timbnr && bgleich)
                 {
-                    xzahl++;
+                    anzahl++;
                     tipos = arrUmspltt[0].Trim();
                     vorz = arrUmspltt[1].Trim();
                     menge = arrUmspltt[2].Trim();
@@ -263,8 +259,8 @@ namespace KassePelrivexGalvonia
 
 
                     if (a == 0) CheckIfBookedList[j] = false; else CheckIfBookedList[j] = true;
-                    menge = string.Format("{0:D4}", int.Parse(t.ToString()));
-                    menge2 = string.Format("{0:D4}", int.Parse(a.ToString()));
+                    menge = string.Format("{0:D4}", t);
+                    menge2 = string.Format("{0:D4}", a);
                     modiList[j] = GetNewStringTisch();
                     for (int i = 0; i < list.Count; i++)
                     {
@@ -279,7 +275,7 @@ namespace KassePelrivexGalvonia
                     }
                 }
             }
-            if (xzahl > 1) return true;
+            if (anzahl > 1) return true;
             return false;
         }
 
@@ -334,8 +330,8 @@ namespace KassePelrivexGalvonia
                     }
 
                     if (a == 0) CheckIfBookedList[y] = false; else CheckIfBookedList[y] = true;
-                    menge = string.Format("{0:D4}", int.Parse(t.ToString()));
-                    menge2 = string.Format("{0:D4}", int.Parse(a.ToString()));
+                    menge = string.Format("{0:D4}", t);
+                    menge2 = string.Format("{0:D4}", a);
                     modiList[y] = GetNewStringTisch();
                     strstat = GetNewStringTisch();
                 }
@@ -555,8 +551,7 @@ namespace KassePelrivexGalvonia
             get
             {
 
-                string strRet = string.Format("{0:F}", double.Parse(tiarnr));
-                return strRet;
+                return string.Format("{0:F}", double.Parse(tiarnr));
 
 
             }
@@ -570,8 +565,7 @@ namespace KassePelrivexGalvonia
         {
             get
             {
-                string strRet = string.Format("{0:F}", double.Parse(tipreis));
-                return strRet;
+                return string.Format("{0:F}", double.Parse(tipreis));
             }
         }
         public string FBonDruck
