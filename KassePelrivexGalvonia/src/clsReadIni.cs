@@ -18,7 +18,7 @@ namespace KassePelrivexGalvonia
         private List<string> headerList;
         private string[] arWS;
         private string path;
-        private string path2;
+        private string pathOM;
         private string baud;
         private string comport;
         public bool FilenotExist;
@@ -106,20 +106,20 @@ namespace KassePelrivexGalvonia
                 // whose key or value merely contains those letters.
                 if (swRead == 1 && input.ToUpper().Contains("REM"))
                     return;
-                String s; String d;
+                String ws; String wert;
                 if (swRead == 1 && input.ToUpper().Contains("WS"))
                 {
                     // Takes the three characters after the first two as the workstation name:
                     // "WS001=1234" gives "001" mapped to serial 1234.
-                    s = input.Substring(2, 3);
-                    d = input.Substring(input.LastIndexOf('=') + 1);
+                    ws = input.Substring(2, 3);
+                    wert = input.Substring(input.LastIndexOf('=') + 1);
                     // A serial that appears twice keeps its first workstation; a non-numeric value
                     // throws and the line is logged and skipped.
-                    if (!hashOMWS.Contains(Int32.Parse(d)))
+                    if (!hashOMWS.Contains(Int32.Parse(wert)))
                     {
-                        hashOMWS.Add(Int32.Parse(d), s);
-                        hashWSOM.Add(s, Int32.Parse(d));
-                        arWS[counter] = s;
+                        hashOMWS.Add(Int32.Parse(wert), ws);
+                        hashWSOM.Add(ws, Int32.Parse(wert));
+                        arWS[counter] = ws;
                         counter++;
                     }
                     else 
@@ -145,9 +145,9 @@ namespace KassePelrivexGalvonia
                         // Uses the first three characters as the key, so "DS1=PRN" is stored under
                         // "DS1"; a key seen before keeps its first value.
                         String wsd = input.Substring(0, 3);
-                        d = input.Substring(input.LastIndexOf('=') + 1);
+                        wert = input.Substring(input.LastIndexOf('=') + 1);
                         if (!hashPrinterSNR.Contains(wsd))
-                            hashPrinterSNR.Add(wsd, d);
+                            hashPrinterSNR.Add(wsd, wert);
                     }
                 }
                 if (swRead == 1 && input.ToUpper().Contains("PATH"))
@@ -156,7 +156,7 @@ namespace KassePelrivexGalvonia
                 }
                 if (swRead == 1 && input.ToUpper().Contains("PAOM2"))
                 {
-                    path2 = input.Substring(input.LastIndexOf('=') + 1);
+                    pathOM = input.Substring(input.LastIndexOf('=') + 1);
                 }
                 
                 if (swRead == 1 && input.ToUpper().Contains("BAUD"))
@@ -284,7 +284,7 @@ namespace KassePelrivexGalvonia
         {
             get
             {
-                return path2;
+                return pathOM;
             }
         }
         public string Baud
