@@ -155,8 +155,8 @@ namespace KassePelrivexGalvonia
 
 		private string tipos1Zeile = string.Empty;
 		/// <summary>
-		/// Five characters, all "0" at start; the trailing comment says they hold course assignment
-		/// and the present and delivered state.
+		/// Five characters, all "0" at start, for the course assignment and the present and
+		/// delivered state.
 		/// </summary>
 		private string tiposGang = "00000"; // Gaengezuordnung, vorlegen, geliefert;
 
