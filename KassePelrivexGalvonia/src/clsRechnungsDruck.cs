@@ -248,8 +248,6 @@ namespace KassePelrivexGalvonia
             // the following key presses to amount building.
             if (OD.OMDaten.Daten == "FW")
             {
-                clsHelpFunc hf = new clsHelpFunc(OD);
-
                 // The suggested amount is returned with its sign, as shown in the edit field.
                 sBetrag = CreateFremdwaehrung(OD);
 
@@ -273,8 +271,7 @@ namespace KassePelrivexGalvonia
         {
             int cu = 22;
             double wert = 0;
-            int bda = 0;
-            bda = 160;
+            int bda = 160;
 
             try
             {
@@ -289,7 +286,7 @@ namespace KassePelrivexGalvonia
                 _OD.FrmOM.axOman.TouchEnable();
                 _OD.FrmOM.axOman.printoem("RE-BETRAG:  ");
                 string[] werte;
-                string vorzeichen, dummy1, dummy2;
+                string vorzeichen, vorschlag;
                 string value = _OD.OMDaten.Daten2;
 
                 char[] charSeparators = new char[] { '|' };
@@ -297,19 +294,17 @@ namespace KassePelrivexGalvonia
 
                 vorzeichen = werte[0];
 
-                dummy1 = werte[1];
-
                 // Daten2 is "sign|cents", e.g. "-|0001250" gives wert 12.5.
                 wert = Math.Round(double.Parse(werte[1].Trim()) / 100, 2);
 
                 if (vorzeichen == "-")
-                    dummy2 = vorzeichen + wert.ToString();
+                    vorschlag = vorzeichen + wert.ToString();
                 else
-                    dummy2 = wert.ToString();
+                    vorschlag = wert.ToString();
 
 
-                _OD.FrmOM.axOman.editstring(255, 255, 15, dummy2);
-                return dummy2;
+                _OD.FrmOM.axOman.editstring(255, 255, 15, vorschlag);
+                return vorschlag;
 
 
             }
@@ -412,7 +407,6 @@ namespace KassePelrivexGalvonia
                 {
                     string zmnum= string.Empty;
                     string mwst = string.Empty;
-                    string zmnam = string.Empty;
                     string za = string.Empty;
                     string zform = string.Empty;
                     if (OD.OMDaten.KeyCode == 31) // "C" auf Tastatur betätigt/CHIP abbrechen
@@ -508,7 +502,6 @@ namespace KassePelrivexGalvonia
         {
             string zform = string.Empty;
             string mwst = string.Empty;
-            string zmnam = string.Empty;
             string za = string.Empty;
             string rgm = string.Empty;
             string[] werte;
@@ -553,13 +546,10 @@ namespace KassePelrivexGalvonia
 
         private void WriteZahlungsatz(string zm, string za, string formular, string ws, string mwst)
         {
-            string daten;
-
             //Zahlungsart z.B. Rechnung nummer
             string zahlungssatz = zm.PadRight(6) + "|" + za + "|" + formular + "|" + mwst;
 
-            daten = zahlungssatz;
-            GalvoniaFilePCOM.WriteGalvoniaFile(daten, ws);
+            GalvoniaFilePCOM.WriteGalvoniaFile(zahlungssatz, ws);
             // After writing, the form choice is reset so the next bill starts from the record
             // defaults.
             zeileIndex = -1;
@@ -906,7 +896,6 @@ namespace KassePelrivexGalvonia
 
         private void ShowFax()
         {
-            int z = 0;
             try
             {
                 _OD.FrmOM.axOman.opendevice(_OD.Serial, 16);
