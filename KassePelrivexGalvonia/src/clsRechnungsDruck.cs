@@ -647,8 +647,8 @@ namespace KassePelrivexGalvonia
             getStringCounter -= 1;
             if (OD.OMDaten.Daten == "SIGN")
             {
-                string time = string.Empty;
-                string time2 = string.Empty;
+                string name = string.Empty;
+                string zimmer = string.Empty;
                 string betrag = string.Empty;
 
                 string[] werte;
@@ -667,8 +667,8 @@ namespace KassePelrivexGalvonia
                     // "EUR12.50".
                     betrag = string.Format("{0:F2}", Math.Round(double.Parse(werte[5].Trim()) / 100, 2));
                     betrag = werte[4].Trim() + betrag;
-                    time = werte[3].Trim();
-                    time2 = werte[2].Trim();
+                    name = werte[3].Trim();
+                    zimmer = werte[2].Trim();
                 }
 
                 if (werte.Length > 6)
@@ -684,7 +684,7 @@ namespace KassePelrivexGalvonia
                     }
                 }
 
-                ShowBeforeFax(betrag, time, time2);
+                ShowBeforeFax(betrag, name, zimmer);
 
                 OD.OMDaten.Daten = string.Empty;
                 OD.OMDaten.Daten2 = string.Empty;
@@ -749,7 +749,7 @@ namespace KassePelrivexGalvonia
                     {
                         // A VAT list result or exit leaves the form choice as it is.
                     }
-                    else if (OD.OMDaten.KeyCode == 99)
+                    else if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear)
                     {
                         sform = false;
                     }
@@ -924,26 +924,26 @@ namespace KassePelrivexGalvonia
         /// </summary>
         private void ShowBeforeFax(string betrag, string name, string zimmer)
         {
-            int x = 1;
+            int zeile = 1;
             try
             {
                 _OD.FrmOM.axOman.opendevice(_OD.Serial, 16);
                 _OD.FrmOM.axOman.runmacro(90);
                 if (!string.IsNullOrEmpty(betrag))
                 {
-                    _OD.FrmOM.axOman.Locate(2, x);
+                    _OD.FrmOM.axOman.Locate(2, zeile);
                     _OD.FrmOM.axOman.printoem("Betrag: " + betrag);
-                    x += 1;
+                    zeile += 1;
                 }
                 if (!string.IsNullOrEmpty(zimmer))
                 {
-                    _OD.FrmOM.axOman.Locate(2, x);
+                    _OD.FrmOM.axOman.Locate(2, zeile);
                     _OD.FrmOM.axOman.printoem(zimmer);
-                    x += 1;
+                    zeile += 1;
                 }
                 if (!string.IsNullOrEmpty(name))
                 {
-                    _OD.FrmOM.axOman.Locate(2, x);
+                    _OD.FrmOM.axOman.Locate(2, zeile);
                     _OD.FrmOM.axOman.printoem(name);
                 }
 
