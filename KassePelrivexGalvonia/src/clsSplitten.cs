@@ -14,20 +14,12 @@ namespace KassePelrivexGalvonia
 
         #region "Globale Variablen"
         private GalvoniaDevice _OD;
-        private int ForeColor = 1;
-        private int BackColor = 0;
-        private int OverWrite = 0;
-        private int PropOff = 1;
-        private int FontType = 0;
-        private int Height1 = 4;
-        private int Width1 = 0;
         private int zeileIndex = -1;
         private Boolean bMengeEingeben = false;
         private Boolean isMBaktive = false;
         private Boolean bActivateOrdercardReader = false;
         private List<string> BonierListe;
         private int menge = 0;
-        private Boolean isMB = false;
         private GalvoniaTischSplittPosition SplittPos;
         /// <summary>
         /// Counts outstanding getstring requests. Every path that calls getstring first checks that
@@ -127,7 +119,6 @@ namespace KassePelrivexGalvonia
             if (getStringCounter > 0) getStringCounter = getStringCounter - 1;
             int key_menge = 100;
             int key_art = 130;
-            int key_plu = 17;
             bool mbactive  = false;
             try
                 {
@@ -512,15 +503,7 @@ namespace KassePelrivexGalvonia
             {
             try
                 {
-                string strBonierung = string.Empty;
-                string IArtBez = string.Empty;
-                string IBName = string.Empty;
-                string ISumme = string.Empty;
-                string ITisch = string.Empty;
-                string IZeile = string.Empty;
-                string IMenge = string.Empty;
                 List<string> data = new List<string>();
-                clsHelpFunc clsOHelp = new clsHelpFunc(OD);
 
 
    
@@ -583,15 +566,7 @@ namespace KassePelrivexGalvonia
             {
             try
                 {
-                string strBonierung = string.Empty;
-                string IArtBez = string.Empty;
-                string IBName = string.Empty;
-                string ISumme = string.Empty;
-                string ITisch = string.Empty;
-                string IZeile = string.Empty;
-                string IMenge = string.Empty;
                 List<string> data = new List<string>();
-                clsHelpFunc clsOHelp = new clsHelpFunc(OD);
 
                 OD.FrmOM.axOman.opendevice(OD.Serial, 16);
                 OD.FrmOM.axOman.runmacro(77);
@@ -651,16 +626,6 @@ namespace KassePelrivexGalvonia
             {
             try
                 {
-                string strBonierung = string.Empty;
-                string IArtBez = string.Empty;
-                string IBName = string.Empty;
-                string ISumme = string.Empty;
-                string ITisch = string.Empty;
-                string IZeile = string.Empty;
-                string IMenge = string.Empty;
-
-                List<string> data = new List<string>();
-                clsHelpFunc clsOHelp = new clsHelpFunc(OD);
                 OD.FrmOM.axOman.opendevice(OD.Serial, 16);
                 OD.FrmOM.axOman.Locate(1, 0);
                 string[] suTisch = SplittPos.GetSumme().Split(Convert.ToChar("|"));
