@@ -60,7 +60,7 @@ namespace KassePelrivexGalvonia
                 // Button CHIP
                 if ((_OD.OMDaten.IsoCardReader || _OD.OMDaten.LegicCardReader) && _OD.OMDaten.ShowButtonChipRetr == true)
                 {
-                    _OD.FrmOM.axOman.graphiclocate(0, (int)(yPos + 20));
+                    _OD.FrmOM.axOman.graphiclocate(0, yPos + 20);
                     _OD.FrmOM.axOman.TouchButton(3, 25, 64, 0, "", "CHIP");
                 }
                 _OD.FrmOM.axOman.runmacro(82);
@@ -182,7 +182,7 @@ namespace KassePelrivexGalvonia
                         // Button CHIP
                         if ((_OD.OMDaten.IsoCardReader || _OD.OMDaten.LegicCardReader) && _OD.OMDaten.ShowButtonChipRetr == true)
                         {
-                            _OD.FrmOM.axOman.graphiclocate(0, (int)(yPos + 20));
+                            _OD.FrmOM.axOman.graphiclocate(0, yPos + 20);
                             _OD.FrmOM.axOman.TouchButton(3, 25, 64, 0, "", "CHIP");
                         }
                         _OD.FrmOM.axOman.runmacro(82);
