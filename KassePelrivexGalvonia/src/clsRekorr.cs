@@ -55,7 +55,6 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.SetListType(0, 0, 0, 0);
                 OD.FrmOM.axOman.printoem("Rechnungskorrektur" + Convert.ToChar(13));
 
-                int i = 0;
                 // Each entry needs at least four pipe-separated fields: invoice number, amount,
                 // waiter and table, with amount and table stored multiplied by 100. Fewer fields
                 // raise IndexOutOfRangeException, which the catch below logs.
@@ -76,7 +75,7 @@ namespace KassePelrivexGalvonia
                     // The table field is also divided by 100 and printed with two decimals, e.g.
                     // "500" becomes 5.00. It is appended right after the waiter text with no tab
                     // between them.
-                    string sTisch = string.Format("{0:F}", (double)((double.Parse(slArr[3]) / 100)));
+                    string sTisch = string.Format("{0:F}", double.Parse(slArr[3]) / 100);
 
                     // One row is the invoice number, ListTab(6), the amount, ListTab(11), then
                     // waiter and table. Char 13, a carriage return, ends the row in the list file.
@@ -88,7 +87,6 @@ namespace KassePelrivexGalvonia
                          sKellner +
                           sTisch +
                          Convert.ToChar(13));
-                    i++;
                 }
                 OD.FrmOM.axOman.ListfileClose();
                 // The list is shown only after ListfileClose, so every row written above is in the
