@@ -72,8 +72,8 @@ namespace KassePelrivexGalvonia
         /// </summary>
         void EnableLegicReader(GalvoniaDevice OD)
         {
-            byte STX = 0x1b;
-            byte OM_CMD_VERSION = 182;
+            byte ESC = 0x1b;
+            byte OM_CMD_LEGIC = 182;
 
             byte OM_CMD_READ_LEGIC = 0x01;    // Leseanforderung Chip
             byte OM_ONE = 0x01;
@@ -97,7 +97,7 @@ namespace KassePelrivexGalvonia
 				
 
                 // Code page 1252 turns the bytes into a string for SendSequence, one character a byte.
-                OD.FrmOM.axOman.SendSequence (Encoding.GetEncoding(1252).GetString (new byte[] { STX, OM_CMD_VERSION,OM_CMD_READ_LEGIC,OM_ONE,OM_CMD_CHIPSIZE }));
+                OD.FrmOM.axOman.SendSequence (Encoding.GetEncoding(1252).GetString (new byte[] { ESC, OM_CMD_LEGIC,OM_CMD_READ_LEGIC,OM_ONE,OM_CMD_CHIPSIZE }));
             }
             catch (Exception ex)
             {
@@ -116,7 +116,7 @@ namespace KassePelrivexGalvonia
         /// </summary>
         void EnableIsoReader(GalvoniaDevice OD)
         {
-            byte STX = 0x1b;
+            byte ESC = 0x1b;
             byte OM_CMD_READ_ISO = 0xb7; // Leseanforderung Chip
             byte OM_ONE = 0x01;
 
@@ -131,7 +131,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.printoem("Chip wird gelesen");
 
 
-                OD.FrmOM.axOman.SendSequence (Encoding.GetEncoding(1252).GetString (new byte[] { STX, OM_CMD_READ_ISO,OM_ONE,OM_ONE,OM_CMD_LESEMODUS }));
+                OD.FrmOM.axOman.SendSequence (Encoding.GetEncoding(1252).GetString (new byte[] { ESC, OM_CMD_READ_ISO,OM_ONE,OM_ONE,OM_CMD_LESEMODUS }));
             }
             catch (Exception ex)
             {
