@@ -248,8 +248,6 @@ namespace KassePelrivexGalvonia
             // the following key presses to amount building.
             if (OD.OMDaten.Daten == "FW")
             {
-                clsHelpFunc hf = new clsHelpFunc(OD);
-
                 // The suggested amount is returned with its sign, as shown in the edit field.
                 sBetrag = CreateFremdwaehrung(OD);
 
@@ -273,8 +271,7 @@ namespace KassePelrivexGalvonia
         {
             int cu = 22;
             double wert = 0;
-            int bda = 0;
-            bda = 160;
+            int bda = 160;
 
             try
             {
@@ -289,7 +286,7 @@ namespace KassePelrivexGalvonia
                 _OD.FrmOM.axOman.TouchEnable();
                 _OD.FrmOM.axOman.printoem("RE-BETRAG:  ");
                 string[] werte;
-                string vorzeichen, dummy1, dummy2;
+                string vorzeichen, vorschlag;
                 string value = _OD.OMDaten.Daten2;
 
                 char[] charSeparators = new char[] { '|' };
@@ -297,19 +294,17 @@ namespace KassePelrivexGalvonia
 
                 vorzeichen = werte[0];
 
-                dummy1 = werte[1];
-
                 // Daten2 is "sign|cents", e.g. "-|0001250" gives wert 12.5.
                 wert = Math.Round(double.Parse(werte[1].Trim()) / 100, 2);
 
                 if (vorzeichen == "-")
-                    dummy2 = vorzeichen + wert.ToString();
+                    vorschlag = vorzeichen + wert.ToString();
                 else
-                    dummy2 = wert.ToString();
+                    vorschlag = wert.ToString();
 
 
-                _OD.FrmOM.axOman.editstring(255, 255, 15, dummy2);
-                return dummy2;
+                _OD.FrmOM.axOman.editstring(255, 255, 15, vorschlag);
+                return vorschlag;
 
 
             }
@@ -412,7 +407,6 @@ namespace KassePelrivexGalvonia
                 {
                     string zmnum= string.Empty;
                     string mwst = string.Empty;
-                    string zmnam = string.Empty;
                     string za = string.Empty;
                     string zform = string.Empty;
                     if (OD.OMDaten.KeyCode == 31) // "C" auf Tastatur betätigt/CHIP abbrechen
@@ -508,7 +502,6 @@ namespace KassePelrivexGalvonia
         {
             string zform = string.Empty;
             string mwst = string.Empty;
-            string zmnam = string.Empty;
             string za = string.Empty;
             string rgm = string.Empty;
             string[] werte;
@@ -553,13 +546,10 @@ namespace KassePelrivexGalvonia
 
         private void WriteZahlungsatz(string zm, string za, string formular, string ws, string mwst)
         {
-            string daten;
-
             //Zahlungsart z.B. Rechnung nummer
             string zahlungssatz = zm.PadRight(6) + "|" + za + "|" + formular + "|" + mwst;
 
-            daten = zahlungssatz;
-            GalvoniaFilePCOM.WriteGalvoniaFile(daten, ws);
+            GalvoniaFilePCOM.WriteGalvoniaFile(zahlungssatz, ws);
             // After writing, the form choice is reset so the next bill starts from the record
             // defaults.
             zeileIndex = -1;
@@ -657,8 +647,8 @@ namespace KassePelrivexGalvonia
             getStringCounter -= 1;
             if (OD.OMDaten.Daten == "SIGN")
             {
-                string time = string.Empty;
-                string time2 = string.Empty;
+                string name = string.Empty;
+                string zimmer = string.Empty;
                 string betrag = string.Empty;
 
                 string[] werte;
@@ -677,8 +667,8 @@ namespace KassePelrivexGalvonia
                     // "EUR12.50".
                     betrag = string.Format("{0:F2}", Math.Round(double.Parse(werte[5].Trim()) / 100, 2));
                     betrag = werte[4].Trim() + betrag;
-                    time = werte[3].Trim();
-                    time2 = werte[2].Trim();
+                    name = werte[3].Trim();
+                    zimmer = werte[2].Trim();
                 }
 
                 if (werte.Length > 6)
@@ -694,7 +684,7 @@ namespace KassePelrivexGalvonia
                     }
                 }
 
-                ShowBeforeFax(betrag, time, time2);
+                ShowBeforeFax(betrag, name, zimmer);
 
                 OD.OMDaten.Daten = string.Empty;
                 OD.OMDaten.Daten2 = string.Empty;
@@ -759,7 +749,7 @@ namespace KassePelrivexGalvonia
                     {
                         // A VAT list result or exit leaves the form choice as it is.
                     }
-                    else if (OD.OMDaten.KeyCode == 99)
+                    else if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear)
                     {
                         sform = false;
                     }
@@ -906,7 +896,6 @@ namespace KassePelrivexGalvonia
 
         private void ShowFax()
         {
-            int z = 0;
             try
             {
                 _OD.FrmOM.axOman.opendevice(_OD.Serial, 16);
@@ -935,26 +924,26 @@ namespace KassePelrivexGalvonia
         /// </summary>
         private void ShowBeforeFax(string betrag, string name, string zimmer)
         {
-            int x = 1;
+            int zeile = 1;
             try
             {
                 _OD.FrmOM.axOman.opendevice(_OD.Serial, 16);
                 _OD.FrmOM.axOman.runmacro(90);
                 if (!string.IsNullOrEmpty(betrag))
                 {
-                    _OD.FrmOM.axOman.Locate(2, x);
+                    _OD.FrmOM.axOman.Locate(2, zeile);
                     _OD.FrmOM.axOman.printoem("Betrag: " + betrag);
-                    x += 1;
+                    zeile += 1;
                 }
                 if (!string.IsNullOrEmpty(zimmer))
                 {
-                    _OD.FrmOM.axOman.Locate(2, x);
+                    _OD.FrmOM.axOman.Locate(2, zeile);
                     _OD.FrmOM.axOman.printoem(zimmer);
-                    x += 1;
+                    zeile += 1;
                 }
                 if (!string.IsNullOrEmpty(name))
                 {
-                    _OD.FrmOM.axOman.Locate(2, x);
+                    _OD.FrmOM.axOman.Locate(2, zeile);
                     _OD.FrmOM.axOman.printoem(name);
                 }
 
