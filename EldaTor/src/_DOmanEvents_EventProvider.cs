@@ -53,7 +53,7 @@ namespace EldaTor
             // tries again.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref riid, out pConnectionPoint);
             this.m_ConnectionPoint = pConnectionPoint;
-            // Init only runs while the connection point is null, and the shown code sets both
+            // Init only runs while the connection point is null, and this class sets both
             // fields to null together and fills them together, so replacing the list here never
             // drops a tracked helper.
             this.m_aEventSinkHelpers = new ArrayList();
