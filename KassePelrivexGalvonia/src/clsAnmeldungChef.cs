@@ -146,7 +146,7 @@ namespace KassePelrivexGalvonia
 
             #region key numbers
             // Only the digit codes 48 to 57 are appended as characters.
-            if (OD.OMDaten.KeyCode >= 48 && OD.OMDaten.KeyCode <= 57)
+            if (OD.OMDaten.KeyCode >= (int)TKeyCode.kc0 && OD.OMDaten.KeyCode <= (int)TKeyCode.kc9)
 			{
 				code += keyCode.ToString();
 			}
@@ -206,7 +206,7 @@ namespace KassePelrivexGalvonia
 
         public void HandleDaten(GalvoniaDevice OD)
         {
-            if (OD.OMDaten.KeyCode == 99)
+            if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear)
             {
                 GalvoniaFilePCOM.WriteGalvoniaFile("C", OD.WS);
             }

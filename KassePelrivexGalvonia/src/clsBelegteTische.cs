@@ -120,7 +120,7 @@ namespace KassePelrivexGalvonia
             try
             {
                 // Key code 99 cancels the list and sends "C".
-                if (OD.OMDaten.KeyCode == 99)
+                if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear)
                 {
                     GalvoniaFilePCOM.WriteGalvoniaFile("C", OD.WS);
                 }

@@ -96,7 +96,7 @@ namespace KassePelrivexGalvonia
         public void HandleDaten(GalvoniaDevice OD)
         {
             // Key code 99 means the list was cancelled and writes CANCELGA in place of an entry.
-            if (OD.OMDaten.KeyCode == 99)
+            if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear)
             {
                 GalvoniaFilePCOM.WriteGalvoniaFile("CANCELGA", OD.WS);
             }

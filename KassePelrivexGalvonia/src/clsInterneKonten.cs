@@ -173,7 +173,7 @@ namespace KassePelrivexGalvonia
         {
             try
             {
-                if (OD.OMDaten.KeyCode == 99)
+                if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear)
                 {
                     GalvoniaFilePCOM.WriteGalvoniaFile("C", OD.WS);
                 }
