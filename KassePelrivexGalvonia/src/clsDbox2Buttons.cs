@@ -30,8 +30,6 @@ namespace KassePelrivexGalvonia
         public void CreateMask(GalvoniaDevice OD)
         {
 
-            int verschiebelinks = 64;
-            int verschiebeunten = 8;
             try
             {
                 // The device is opened for this mask only, and the finally block always closes it,
@@ -44,7 +42,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.Locate(posx, posy);
                 // Touch area 18 shows the text of OMList[0], and TouchButtonPressed reports it as
                 // BUTTON2.
-                OD.FrmOM.axOman.TouchStart(18, verschiebeunten + verschiebelinks, 0, "");
+                OD.FrmOM.axOman.TouchStart(18, (int)TTouchEvents.touchMouseUp + (int)TTouchEvents.touchHighlight, 0, "");
                 OD.FrmOM.axOman.selectfont(1);
                 // OMList must hold at least two entries, or the indexer throws and the error is
                 // only logged.
@@ -55,7 +53,7 @@ namespace KassePelrivexGalvonia
                 posx = 5;
                 // Touch area 17 shows OMList[1] and is reported as BUTTON1.
                 OD.FrmOM.axOman.Locate(posx, posy);
-                OD.FrmOM.axOman.TouchStart(17, verschiebeunten + verschiebelinks, 0, "");
+                OD.FrmOM.axOman.TouchStart(17, (int)TTouchEvents.touchMouseUp + (int)TTouchEvents.touchHighlight, 0, "");
                 OD.FrmOM.axOman.selectfont(1);
                 OD.FrmOM.axOman.printoem(OD.OMDaten.OMList[1]);
                 OD.FrmOM.axOman.TouchStop();
