@@ -54,10 +54,10 @@ namespace KassePelrivexGalvonia
                     OD.FrmOM.axOman.Locate(5, 0);
                     OD.FrmOM.axOman.printoem("INFO");
 
-                    // tmp1 is the second Locate argument and grows by one for each printed line,
+                    // zeile is the second Locate argument and grows by one for each printed line,
                     // starting at 3 while the heading used 0.
-                    int tmp1 = 3;
-                    int tmp2 = 2;
+                    int zeile = 3;
+                    int spalte = 2;
 
                     OD.FrmOM.axOman.TouchReset();
                     OD.FrmOM.axOman.selectfont(0);
@@ -67,15 +67,11 @@ namespace KassePelrivexGalvonia
                     string[] split = OD.OMDaten.Daten2.Split('|');
                     foreach (string elem in split)
                     {
-                        string stmp = elem;
-
-                        OD.FrmOM.axOman.Locate(tmp2, tmp1);
+                        OD.FrmOM.axOman.Locate(spalte, zeile);
                         OD.FrmOM.axOman.selectfont(0);
-                        OD.FrmOM.axOman.printoem(stmp);
-                        tmp1++;
+                        OD.FrmOM.axOman.printoem(elem);
+                        zeile++;
                     }
-
-                    tmp2 = 20;
 
                     _OD.FrmOM.axOman.Locate(3, 8);
                     // Button code 23 is the KeyCode that TouchButtonPressed accepts in voucher
@@ -98,8 +94,8 @@ namespace KassePelrivexGalvonia
                     OD.FrmOM.axOman.Locate(5, 0);
                     OD.FrmOM.axOman.printoem("NACHRICHT EMPFANGEN");
 
-                    int tmp1 = 3;
-                    int tmp2 = 2;
+                    int zeile = 3;
+                    int spalte = 2;
 
                     OD.FrmOM.axOman.TouchReset();
                     OD.FrmOM.axOman.selectfont(0);
@@ -107,15 +103,11 @@ namespace KassePelrivexGalvonia
                     // Each OMList entry is printed unchanged on its own line.
                     foreach (string element in OD.OMDaten.OMList)
                     {
-                        string cE = element;
-
-                        OD.FrmOM.axOman.Locate(tmp2, tmp1);
+                        OD.FrmOM.axOman.Locate(spalte, zeile);
                         OD.FrmOM.axOman.selectfont(0);
-                        OD.FrmOM.axOman.printoem(cE);
-                        tmp1++;
+                        OD.FrmOM.axOman.printoem(element);
+                        zeile++;
                     }
-
-                    tmp2 = 20;
 
                     _OD.FrmOM.axOman.Locate(3, 8);
                     // Cancel carries 22 and Gelesen 23; TouchButtonPressed turns these into the
