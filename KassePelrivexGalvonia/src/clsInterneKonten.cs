@@ -104,7 +104,6 @@ namespace KassePelrivexGalvonia
                         // An entry without '|' makes newElement[1] throw. The exception is logged
                         // and isLoaded stays false, so the next call rebuilds.
                         string[] newElement = element.Split('|');
-                        String Nummer = newElement[0].Trim();
                         String Text = newElement[1].Trim();
 
                         OD.FrmOM.axOman.SetEntryType(1, 0, 0, 0);
