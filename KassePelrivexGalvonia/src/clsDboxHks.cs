@@ -96,7 +96,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.TouchEnable();
                 // Touch input is enabled before this call so that the buttons drawn above are live
                 // when the input request starts.
-                OD.FrmOM.axOman.getstring((short)255, (short)255, 0);
+                OD.FrmOM.axOman.getstring(255, 255, 0);
             }
             catch (Exception ex)
             {

@@ -38,7 +38,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.clrscr();
                 OD.FrmOM.axOman.TouchReset();
                 OD.FrmOM.axOman.flushkeyboard();
-                OD.FrmOM.axOman.ListfileShow("GAXY", 1, 0, (object)0);
+                OD.FrmOM.axOman.ListfileShow("GAXY", 1, 0, 0);
                 OD.FrmOM.axOman.getstring(255, 255, 0);
             }
             catch (Exception ex)
