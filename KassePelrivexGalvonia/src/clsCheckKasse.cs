@@ -19,8 +19,7 @@ namespace KassePelrivexGalvonia
         public static void StartKasseIfNotRunning(string ws)
         {
             
-            string prstatuspath = string.Empty;
-            prstatuspath = clsVariablen.GetPathOfWS(ws) + "prstart.bew";
+            string prstatuspath = clsVariablen.GetPathOfWS(ws) + "prstart.bew";
             string cmd = clsVariablen.GetPathOfKasse(false) + "kassa.exe";
             try
             {
