@@ -33,7 +33,7 @@ namespace KassePelrivexGalvonia
         {
             // Tracks whether the device was opened, so the finally block closes it only then; the
             // early return for an empty list never opens it.
-            bool ok = false;
+            bool isOpen = false;
 
             try
             {
@@ -45,7 +45,7 @@ namespace KassePelrivexGalvonia
                 }
 
                 OD.FrmOM.axOman.opendevice(OD.Serial, (short)Modus.oemgrid); // Set gemeinsamer Speicher
-                ok = true;
+                isOpen = true;
                 OD.FrmOM.axOman.clrscr(); //Kassenschirm löschen
                 OD.FrmOM.axOman.ListfileOpen("BLTI");
                 OD.FrmOM.axOman.SetListType(0, 0, 0, 0); // Systemfont
@@ -76,7 +76,7 @@ namespace KassePelrivexGalvonia
             }
             finally
             {
-                if (ok) OD.FrmOM.axOman.closedevice(OD.Serial);
+                if (isOpen) OD.FrmOM.axOman.closedevice(OD.Serial);
             }
         }
 
