@@ -38,7 +38,7 @@ namespace KassePelrivexGalvonia
                 OD.FrmOM.axOman.clrscr();
                 OD.FrmOM.axOman.TouchReset();
                 OD.FrmOM.axOman.flushkeyboard();
-                OD.FrmOM.axOman.ListfileShow("GAXY", 1, 0, (object)0);
+                OD.FrmOM.axOman.ListfileShow("GAXY", 1, 0, 0);
                 OD.FrmOM.axOman.getstring(255, 255, 0);
             }
             catch (Exception ex)
@@ -96,7 +96,7 @@ namespace KassePelrivexGalvonia
         public void HandleDaten(GalvoniaDevice OD)
         {
             // Key code 99 means the list was cancelled and writes CANCELGA in place of an entry.
-            if (OD.OMDaten.KeyCode == 99)
+            if (OD.OMDaten.KeyCode == (int)TKeyCode.kcClear)
             {
                 GalvoniaFilePCOM.WriteGalvoniaFile("CANCELGA", OD.WS);
             }
