@@ -256,7 +256,7 @@ namespace KassePelrivexGalvonia
         /// <summary>
         /// Maps workstation name to serial number, the reverse of HashOMWS.
         /// </summary>
-        public Hashtable HastWSOM
+        public Hashtable HashWSOM
         {
             get
             {

@@ -143,7 +143,7 @@ namespace KassePelrivexGalvonia {
         var readini = new clsReadIni(Application.StartupPath + "\\" + Settings.Default.Galvonia);
         clsVariablen._GalvoniaIniFileName = Application.StartupPath + "\\" + Settings.Default.Galvonia;
         arWS = readini.WSArray;
-        hashSerial = readini.HastWSOM;
+        hashSerial = readini.HashWSOM;
         foreach (string str in arWS) {
           // Null entries in the workstation array are skipped.
           if (str != null) cboOm.Items.Add(str);
@@ -213,7 +213,7 @@ namespace KassePelrivexGalvonia {
         clsVariablen._GalvoniaIniFileName = iniName;
         var readini = new clsReadIni(clsVariablen._GalvoniaIniFileName);
         arWS = readini.WSArray;
-        hashSerial = readini.HastWSOM;
+        hashSerial = readini.HashWSOM;
         foreach (string str in arWS) {
           // Null entries in the workstation array are skipped.
           if (str != null) cboOm.Items.Add(str);
